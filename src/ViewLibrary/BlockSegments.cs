@@ -7,7 +7,6 @@ using ASAM.HILAPI.Interfaces.Common.Signal.Enum;
 using HILAPI.torneTec.Extensions;
 
 
-using torneTec.SignalEditor.Controller;
 
 
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using ASAM.HILAPI.Interfaces.MAPort.Stimulus;
 using torneTec.Common.Automation;
 using HILAPI.torneTec.MAPort.Error;
-using ASAM.HILAPI.Implementation.Common.Error;
 using HILAPI.torneTec.Extensions;
 
 namespace torneTec.SignalEditor.ViewLibrary

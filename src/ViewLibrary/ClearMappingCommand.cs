@@ -4,7 +4,6 @@ using ASAM.HILAPI.Interfaces.MAPort.Stimulus;
 using HILAPI.torneTec.Extensions;
 using torneTec.Common.Automation;
 using HILAPI.torneTec.MAPort.Error;
-using ASAM.HILAPI.Implementation.Common.Error;
 
 
 namespace torneTec.SignalEditor.ViewLibrary

@@ -4,13 +4,9 @@ using System.Linq;
 
 using ASAM.HILAPI.Interfaces.Common;
 using ASAM.HILAPI.Interfaces.Common.Signal;
-using ASAM.HILAPI.Interfaces.Common.Error;
-using ASAM.HILAPI.Interfaces.Common.Module;
-using ASAM.HILAPI.Interfaces.Common.Operation;
 using ASAM.HILAPI.Interfaces.Common.Symbol;
 using ASAM.HILAPI.Interfaces.Common.WatcherHandling;
 using HILAPI.torneTec.Extensions;
-using HILAPI.torneTec.Channel;
 
 namespace torneTec.SignalEditor.ViewLibrary
 {
@@ -496,6 +492,8 @@ namespace torneTec.SignalEditor.ViewLibrary
         {
             try
             {
+                // The segment was inserted at position, so it is taken out there again.
+                segment = signal.RemoveByIndex(position);
                 return true;
             }
             catch (HILAPI.torneTec.MAPort.Error.StimulusException ex)

@@ -63,7 +63,7 @@ namespace torneTec.SignalEditor.ViewLibrary
         /// </summary>
         [LocalizableDisplayName("IDS_Display_Name_Segment_Duration", "torneTec.SignalEditor.ViewLibrary.Resources", "torneTec.SignalEditor.ViewLibrary")]
         [LocalizableDescription("IDS_Description_Segment_Duration", "torneTec.SignalEditor.ViewLibrary.Resources", "torneTec.SignalEditor.ViewLibrary")]
-        [Editor(typeof(UISymbolEditor), typeof(EditConstSegment))]
+        [Editor(typeof(UISymbolEditor), typeof(System.Drawing.Design.UITypeEditor))]
         [SortOrder(10)]
         [Browsable(true)]
         [CategoryParameter]
@@ -82,7 +82,7 @@ namespace torneTec.SignalEditor.ViewLibrary
         /// </summary>
         [LocalizableDisplayName("IDS_Display_Name_Segment_Value", "torneTec.SignalEditor.ViewLibrary.Resources", "torneTec.SignalEditor.ViewLibrary")]
         [LocalizableDescription("IDS_Description_Segment_Value", "torneTec.SignalEditor.ViewLibrary.Resources", "torneTec.SignalEditor.ViewLibrary")]
-        [Editor(typeof(UISymbolEditor), typeof(EditConstSegment))]
+        [Editor(typeof(UISymbolEditor), typeof(System.Drawing.Design.UITypeEditor))]
         [SortOrder(8)]
         [Browsable(true)]
         [CategoryParameter]

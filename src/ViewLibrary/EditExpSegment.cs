@@ -2,7 +2,6 @@ using System.ComponentModel;
 using System.Drawing.Design;
 using System.Text;
 using ASAM.HILAPI.Interfaces.Common.Signal;
-using torneTec.Common.MessageHandler.MessageService.Export;
 using torneTec.Common.MessageHandler;
 using torneTec.Visualization;
 using torneTec.Visualization.PropertyGrid;

@@ -56,7 +56,7 @@ namespace torneTec.SignalEditor.ViewLibrary
         /// <summary>
         /// Gets or sets the duration.
         /// </summary>
-        [Editor(typeof(UISymbolEditor), typeof(EditIdleSegment))]
+        [Editor(typeof(UISymbolEditor), typeof(System.Drawing.Design.UITypeEditor))]
         [LocalizableDisplayName("IDS_Display_Name_Segment_Duration", "torneTec.SignalEditor.ViewLibrary.Resources", "torneTec.SignalEditor.ViewLibrary")]
         [LocalizableDescription("IDS_Description_Segment_Duration", "torneTec.SignalEditor.ViewLibrary.Resources", "torneTec.SignalEditor.ViewLibrary")]
         [SortOrder(10)]

@@ -4,7 +4,6 @@ using System.Text;
 
 using ASAM.HILAPI.Interfaces.Common.Signal;
 
-using torneTec.SignalEditor.ViewLibrary.Graphics;
 using torneTec.Visualization.PropertyGrid;
 
 using HILAPI.torneTec.Extensions;

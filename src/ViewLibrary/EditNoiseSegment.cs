@@ -4,7 +4,6 @@ using System.Text;
 using ASAM.HILAPI.Interfaces.Common.Signal;
 using ASAM.HILAPI.Interfaces.Common.Symbol;
 
-using torneTec.SignalEditor.ViewLibrary.Graphics;
 using torneTec.SignalEditor.ViewLibrary;
 using torneTec.Visualization.PropertyGrid;
 

@@ -60,12 +60,12 @@ namespace torneTec.SignalEditor.ViewLibrary
         [HelpIDAttribute(578813971)]
         public LocalizableOperationTypes SignalOperation
         {
-            get { return dataSegment.Operation; }
+            get { return (LocalizableOperationTypes)dataSegment.Operation; }
             set
             {
                 // Written straight to the data segment, so unlike the symbol properties this edit
                 // is not added to the undo stack.
-                this.dataSegment.Operation = value;
+                this.dataSegment.Operation = (ASAM.HILAPI.Interfaces.Common.Signal.Enum.OperationTypes)value;
             }
         }
     }

@@ -96,13 +96,13 @@ namespace torneTec.SignalEditor.ViewLibrary
     {
       get
       {
-        return dataSignal.Operation;
+        return (LocalizableOperationTypes)dataSignal.Operation;
       }
       set
       {
         // Unlike the operands, the operation is written directly, so this change is not recorded
         // for undo.
-        dataSignal.Operation = value;
+        dataSignal.Operation = (ASAM.HILAPI.Interfaces.Common.Signal.Enum.OperationTypes)value;
       }
     }
 

@@ -1,6 +1,5 @@
 using ASAM.HILAPI.Interfaces.Common.ValueContainer;
 
-using torneTec.SignalEditor.ViewLibrary.Graphics;
 using torneTec.Visualization.PropertyGrid;
 
 namespace torneTec.SignalEditor.ViewLibrary

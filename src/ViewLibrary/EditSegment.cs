@@ -225,7 +225,7 @@ namespace torneTec.SignalEditor.ViewLibrary
             {
                 // Exceptions are reported as internal errors and not rethrown, so the property
                 // grid never sees the failure.
-                torneTec.Common.Message.MessageAdapter.Instance.SendInternalError(exp.ToString());
+                MessageAdapter.Instance.SendInternalError(exp.ToString());
                 }
         }
 

@@ -5,7 +5,6 @@ using ASAM.HILAPI.Interfaces.Common.Signal;
 using ASAM.HILAPI.Interfaces.Common.Signal.Enum;
 using ASAM.HILAPI.Interfaces.Common.ValueContainer;
 
-using torneTec.SignalEditor.ViewLibrary.Graphics;
 using torneTec.Visualization.PropertyGrid;
 
 namespace torneTec.SignalEditor.ViewLibrary

@@ -75,7 +75,7 @@ namespace torneTec.SignalEditor.ViewLibrary
         /// <summary>
         /// Gets or sets the duration.
         /// </summary>
-        [Editor(typeof(UISymbolEditor), typeof(EditSineSegment))]
+        [Editor(typeof(UISymbolEditor), typeof(System.Drawing.Design.UITypeEditor))]
         [LocalizableDisplayName("IDS_Display_Name_Segment_Duration", "torneTec.SignalEditor.ViewLibrary.Resources", "torneTec.SignalEditor.ViewLibrary")]
         [LocalizableDescription("IDS_Description_Segment_Duration", "torneTec.SignalEditor.ViewLibrary.Resources", "torneTec.SignalEditor.ViewLibrary")]
         [SortOrder(10)]
@@ -98,7 +98,7 @@ namespace torneTec.SignalEditor.ViewLibrary
         /// </summary>
         [LocalizableDisplayName("IDS_Display_Name_Segment_Offset", "torneTec.SignalEditor.ViewLibrary.Resources", "torneTec.SignalEditor.ViewLibrary")]
         [LocalizableDescription("IDS_Description_Segment_Offset", "torneTec.SignalEditor.ViewLibrary.Resources", "torneTec.SignalEditor.ViewLibrary")]
-        [Editor(typeof(UISymbolEditor), typeof(EditSineSegment))]
+        [Editor(typeof(UISymbolEditor), typeof(System.Drawing.Design.UITypeEditor))]
         [SortOrder(9)]
         [Browsable(true)]
         [CategoryParameter]
@@ -117,7 +117,7 @@ namespace torneTec.SignalEditor.ViewLibrary
         /// </summary>
         [LocalizableDisplayName("IDS_Display_Name_Segment_Period", "torneTec.SignalEditor.ViewLibrary.Resources", "torneTec.SignalEditor.ViewLibrary")]
         [LocalizableDescription("IDS_Description_Segment_Period", "torneTec.SignalEditor.ViewLibrary.Resources", "torneTec.SignalEditor.ViewLibrary")]
-        [Editor(typeof(UISymbolEditor), typeof(EditSineSegment))]
+        [Editor(typeof(UISymbolEditor), typeof(System.Drawing.Design.UITypeEditor))]
         [SortOrder(8)]
         [Browsable(true)]
         [CategoryParameter]
@@ -136,7 +136,7 @@ namespace torneTec.SignalEditor.ViewLibrary
         /// </summary>
         [LocalizableDisplayName("IDS_Display_Name_Segment_Amplitude", "torneTec.SignalEditor.ViewLibrary.Resources", "torneTec.SignalEditor.ViewLibrary")]
         [LocalizableDescription("IDS_Description_Segment_Amplitude", "torneTec.SignalEditor.ViewLibrary.Resources", "torneTec.SignalEditor.ViewLibrary")]
-        [Editor(typeof(UISymbolEditor), typeof(EditSineSegment))]
+        [Editor(typeof(UISymbolEditor), typeof(System.Drawing.Design.UITypeEditor))]
         [SortOrder(7)]
         [Browsable(true)]
         [CategoryParameter]
@@ -155,7 +155,7 @@ namespace torneTec.SignalEditor.ViewLibrary
         /// </summary>
         [LocalizableDisplayName("IDS_Display_Name_Segment_Phase", "torneTec.SignalEditor.ViewLibrary.Resources", "torneTec.SignalEditor.ViewLibrary")]
         [LocalizableDescription("IDS_Description_Segment_Phase", "torneTec.SignalEditor.ViewLibrary.Resources", "torneTec.SignalEditor.ViewLibrary")]
-        [Editor(typeof(UISymbolEditor), typeof(EditSineSegment))]
+        [Editor(typeof(UISymbolEditor), typeof(System.Drawing.Design.UITypeEditor))]
         [SortOrder(6)]
         [Browsable(true)]
         [CategoryParameter]

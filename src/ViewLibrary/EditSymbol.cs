@@ -4,7 +4,6 @@ using System.ComponentModel;
 using ASAM.HILAPI.Interfaces.Common.Symbol;
 using ASAM.HILAPI.Interfaces.Common.ValueContainer;
 
-using torneTec.SignalEditor.ViewLibrary.Graphics;
 using torneTec.Visualization.PropertyGrid;
 
 using torneTec.SignalEditor.Messages;

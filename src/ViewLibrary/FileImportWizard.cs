@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Windows.Forms;
 using torneTec.Common.Types.Wizard;
-using torneTec.Common.Types.Wizard.WizardPages;
 
 namespace torneTec.SignalEditor.ViewLibrary
 {

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using ZedGraph;
-using torneTec.SignalEditor.GlobalTypes;
 using ASAM.HILAPI.Interfaces.Common.Signal;
 
 namespace torneTec.SignalEditor.ViewLibrary

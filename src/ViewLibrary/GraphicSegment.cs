@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using ZedGraph;
 using ASAM.HILAPI.Interfaces.Common.Signal;
 using System.Drawing;
-using torneTec.SignalEditor.GlobalTypes;
 using System.Windows.Forms;
 using System.Drawing.Drawing2D;
 
@@ -102,8 +101,8 @@ namespace torneTec.SignalEditor.ViewLibrary
                 new Fill(Color.White, Color.LightSteelBlue, 45F);
             if (this.segmentBox == null)
             {
-                // Only operator point segments show text inside their box.
-                bool showText = (DataSegment.SegmentType == HILAPI.torneTec.Extensions.ExtendedSegmentTypes.OperatorPoint);
+                // Only signal-value segments show text inside their box.
+                bool showText = (DataSegment.SegmentType == HILAPI.torneTec.Extensions.ExtendedSegmentTypes.SignalValue);
                 this.segmentBox = new SegmentBox(this, x, width, bgFill, showText);
             }
             else

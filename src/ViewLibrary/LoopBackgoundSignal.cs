@@ -14,7 +14,7 @@ namespace torneTec.SignalEditor.ViewLibrary
             // if the y axis is 0 to 1; clipping keeps it inside the chart.
             Location = new Location(x1, 0, width, 1, CoordType.AxisXYScale, AlignH.Left, AlignV.Bottom);
             Fill = new Fill(Color.FromArgb(230, 239, 230));
-            ZOrder = ZOrder.E_BehindGrid;
+            ZOrder = ZOrder.F_BehindGrid;
             IsClippedToChartRect = true;
         }
 

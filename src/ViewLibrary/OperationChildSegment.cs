@@ -3,7 +3,6 @@ using HILAPI.torneTec.Extensions;
 using System.Drawing;
 using ZedGraph;
 using System.Windows.Forms;
-using torneTec.Common.Message;
 
 namespace torneTec.SignalEditor.ViewLibrary
 {

@@ -5,8 +5,6 @@ using System.Drawing.Design;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using System.Windows.Forms.Design;
-using ASAM.HILAPI.Interfaces.Common.Timing;
-using torneTec.Common.System.Util;
 using torneTec.Visualization;
 using torneTec.Visualization.PropertyGrid;
 using HILAPI.torneTec.Extensions;

@@ -1,8 +1,6 @@
 using System;
 using ASAM.HILAPI.Interfaces.Common.Signal;
-using ASAM.HILAPI.Interfaces.Common.Error;
 using torneTec.Common.Automation;
-using ASAM.HILAPI.Implementation.Common.Error;
 using HILAPI.torneTec.MAPort.Error;
 
 

@@ -1536,7 +1536,7 @@ namespace torneTec.SignalEditor.ViewLibrary {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Ramp.
+        ///   Looks up a localized string similar to Ramp Slope.
         /// </summary>
         internal static string IDS_Segment_RampSlope {
             // This holds the same neutral text as IDS_Segment_Ramp. Both names exist as separate
@@ -1718,7 +1718,7 @@ namespace torneTec.SignalEditor.ViewLibrary {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Operation.
+        ///   Looks up a localized string similar to Operation Signal.
         /// </summary>
         internal static string IDS_Tool_OperationSignal {
             get {
@@ -1736,7 +1736,7 @@ namespace torneTec.SignalEditor.ViewLibrary {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Signal.
+        ///   Looks up a localized string similar to Segment Signal.
         /// </summary>
         internal static string IDS_Tool_SegmentSignal {
             get {

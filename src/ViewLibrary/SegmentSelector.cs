@@ -38,18 +38,18 @@ namespace torneTec.SignalEditor.ViewLibrary {
 
 
             // The node order here is the order the segment types appear in the toolbox.
-            this.CreateNode(HILAPI.torneTec.Extensions.ExtendedSegmentTypes.FFT, segmentNode);
-            this.CreateNode(HILAPI.torneTec.Extensions.ExtendedSegmentTypes.DigitalPulse, segmentNode);
-            this.CreateNode(HILAPI.torneTec.Extensions.ExtendedSegmentTypes.DigitalSweep, segmentNode);
-            this.CreateNode(HILAPI.torneTec.Extensions.ExtendedSegmentTypes.HoldValue, segmentNode);
-            this.CreateNode(HILAPI.torneTec.Extensions.ExtendedSegmentTypes.PayLoad, segmentNode);
-            this.CreateNode(HILAPI.torneTec.Extensions.ExtendedSegmentTypes.Delay, segmentNode);
+            this.CreateNode(HILAPI.torneTec.Extensions.ExtendedSegmentTypes.Const, segmentNode);
             this.CreateNode(HILAPI.torneTec.Extensions.ExtendedSegmentTypes.Ramp, segmentNode);
-            this.CreateNode(HILAPI.torneTec.Extensions.ExtendedSegmentTypes.Formula, segmentNode);
-            this.CreateNode(HILAPI.torneTec.Extensions.ExtendedSegmentTypes.Sinusoidal, segmentNode);
-            this.CreateNode(HILAPI.torneTec.Extensions.ExtendedSegmentTypes.State, segmentNode);
-            this.CreateNode(HILAPI.torneTec.Extensions.ExtendedSegmentTypes.Block, segmentNode);
-            this.CreateNode(HILAPI.torneTec.Extensions.ExtendedSegmentTypes.PPC, segmentNode);
+            this.CreateNode(HILAPI.torneTec.Extensions.ExtendedSegmentTypes.RampSlope, segmentNode);
+            this.CreateNode(HILAPI.torneTec.Extensions.ExtendedSegmentTypes.Sin, segmentNode);
+            this.CreateNode(HILAPI.torneTec.Extensions.ExtendedSegmentTypes.Saw, segmentNode);
+            this.CreateNode(HILAPI.torneTec.Extensions.ExtendedSegmentTypes.Exp, segmentNode);
+            this.CreateNode(HILAPI.torneTec.Extensions.ExtendedSegmentTypes.Idle, segmentNode);
+            this.CreateNode(HILAPI.torneTec.Extensions.ExtendedSegmentTypes.Pulse, segmentNode);
+            this.CreateNode(HILAPI.torneTec.Extensions.ExtendedSegmentTypes.Noise, segmentNode);
+            this.CreateNode(HILAPI.torneTec.Extensions.ExtendedSegmentTypes.SignalValue, segmentNode);
+            this.CreateNode(HILAPI.torneTec.Extensions.ExtendedSegmentTypes.Operation, segmentNode);
+            this.CreateNode(HILAPI.torneTec.Extensions.ExtendedSegmentTypes.Loop, segmentNode);
             signalNode.Expand();
             segmentNode.Expand();
         }

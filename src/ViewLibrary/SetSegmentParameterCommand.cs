@@ -1,6 +1,5 @@
 using System;
 using ASAM.HILAPI.Interfaces.Common.Signal;
-using ASAM.HILAPI.Implementation.Common.Error;
 using torneTec.Common.Automation;
 using HILAPI.torneTec.MAPort.Error;
 using System.Reflection;

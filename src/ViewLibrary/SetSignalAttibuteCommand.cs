@@ -1,7 +1,6 @@
 using System;
 using ASAM.HILAPI.Interfaces.Common.Signal;
 using torneTec.Common.Automation;
-using ASAM.HILAPI.Implementation.Common.Error;
 using HILAPI.torneTec.MAPort.Error;
 using HILAPI.torneTec.Extensions;
 

@@ -1,7 +1,6 @@
 using ASAM.HILAPI.Interfaces.Common.Signal;
 using torneTec.Common.Automation;
 using HILAPI.torneTec.MAPort.Error;
-using ASAM.HILAPI.Implementation.Common.Error;
 
 
 namespace torneTec.SignalEditor.ViewLibrary

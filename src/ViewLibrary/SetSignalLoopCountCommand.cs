@@ -1,6 +1,5 @@
 using System;
 using HILAPI.torneTec.Extensions;
-using ASAM.HILAPI.Implementation.Common.Error;
 using torneTec.Common.Automation;
 using HILAPI.torneTec.MAPort.Error;
 

@@ -8,8 +8,6 @@ using System.Windows.Forms;
 using ASAM.HILAPI.Interfaces.Common.Signal;
 using ZedGraph;
 using HILAPI.torneTec.Extensions;
-using DataSigInfoStructures;
-using SignalEditorAPIMessages;
 using ASAM.HILAPI.Interfaces.Common.Signal.Enum;
 
 
@@ -247,6 +245,7 @@ namespace torneTec.SignalEditor.ViewLibrary
 			MouseDown += GraphicSignalDescription_MouseDown;
 			MouseUp += GraphicSignalDescription_MouseUp;
 			MouseMove += GraphicSignalDescription_MouseMove;
+			MouseWheel += GraphicSignalDescription_MouseWheel;
             KeyDown += SignalDescriptionControl_Key;
 
 			// Register drag and drop handler
@@ -963,7 +962,7 @@ namespace torneTec.SignalEditor.ViewLibrary
 			}
 			else if (ViewController.Instance.ViewDragData.DragDataType == DragData.DragDataTypes.SignalValue)
 			{
-				ISignalSegment newSegment = ViewHelper.CreateDefaultValueSegment(ExtendedSegmentTypes.SegmentValue, OperationTypes.Replace);
+				ISignalSegment newSegment = ViewHelper.CreateDefaultValueSegment(ExtendedSegmentTypes.SignalValue, OperationTypes.Replace);
 				ViewHelper.AddSignalValueFromDropObject(newSegment, e.Data);
 				signalsList.Add(newSegment);
 			}
@@ -1482,6 +1481,13 @@ namespace torneTec.SignalEditor.ViewLibrary
 		}
 
 		#endregion
+
+		// The wheel zooms around the mouse position while the zoom key is held
+		private void GraphicSignalDescription_MouseWheel(object sender, MouseEventArgs e)
+		{
+			if (Control.ModifierKeys == ViewHelper.ZoomKey)
+				ZoomPane(SignalPane, 1 + ZoomStepFraction * e.Delta / 120.0, new PointF(e.X, e.Y), true, true);
+		}
 
         // Zoom when mouse wheel was rotated
         protected void ZoomPane( GraphPane pane, double zoomFraction, PointF centerPt, bool isZoomOnCenter, bool isRefresh)

@@ -1,7 +1,6 @@
 using ASAM.HILAPI.Interfaces.Common.Signal;
 using ASAM.HILAPI.Interfaces.Common.Symbol;
 using ASAM.HILAPI.Interfaces.MAPort.Stimulus;
-using torneTec.Signal.Editor.Utilities;
 using HILAPI.torneTec.Extensions;
 using System;
 using System.Collections.Generic;
@@ -704,11 +703,9 @@ namespace torneTec.SignalEditor.ViewLibrary
         {
             if (this.signalGenerator != null)
             {
-                Dictionary<string, string> assignments = signalGenerator.Assignments;
-
-                // Only a "Link" change with a string parameter, for this generator's assignments,
-                // updates a row. The string names the signal to update.
-                if (assignments == item && paramName == "Link" && param is string)
+                // Only a "Link" change with a string parameter, for this generator, updates a
+                // row. The string names the signal to update.
+                if (signalGenerator == item && paramName == "Link" && param is string)
                 {
                     string link = (string)param;
                     

@@ -4,13 +4,7 @@ using System.Collections;
 using ASAM.HILAPI.Interfaces.Common.Signal;
 using System.Drawing;
 using System.Windows.Forms;
-using ASAM.HILAPI.Implementation.Common.Signal;
-using ASAM.HILAPI.Interfaces.Common.General;
 using HILAPI.torneTec.Extensions;
-using ASAM.HILAPI.Interfaces.Error;
-using ASAM.HILAPI.Interfaces.Common.Navigation;
-using ASAM.HILAPI.Interfaces.Stimulus.Project;
-using ASAM.HILAPI.MessageHandler.Services;
 
 namespace torneTec.SignalEditor.ViewLibrary
 {
@@ -649,7 +643,7 @@ namespace torneTec.SignalEditor.ViewLibrary
             {
                 foreach (ISignalSegment segment in savedSegmentList)
                 {
-                    ExtendedSegmentTypes type = segment.Type;
+                    ExtendedSegmentTypes type = ((IDSSignalSegment)segment).SegmentType;
                     hasLoopSegm |= (type == ExtendedSegmentTypes.Loop);
                     hasOperSegm |= (type == ExtendedSegmentTypes.Operation);  
                 }

@@ -8,8 +8,6 @@ using System.Drawing.Drawing2D;
 using System.IO;
 using System.Windows.Forms;
 using System.Windows.Forms.Design;
-using ASAM.HILAPI.Interfaces.Common.Timing;
-using torneTec.Common.System.Util;
 using HILAPI.torneTec.Extensions;
 using torneTec.Visualization;
 
@@ -419,12 +417,12 @@ namespace torneTec.SignalEditor.ViewLibrary
         {
             if (ContainsOneOf(newName, INVALID_CHARS) || newName == "" || newName == " ")
             {
-                Messages.MessageAdapter.Instance.SendMessage(new E_RENAME_INVALID_CHARS());
+                MessageAdapter.Instance.SendMessage(new E_RENAME_INVALID_CHARS());
                 return false;
             }
             if (Path.GetDirectoryName(fileName).Length + 2 * newName.Length + 6 > 259)
             {
-                Messages.MessageAdapter.Instance.SendMessage(new E_RENAME_MAXCHARS());
+                MessageAdapter.Instance.SendMessage(new E_RENAME_MAXCHARS());
 
                 return false;
             }

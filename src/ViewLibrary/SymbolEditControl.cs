@@ -488,7 +488,7 @@ namespace torneTec.SignalEditor.ViewLibrary
 
                 // Without a defined range the designer limits stay, which are decimal's full
                 // range.
-                ASAM.HILAPI.Interfaces.Common.AllowedRange range = editSymbol.AllowedRange;
+                AllowedRange range = editSymbol.AllowedRange;
 				if(range.IsDefined)
 					{
                         // A bound beyond decimal's range makes Convert.ToDecimal throw

@@ -1,8 +1,6 @@
 using System.Drawing;
 using System.Windows.Forms;
 using ASAM.HILAPI.Interfaces.Common.Symbol;
-using ASAM.HILAPI.Interfaces.Common.Stimulus;
-using ASAM.HILAPI.Common.Symbol;
 using ZedGraph;
 using ASAM.HILAPI.Interfaces.Common;
 

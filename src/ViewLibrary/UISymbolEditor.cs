@@ -3,7 +3,6 @@ using System.Windows.Forms;
 
 using torneTec.SignalEditor.ViewLibrary;
 using torneTec.SignalEditor.Messages;
-using torneTec.SignalEditor.ViewLibrary.Graphics;
 
 namespace torneTec.SignalEditor.ViewLibrary
 {

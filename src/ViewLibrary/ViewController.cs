@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using torneTec.SignalEditor.ViewLibrary.Interfaces;
 using torneTec.SignalEditor.ViewLibrary;
 using HILAPI.torneTec.Extensions;
 

@@ -893,7 +893,7 @@ namespace torneTec.SignalEditor.ViewLibrary
                 return helpId;
 
             case ExtendedSegmentTypes.Exp:
-                helpId = 578817003L;
+                helpId = 578817004L;
                 return helpId;
 
             case ExtendedSegmentTypes.Idle:
