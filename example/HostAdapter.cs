@@ -35,6 +35,7 @@ namespace SignalEditorExample
     public class HostAdapter : IAdapter, IProperties, IData, ICheckFeature, IHelpAccess
     {
         private readonly PropertyGrid grid;
+        private readonly SelectionDescriptor gridSelection;
         private readonly ISignalGenerator generator;
         private readonly Dictionary<string, HostVariable> variables = new Dictionary<string, HostVariable>();
 
@@ -45,6 +46,7 @@ namespace SignalEditorExample
         public HostAdapter(PropertyGrid grid, ISignalGenerator generator, IEnumerable<HostVariable> browser)
         {
             this.grid = grid;
+            this.gridSelection = new SelectionDescriptor(grid);
             this.generator = generator;
             foreach (HostVariable variable in browser)
             {
@@ -61,7 +63,7 @@ namespace SignalEditorExample
 
         public void SelectObjects(object[] selection)
         {
-            grid.SelectedObjects = selection;
+            gridSelection.Show(selection);
         }
 
         void IProperties.BringToFront()
@@ -76,7 +78,7 @@ namespace SignalEditorExample
 
         public void ShutDown()
         {
-            grid.SelectedObjects = new object[0];
+            gridSelection.Show(null);
         }
 
         #endregion

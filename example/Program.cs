@@ -53,6 +53,12 @@ namespace SignalEditorExample
             Controls.Add(Grid);
             Controls.Add(Toolbox);
 
+            // Mono's Invalidate(true) reaches only the direct children; the rows lie deeper.
+            SetControl.Invalidated += delegate
+            {
+                foreach (SignalDescriptionControl row in SetControl.SignalDict.Values)
+                    row.Invalidate();
+            };
             SetControl.SignalGenerator = Generator;
             SetControl.Init();
             SetControl.ShowSignalDescriptionSet();
@@ -94,7 +100,7 @@ namespace SignalEditorExample
 
             IOperationSignalDescription sum = (IOperationSignalDescription)model.CreateOperationSignal("Signal_4");
             sum.LeftSignal = basic;
-            sum.RightSignal = more;
+            sum.RightSignal = nested;
             set.Add(sum);
         }
 

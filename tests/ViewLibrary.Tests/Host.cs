@@ -1,0 +1,158 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing.Design;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using ASAM.HILAPI.Interfaces.Common.Signal;
+using HILAPI.torneTec.Extensions;
+using SignalEditorExample;
+using torneTec.Common.MessageHandler;
+using torneTec.Common.MessageHandler.DotNetAdapter;
+using torneTec.SignalEditor.ViewLibrary;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace ViewLibrary.Tests
+{
+    /// <summary>
+    /// Runs the tests on one UI thread with a message loop, each on a new host example window.
+    /// </summary>
+    public static class Host
+    {
+        private static Form loop;
+
+        static Host()
+        {
+            ManualResetEvent ready = new ManualResetEvent(false);
+            Form window = null;
+            Thread thread = new Thread(() =>
+            {
+                window = new Form();
+                // The handle binds Invoke to this thread before anything is invoked.
+                window.Handle.ToString();
+                ready.Set();
+                Application.Run();
+            });
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.IsBackground = true;
+            thread.Start();
+            ready.WaitOne();
+            loop = window;
+        }
+
+        /// <summary>Runs the test on the UI thread with a new example window shown.</summary>
+        public static void Run(Action<HostForm> test)
+        {
+            Exception failure = null;
+            loop.Invoke((Action)(() =>
+            {
+                HostForm form = new HostForm();
+                try
+                {
+                    MessageHandlerBase.Submitted.Clear();
+                    form.Show();
+                    Application.DoEvents();
+                    test(form);
+                }
+                catch (Exception e)
+                {
+                    failure = e;
+                }
+                finally
+                {
+                    form.Close();
+                    MessageHandlerBase.Answer = null;
+                    // ShutDown ends the library for good; the next test starts it as a new host would.
+                    foreach (Type single in new[] { typeof(ViewController), typeof(CurrentContext), typeof(CommandManager), typeof(MessageAdapter), typeof(STAHelper) })
+                        single.GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+                }
+            }));
+            if (failure != null)
+                throw new Exception(failure.Message, failure);
+        }
+
+        public static SignalDescriptionControl Row(this HostForm form, string name)
+        {
+            return form.SetControl.SignalDict[form.Generator.SignalDescriptionSet.GetByName(name)];
+        }
+
+        public static IDSSegmentSignalDescription Signal(this HostForm form, string name)
+        {
+            return (IDSSegmentSignalDescription)form.Generator.SignalDescriptionSet.GetByName(name);
+        }
+
+        /// <summary>Edits a property of what the grid shows through its editor, as the user does.</summary>
+        public static void Edit(this HostForm form, string property, Action<Control> user)
+        {
+            PropertyDescriptor descriptor = TypeDescriptor.GetProperties(form.Grid.SelectedObject)[property];
+            UITypeEditor editor = (UITypeEditor)descriptor.GetEditor(typeof(UITypeEditor));
+            EditorService service = new EditorService(user);
+            editor.EditValue(new GridContext(form.Grid.SelectedObject, descriptor), service, descriptor.GetValue(form.Grid.SelectedObject));
+        }
+
+        public static T Find<T>(this Control control, string name) where T : Control
+        {
+            return (T)control.Controls.Find(name, true)[0];
+        }
+
+        private class GridContext : ITypeDescriptorContext
+        {
+            public GridContext(object instance, PropertyDescriptor descriptor)
+            {
+                Instance = instance;
+                PropertyDescriptor = descriptor;
+            }
+
+            public object Instance { get; private set; }
+            public PropertyDescriptor PropertyDescriptor { get; private set; }
+            public IContainer Container { get { return null; } }
+            public void OnComponentChanged() { }
+            public bool OnComponentChanging() { return true; }
+            public object GetService(Type serviceType) { return null; }
+        }
+    }
+}
+
+namespace ViewLibrary.Tests
+{
+    /// <summary>
+    /// The grid's editor service: a drop-down or dialog is handed to the test's user, who works
+    /// its controls, instead of being shown.
+    /// </summary>
+    public class EditorService : System.Windows.Forms.Design.IWindowsFormsEditorService, IServiceProvider
+    {
+        private readonly Action<Control> user;
+
+        public EditorService(Action<Control> user)
+        {
+            this.user = user;
+        }
+
+        public object GetService(Type serviceType)
+        {
+            return serviceType == typeof(System.Windows.Forms.Design.IWindowsFormsEditorService) ? this : null;
+        }
+
+        public void DropDownControl(Control control)
+        {
+            user(control);
+        }
+
+        public void CloseDropDown()
+        {
+        }
+
+        public DialogResult ShowDialog(Form dialog)
+        {
+            dialog.Show();
+            user(dialog);
+            DialogResult result = dialog.DialogResult;
+            dialog.Hide();
+            return result;
+        }
+    }
+}
