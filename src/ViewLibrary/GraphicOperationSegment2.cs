@@ -188,8 +188,8 @@ namespace torneTec.SignalEditor.ViewLibrary
 
             bool blockRepresentation = (parentControl != null) ? parentControl.BlockRepresentation : false;
 
-            PointF posSegmentMin = signalPane.GeneralTransform(this.FirstXValue, 0, CoordType.XChartFractionYPaneFraction);
-            PointF posSegmentMax = signalPane.GeneralTransform(this.LastXValue, 1, CoordType.XChartFractionYPaneFraction);
+            PointF posSegmentMin = signalPane.GeneralTransform(this.FirstXValue, 0, CoordType.XScaleYChartFraction);
+            PointF posSegmentMax = signalPane.GeneralTransform(this.LastXValue, 1, CoordType.XScaleYChartFraction);
 
             RectangleF drawRect = signalPane.Chart.Rect;
 

@@ -83,7 +83,7 @@ namespace torneTec.SignalEditor.ViewLibrary
         {
             this.loopArea = loopArea;
 
-            Location = new Location(x1, 0, width, 1, CoordType.XChartFractionYPaneFraction,
+            Location = new Location(x1, 0, width, 1, CoordType.XScaleYChartFraction,
                 AlignH.Left, AlignV.Bottom);
 
             // A loop area gets a greyish green and any other area a light green.

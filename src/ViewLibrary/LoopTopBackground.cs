@@ -19,7 +19,7 @@ namespace torneTec.SignalEditor.ViewLibrary
         {
             // The box sits above the chart area, from Y = -1 up to Y = 0 in pane fraction, so it
             // is drawn outside the plot.
-            this.Location = new Location(x1, -1, width, 1, CoordType.XChartFractionYPaneFraction,
+            this.Location = new Location(x1, -1, width, 1, CoordType.XScaleYChartFraction,
                 AlignH.Left, AlignV.Bottom);
 
             Fill = new Fill(Color.FromArgb(234, 255, 234));

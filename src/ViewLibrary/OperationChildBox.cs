@@ -22,7 +22,7 @@ namespace torneTec.SignalEditor.ViewLibrary
         {
             // The width of 1 in chart fraction is only a placeholder; PointInBox and
             // GetBoundsRectangle replace it with a pixel width.
-            this.Location = new Location(x, y, 1, heigth, CoordType.XChartFractionYPaneFraction,
+            this.Location = new Location(x, y, 1, heigth, CoordType.XScaleYChartFraction,
                 AlignH.Left, AlignV.Top);
 
             this.ZOrder = ZOrder.D_BehindAxis;
@@ -40,7 +40,7 @@ namespace torneTec.SignalEditor.ViewLibrary
         /// </summary>
         public void SetValues(double x, double y, double height)
         {
-            this.Location = new Location(x, y, 1, height, CoordType.XChartFractionYPaneFraction,
+            this.Location = new Location(x, y, 1, height, CoordType.XScaleYChartFraction,
                 AlignH.Left, AlignV.Top);
         }
 
@@ -60,8 +60,8 @@ namespace torneTec.SignalEditor.ViewLibrary
 
             RectangleF boxRect = this._location.TransformRect(signalPane);
 
-            PointF posSegmentMin = signalPane.GeneralTransform(parentSegment.FirstXValue, 0, CoordType.XChartFractionYPaneFraction);
-            PointF posSegmentMax = signalPane.GeneralTransform(parentSegment.LastXValue, 1, CoordType.XChartFractionYPaneFraction);
+            PointF posSegmentMin = signalPane.GeneralTransform(parentSegment.FirstXValue, 0, CoordType.XScaleYChartFraction);
+            PointF posSegmentMax = signalPane.GeneralTransform(parentSegment.LastXValue, 1, CoordType.XScaleYChartFraction);
 
             // The box is cut to the segment's pixel width, so a short segment gets a narrower box.
             boxRect.Width = Math.Min(this.boxWidth, posSegmentMax.X - posSegmentMin.X);
@@ -110,8 +110,8 @@ namespace torneTec.SignalEditor.ViewLibrary
 
             RectangleF boxRect = this._location.TransformRect(signalPane);
 
-            PointF posSegmentMin = signalPane.GeneralTransform(parentSegment.FirstXValue, 0, CoordType.XChartFractionYPaneFraction);
-            PointF posSegmentMax = signalPane.GeneralTransform(parentSegment.LastXValue, 1, CoordType.XChartFractionYPaneFraction);
+            PointF posSegmentMin = signalPane.GeneralTransform(parentSegment.FirstXValue, 0, CoordType.XScaleYChartFraction);
+            PointF posSegmentMax = signalPane.GeneralTransform(parentSegment.LastXValue, 1, CoordType.XScaleYChartFraction);
 
             boxRect.Width = Math.Min(this.boxWidth, posSegmentMax.X - posSegmentMin.X);
 

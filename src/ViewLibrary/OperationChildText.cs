@@ -16,7 +16,7 @@ namespace torneTec.SignalEditor.ViewLibrary
 
         public OperationChildText(OperationChildSegment graphicChild, ISignalSegment dataSegment, double x, double y, string displayText)
         {
-            this.Location.CoordinateFrame = CoordType.XChartFractionYPaneFraction;
+            this.Location.CoordinateFrame = CoordType.XScaleYChartFraction;
             this.Location.AlignH = AlignH.Left;            
             this.Location.AlignV = AlignV.Bottom;
             Location.TopLeft = new PointF((float)x, (float)y);

@@ -30,7 +30,7 @@ namespace torneTec.SignalEditor.ViewLibrary
         {
             // The box covers the full pane height at the segment's X span, behind the grid, so
             // curves and grid stay on top.
-            this.Location = new Location(x1, 0, width, 1, CoordType.XChartFractionYPaneFraction,
+            this.Location = new Location(x1, 0, width, 1, CoordType.XScaleYChartFraction,
                 AlignH.Left, AlignV.Bottom);
 
             this.graphicSegment = graphicSegment;

@@ -79,7 +79,7 @@ namespace torneTec.SignalEditor.ViewLibrary
             IsClippedToChartRect = true;
 
             // Zero width and full pane height draw a vertical line at the insertion X.
-            Location = new Location(displayXPosition, 0, 0, 1, CoordType.XChartFractionYPaneFraction,
+            Location = new Location(displayXPosition, 0, 0, 1, CoordType.XScaleYChartFraction,
                 AlignH.Left, AlignV.Bottom);
             ZOrder = ZOrder.B_BehindLegend;
         }

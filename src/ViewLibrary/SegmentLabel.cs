@@ -13,7 +13,7 @@ namespace torneTec.SignalEditor.ViewLibrary
         public GraphicSegment graphicSegment;
 
         public SegmentLabel(GraphicSegment graphicSegment, double x, string displayText)
-            : base (displayText, x, 0, CoordType.XChartFractionYPaneFraction)
+            : base (displayText, x, 0, CoordType.XScaleYChartFraction)
         {
             this.graphicSegment = graphicSegment;
             this.ZOrder = ZOrder.B_BehindLegend;

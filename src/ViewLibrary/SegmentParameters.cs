@@ -16,7 +16,7 @@ namespace torneTec.SignalEditor.ViewLibrary
         /// The text is anchored at mid-height of the pane at the given X.
         /// </summary>
         public SegmentParameters(GraphicSegment graphicSegment, double x, string displayText, bool blockRepresentation)
-            : base(displayText, x, 0.5, CoordType.XChartFractionYPaneFraction, AlignH.Left, AlignV.Top)
+            : base(displayText, x, 0.5, CoordType.XScaleYChartFraction, AlignH.Left, AlignV.Top)
         {
             this.graphicSegment = graphicSegment;
             FontSpec.StringAlignment = StringAlignment.Near;            

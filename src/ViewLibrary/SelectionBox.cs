@@ -10,7 +10,7 @@ namespace torneTec.SignalEditor.ViewLibrary
         public SelectionBox(GraphicSegment graphicSegment, double x1, double width)
         {
             // Only the border is drawn, so the segment content stays visible through the frame.
-            this.Location = new Location(x1, 0, width, 1, CoordType.XChartFractionYPaneFraction,
+            this.Location = new Location(x1, 0, width, 1, CoordType.XScaleYChartFraction,
             AlignH.Left, AlignV.Top);
             this.Fill.IsVisible = false;
             this.Border.Width = 4;

@@ -16,7 +16,7 @@ namespace torneTec.SignalEditor.ViewLibrary
         {
             // The box starts at the bottom edge of the pane (Y = 1) and extends 0.2 pane fraction
             // downward, marking the segment's span on the axis.
-            this.Location = new Location(x1, 1, width, 0.2, CoordType.XChartFractionYPaneFraction,
+            this.Location = new Location(x1, 1, width, 0.2, CoordType.XScaleYChartFraction,
                 AlignH.Left, AlignV.Top);
 
             Border.IsVisible = false;
