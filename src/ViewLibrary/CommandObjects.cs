@@ -369,6 +369,7 @@ namespace torneTec.SignalEditor.ViewLibrary
 
         IDSSegmentSignalDescription signal;
         ISignalSegment segment;
+        int position;
 
         #endregion
 
@@ -393,8 +394,8 @@ namespace torneTec.SignalEditor.ViewLibrary
             try
             {
                 // Same pattern as AddSegmentCommand.Undo: the index is looked up first, and the
-                // returned segment is kept so that Undo can add it back.
-                segment = ((ISegmentSignalDescription)signal).RemoveByIndex(signal.IndexOf(segment));
+                // returned segment is kept so that Undo can insert it back at that index.
+                segment = ((ISegmentSignalDescription)signal).RemoveByIndex(position = signal.IndexOf(segment));
                 return true;
             }
             catch (HILAPI.torneTec.MAPort.Error.StimulusException ex)
@@ -415,7 +416,7 @@ namespace torneTec.SignalEditor.ViewLibrary
         {
             try
             {
-                ((ISegmentSignalDescription)signal).Add(segment);
+                ((ISegmentSignalDescription)signal).Insert(segment, position);
                 return true;
             }
             catch (HILAPI.torneTec.MAPort.Error.StimulusException ex)
