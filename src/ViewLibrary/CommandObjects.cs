@@ -214,6 +214,7 @@ namespace torneTec.SignalEditor.ViewLibrary
 
         private ISignalDescriptionSet signalSet;
         private ISignalDescription signal;
+        private int position;
 
         #endregion
 
@@ -238,8 +239,9 @@ namespace torneTec.SignalEditor.ViewLibrary
         {
             try
             {
-                // Only the name is used to remove; the signal object itself stays referenced by
-                // this command so that Undo can add it back.
+                // Only the name is used to remove; the signal object itself and its index stay
+                // referenced by this command so that Undo can insert it back there.
+                position = ((IDSSignalDescriptionSet)signalSet).IndexOf(signal);
                 signalSet.RemoveByName(signal.Name);
                 return true;
             }
@@ -261,8 +263,8 @@ namespace torneTec.SignalEditor.ViewLibrary
         {
             try
             {
-                // The same signal instance that Do removed is added back.
-                signalSet.Add(signal);
+                // The same signal instance that Do removed is inserted back.
+                signalSet.Insert(signal, position);
                 return true;
             }
             catch (HILAPI.torneTec.MAPort.Error.StimulusException ex)
