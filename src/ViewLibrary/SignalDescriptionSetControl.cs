@@ -823,6 +823,9 @@ namespace torneTec.SignalEditor.ViewLibrary
             {
                 isAdding = true;
                 AddSignal(item, position);
+                // The table puts a row added into an occupied cell at its end, so the rows are laid
+                // out again in set order, as after a delete.
+                Restore(null);
                 RefreshLayout();
                 isAdding = false;
             }
