@@ -1008,10 +1008,10 @@ namespace torneTec.SignalEditor.ViewLibrary
 			}
 			else
 			{
-				// insert on top
+				// insert on top: reversed at a fixed insertion point, in order when appended
 				for (int item = signalsList.Count - 1; item >= 0; item--)
 				{
-					DoAddSegment(signalsList[item], true, false);
+					DoAddSegment(signalsList[ViewController.Instance.ActInsertionPoint != null ? item : signalsList.Count - 1 - item], true, false);
 				}
 			}
 
@@ -2266,11 +2266,11 @@ namespace torneTec.SignalEditor.ViewLibrary
                 ISignalDescriptionSet actSignalSet = this.parentSignalSet;
                 ISignalDescriptionSet sourceSignalSet = selection.SavedSelectionControl.ParentSignalSet;
 
-				// Insert Saved selections
+				// Insert Saved selections: reversed at a fixed insertion point, in order when appended
 				for (int count = selection.SavedSegments.Count-1; count >= 0; count--)
 				{
 					// Each paste inserts a copy, so the saved segments can be pasted again.
-					ISignalSegment insertSegment = ViewController.Instance.StimulusAccess.CopySegment(selection.SavedSegments[count], false);
+					ISignalSegment insertSegment = ViewController.Instance.StimulusAccess.CopySegment(selection.SavedSegments[ViewController.Instance.ActInsertionPoint != null ? count : selection.SavedSegments.Count - 1 - count], false);
 					DoAddSegment(insertSegment, true, false);
 				}
 			}
