@@ -983,7 +983,8 @@ namespace torneTec.SignalEditor.ViewLibrary
 					IDSLoopSegment loopSegment = (IDSLoopSegment) target;
 					foreach (var item in signalsList)
 					{
-						ICommandObject addLoopCmd = new AddSegmentToLoopCommand(loopSegment, item, index);
+						// At a fixed index the next segment goes after the one before, so the order is kept.
+						ICommandObject addLoopCmd = new AddSegmentToLoopCommand(loopSegment, item, index < 0 ? index : index++);
 						addLoopCmd.Do();
 						CommandManager.Instance.AddUndoCommand(addLoopCmd);
 					}
