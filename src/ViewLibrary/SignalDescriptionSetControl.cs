@@ -1356,7 +1356,7 @@ namespace torneTec.SignalEditor.ViewLibrary
                     }
                     else
                     {
-                        DoInsertSignal(newSignal, insertionPosition, false);
+                        DoInsertSignal(newSignal, insertionPosition++, false);
                     }
                 }
             }
