@@ -1295,10 +1295,10 @@ namespace torneTec.SignalEditor.ViewLibrary
                 CurrentContext.Instance.Clear();
 
                 // The saved signals are inserted in reverse at a fixed position, so they end up in
-                // their original order.
+                // their original order; appended, they go in order.
                 for (int i = selection.SavedSignals.Count - 1; i >= 0; i--)
                 {
-                    ISignalDescription signal = selection.SavedSignals[i];
+                    ISignalDescription signal = selection.SavedSignals[insertionPosition > -1 ? i : selection.SavedSignals.Count - 1 - i];
 
                     //Check name conflict
                     if (signalDescriptionSet.Contains(signal.Name))
