@@ -632,6 +632,7 @@ namespace torneTec.SignalEditor.ViewLibrary
 
         IOperationSegment operationSegment;
         ISignalSegment newSegment;
+        ISignalSegment oldSegment;
         int position;
 
         #endregion
@@ -662,10 +663,12 @@ namespace torneTec.SignalEditor.ViewLibrary
                 // right child.
                 if (position == 0)
                 {
+                        oldSegment = operationSegment.LeftSegment;
                         operationSegment.LeftSegment = newSegment;
                 }
                 else
                 {
+                    oldSegment = operationSegment.RightSegment;
                     operationSegment.RightSegment = newSegment;
                 }
                 return true;
@@ -688,15 +691,15 @@ namespace torneTec.SignalEditor.ViewLibrary
         {
             try
             {
-                // Tested with the same rule as Do, so Undo clears the slot that Do filled. The
-                // child that held the slot before Do is not recorded.
+                // Tested with the same rule as Do, so Undo gives the slot that Do filled back the
+                // child that held it before Do.
                 if (position != 0)
                 {
-                    operationSegment.RightSegment = null;
+                    operationSegment.RightSegment = oldSegment;
                 }
                 else
                 {
-                    operationSegment.LeftSegment = null;
+                    operationSegment.LeftSegment = oldSegment;
                 }
                 return true;
             }
