@@ -214,6 +214,7 @@ namespace torneTec.SignalEditor.ViewLibrary
 
         private ISignalDescriptionSet signalSet;
         private ISignalDescription signal;
+        private int position;
 
         #endregion
 
@@ -238,8 +239,9 @@ namespace torneTec.SignalEditor.ViewLibrary
         {
             try
             {
-                // Only the name is used to remove; the signal object itself stays referenced by
-                // this command so that Undo can add it back.
+                // Only the name is used to remove; the signal object itself and its index stay
+                // referenced by this command so that Undo can insert it back there.
+                position = ((IDSSignalDescriptionSet)signalSet).IndexOf(signal);
                 signalSet.RemoveByName(signal.Name);
                 return true;
             }
@@ -261,8 +263,8 @@ namespace torneTec.SignalEditor.ViewLibrary
         {
             try
             {
-                // The same signal instance that Do removed is added back.
-                signalSet.Add(signal);
+                // The same signal instance that Do removed is inserted back.
+                signalSet.Insert(signal, position);
                 return true;
             }
             catch (HILAPI.torneTec.MAPort.Error.StimulusException ex)
@@ -369,6 +371,7 @@ namespace torneTec.SignalEditor.ViewLibrary
 
         IDSSegmentSignalDescription signal;
         ISignalSegment segment;
+        int position;
 
         #endregion
 
@@ -393,8 +396,8 @@ namespace torneTec.SignalEditor.ViewLibrary
             try
             {
                 // Same pattern as AddSegmentCommand.Undo: the index is looked up first, and the
-                // returned segment is kept so that Undo can add it back.
-                segment = ((ISegmentSignalDescription)signal).RemoveByIndex(signal.IndexOf(segment));
+                // returned segment is kept so that Undo can insert it back at that index.
+                segment = ((ISegmentSignalDescription)signal).RemoveByIndex(position = signal.IndexOf(segment));
                 return true;
             }
             catch (HILAPI.torneTec.MAPort.Error.StimulusException ex)
@@ -415,7 +418,7 @@ namespace torneTec.SignalEditor.ViewLibrary
         {
             try
             {
-                ((ISegmentSignalDescription)signal).Add(segment);
+                ((ISegmentSignalDescription)signal).Insert(segment, position);
                 return true;
             }
             catch (HILAPI.torneTec.MAPort.Error.StimulusException ex)
@@ -629,6 +632,7 @@ namespace torneTec.SignalEditor.ViewLibrary
 
         IOperationSegment operationSegment;
         ISignalSegment newSegment;
+        ISignalSegment oldSegment;
         int position;
 
         #endregion
@@ -659,10 +663,12 @@ namespace torneTec.SignalEditor.ViewLibrary
                 // right child.
                 if (position == 0)
                 {
+                        oldSegment = operationSegment.LeftSegment;
                         operationSegment.LeftSegment = newSegment;
                 }
                 else
                 {
+                    oldSegment = operationSegment.RightSegment;
                     operationSegment.RightSegment = newSegment;
                 }
                 return true;
@@ -685,15 +691,15 @@ namespace torneTec.SignalEditor.ViewLibrary
         {
             try
             {
-                // Tested with the same rule as Do, so Undo clears the slot that Do filled. The
-                // child that held the slot before Do is not recorded.
+                // Tested with the same rule as Do, so Undo gives the slot that Do filled back the
+                // child that held it before Do.
                 if (position != 0)
                 {
-                    operationSegment.RightSegment = null;
+                    operationSegment.RightSegment = oldSegment;
                 }
                 else
                 {
-                    operationSegment.LeftSegment = null;
+                    operationSegment.LeftSegment = oldSegment;
                 }
                 return true;
             }

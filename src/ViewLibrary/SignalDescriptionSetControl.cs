@@ -823,6 +823,9 @@ namespace torneTec.SignalEditor.ViewLibrary
             {
                 isAdding = true;
                 AddSignal(item, position);
+                // The table puts a row added into an occupied cell at its end, so the rows are laid
+                // out again in set order, as after a delete.
+                Restore(null);
                 RefreshLayout();
                 isAdding = false;
             }
@@ -1292,10 +1295,10 @@ namespace torneTec.SignalEditor.ViewLibrary
                 CurrentContext.Instance.Clear();
 
                 // The saved signals are inserted in reverse at a fixed position, so they end up in
-                // their original order.
+                // their original order; appended, they go in order.
                 for (int i = selection.SavedSignals.Count - 1; i >= 0; i--)
                 {
-                    ISignalDescription signal = selection.SavedSignals[i];
+                    ISignalDescription signal = selection.SavedSignals[insertionPosition > -1 ? i : selection.SavedSignals.Count - 1 - i];
 
                     //Check name conflict
                     if (signalDescriptionSet.Contains(signal.Name))
@@ -1353,7 +1356,7 @@ namespace torneTec.SignalEditor.ViewLibrary
                     }
                     else
                     {
-                        DoInsertSignal(newSignal, insertionPosition, false);
+                        DoInsertSignal(newSignal, insertionPosition++, false);
                     }
                 }
             }
