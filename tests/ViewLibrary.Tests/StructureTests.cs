@@ -343,9 +343,8 @@ namespace ViewLibrary.Tests
             {
                 string before = Snapshot(form);
                 ToolBox toolBox = form.Toolbox.Controls.OfType<ToolBox>().Single();
-                ToolBoxNode node = new ToolBoxNode("Const", toolBox.RootNode);
-                typeof(ToolBox).GetField("hotTrackElement", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(toolBox, node);
                 ViewController.Instance.IsDragging = true;
+                // No element is hot, so a drag past the gate fails here instead of waiting for the mouse.
                 Call(toolBox, "StartDrag");
                 Assert.True(ViewController.Instance.IsDragging); // StartDrag returned before it started a drag
 
