@@ -17,7 +17,7 @@ namespace torneTec.SignalEditor.ViewLibrary
         /// </summary>
         public LoopTopBackground(GraphicLoop graphicSegment, double x1, double width)
         {
-            // The box sits above the chart area, from Y = -1 up to Y = 0 in pane fraction, so it
+            // The box sits above the chart area, from Y = -1 up to Y = 0 in chart fraction, so it
             // is drawn outside the plot.
             this.Location = new Location(x1, -1, width, 1, CoordType.XScaleYChartFraction,
                 AlignH.Left, AlignV.Bottom);

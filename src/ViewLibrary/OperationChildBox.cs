@@ -20,7 +20,7 @@ namespace torneTec.SignalEditor.ViewLibrary
 
         public OperationChildBox(OperationChildSegment graphicChild, ISignalSegment dataSegment, double x, double y, double heigth)
         {
-            // The width of 1 in chart fraction is only a placeholder; PointInBox and
+            // The width of 1 on the X scale is only a placeholder; PointInBox and
             // GetBoundsRectangle replace it with a pixel width.
             this.Location = new Location(x, y, 1, heigth, CoordType.XScaleYChartFraction,
                 AlignH.Left, AlignV.Top);

@@ -28,7 +28,7 @@ namespace torneTec.SignalEditor.ViewLibrary
 
         public SegmentBox(GraphicSegment graphicSegment, double x1, double width, Fill boxFill, bool isDropArea)
         {
-            // The box covers the full pane height at the segment's X span, behind the grid, so
+            // The box covers the full chart height at the segment's X span, behind the grid, so
             // curves and grid stay on top.
             this.Location = new Location(x1, 0, width, 1, CoordType.XScaleYChartFraction,
                 AlignH.Left, AlignV.Bottom);

@@ -78,7 +78,7 @@ namespace torneTec.SignalEditor.ViewLibrary
             Line.Color = standardColor;
             IsClippedToChartRect = true;
 
-            // Zero width and full pane height draw a vertical line at the insertion X.
+            // Zero width and full chart height draw a vertical line at the insertion X.
             Location = new Location(displayXPosition, 0, 0, 1, CoordType.XScaleYChartFraction,
                 AlignH.Left, AlignV.Bottom);
             ZOrder = ZOrder.B_BehindLegend;
