@@ -8,8 +8,8 @@ using ASAM.HILAPI.Interfaces.Common;
 namespace torneTec.SignalEditor.ViewLibrary
 {
     /// <summary>
-    /// Chart-fraction image near the top right of a pane; a click runs its command on the pane's
-    /// parent control.
+    /// Image in the top margin of a pane, near the right end of its chart; a click runs its
+    /// command on the pane's parent control.
     /// </summary>
     public class TitleButton : ImageObj, IInteractiveSignal
     {
@@ -20,13 +20,13 @@ namespace torneTec.SignalEditor.ViewLibrary
         {
             this.Image = image;
             this.IsScaled = false;
-            // Chart fractions from 0 to 1; right-aligned at 0.95, so the image ends just short of
-            // the right edge.
+            // X in chart fractions, Y in pane fractions, from 0 to 1, so the image lies in the top
+            // margin above the chart; right-aligned at 0.95, so it ends just short of the right edge.
             this.Location.X = 0.95;
             this.Location.Y = 0.02;
             this.Location.Width = 0.03;
             this.Location.Height = 0.10;
-            this.Location.CoordinateFrame = CoordType.ChartFraction;
+            this.Location.CoordinateFrame = CoordType.XChartFractionYPaneFraction;
             this.Location.AlignV = AlignV.Top;
             this.Location.AlignH = AlignH.Right;
             this.accociatedPane = associatedPane;
