@@ -82,11 +82,12 @@ namespace torneTec.SignalEditor.ViewLibrary
         }
 
         /// <summary>
-        /// The command is only recorded here, not executed.
+        /// The command is only recorded here, not executed. A new command ends the redo history.
         /// </summary>
         internal void AddUndoCommand(ICommandObject cmd)
         {
             undoCommandStack.Push(cmd);
+            redoCommandStack.Clear();
         }
         internal void AddRedoCommand(ICommandObject cmd)
         {
