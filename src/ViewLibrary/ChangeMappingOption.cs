@@ -67,13 +67,11 @@ namespace torneTec.SignalEditor.ViewLibrary
             try
             {
                 IMappingOptions options = ViewController.Instance.StimulusAccess.GetMappingOptions(generator);
-                // When the option did not exist before, Undo does nothing, so an option added by
-                // Do is left in place.
+                // Remove precedes Add so restoring over the current value does not hit a
+                // duplicate name; an option that did not exist before is only removed.
+                options.Remove(name);
                 if (oldValue != null)
                 {
-                    // Remove precedes Add so restoring over the current value does not hit a
-                    // duplicate name.
-                    options.Remove(name);
                     options.Add(name, oldValue);
                 }
 
