@@ -18,6 +18,7 @@ namespace torneTec.SignalEditor.ViewLibrary
         string newValue;
         object newVariableObject;
         object oldVariableObject;
+        string oldVariableId;
 
 
         public ChangeMappingLinkCommand(ISignalGenerator generator, string name, string value, object variable)
@@ -56,6 +57,8 @@ namespace torneTec.SignalEditor.ViewLibrary
                     // The cast result is not checked, so a signal that is not IDSSignalDescription
                     // throws here after the link was already changed.
                     oldVariableObject = dsSignal.MappedVariable;
+                    oldVariableId = dsSignal.MappedVariableID;
+                    dsSignal.MappedVariableID = ViewController.Instance.Adapter.Data.GetVariableIDByObject(newVariableObject);
                     dsSignal.MappedVariable = newVariableObject;
                     ViewController.Instance.Adapter.Data.UpdateSignalNameByVariableMacros(dsSignal);
                 }
@@ -100,6 +103,7 @@ namespace torneTec.SignalEditor.ViewLibrary
                     dsSignal = generator.SignalDescriptionSet.GetByName(name) as IDSSignalDescription;
                     // oldVariableObject is only set if Do found the signal; otherwise it is null
                     // here.
+                    dsSignal.MappedVariableID = oldVariableId;
                     dsSignal.MappedVariable = oldVariableObject;
                     ViewController.Instance.Adapter.Data.UpdateSignalNameByVariableMacros(dsSignal);
                 }
