@@ -960,7 +960,7 @@ namespace torneTec.SignalEditor.ViewLibrary
 				}
 				signalsList = segmentSelection.SavedSegments;
 			}
-			else if (ViewController.Instance.ViewDragData.DragDataType == DragData.DragDataTypes.SignalValue)
+			else if (ViewController.Instance.ViewDragData.DragDataType == DragData.DragDataTypes.SignalValue && interactiveObject == null)
 			{
 				ISignalSegment newSegment = ViewHelper.CreateDefaultValueSegment(ExtendedSegmentTypes.SignalValue, OperationTypes.Replace);
 				ViewHelper.AddSignalValueFromDropObject(newSegment, e.Data);
