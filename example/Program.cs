@@ -110,6 +110,8 @@ namespace SignalEditorExample
                 CommandManager.Instance.Undo();
             else if (e.KeyData == (Keys.Control | Keys.Y))
                 CommandManager.Instance.Redo();
+            else if (e.KeyData == Keys.F1 && SetControl.ContainsFocus)
+                Adapter.DisplayHelp((int)SetControl.GetContextID(), Handle.ToInt32());
             base.OnKeyDown(e);
         }
 
