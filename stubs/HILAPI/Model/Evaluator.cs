@@ -183,45 +183,30 @@ namespace HILAPI.torneTec.Model
                 for (int i = 0; i < t.Length; i++)
                     y[i] = offset[i] + slope[i] * t[i];
             }
-            else if (segment is SineSegment)
+            else if (segment is WaveSegment)
             {
-                SineSegment sine = (SineSegment)segment;
-                double[] amplitude = Parameter(sine.Amplitude, "Amplitude", t);
-                double[] period = Parameter(sine.Period, "Period", t);
-                double[] phase = Parameter(sine.Phase, "Phase", t);
-                double[] offset = Parameter(sine.Offset, "Offset", t);
-                for (int i = 0; i < t.Length; i++)
-                    y[i] = offset[i] + amplitude[i] * Math.Sin(2 * Math.PI * (t[i] / period[i] + phase[i]));
-            }
-            else if (segment is SawSegment)
-            {
-                // Within each period (shifted by phase, in periods) the value rises from offset to
-                // offset + amplitude during the duty cycle and falls back during the rest.
-                SawSegment saw = (SawSegment)segment;
-                double[] amplitude = Parameter(saw.Amplitude, "Amplitude", t);
-                double[] period = Parameter(saw.Period, "Period", t);
-                double[] phase = Parameter(saw.Phase, "Phase", t);
-                double[] offset = Parameter(saw.Offset, "Offset", t);
-                double[] duty = Parameter(saw.DutyCycle, "DutyCycle", t);
+                WaveSegment wave = (WaveSegment)segment;
+                double[] amplitude = Parameter(wave.Amplitude, "Amplitude", t);
+                double[] period = Parameter(wave.Period, "Period", t);
+                double[] phase = Parameter(wave.Phase, "Phase", t);
+                double[] offset = Parameter(wave.Offset, "Offset", t);
+                SawSegment saw = segment as SawSegment;
+                PulseSegment pulse = segment as PulseSegment;
+                double[] duty = saw != null ? Parameter(saw.DutyCycle, "DutyCycle", t)
+                    : pulse != null ? Parameter(pulse.DutyCycle, "DutyCycle", t) : null;
                 for (int i = 0; i < t.Length; i++)
                 {
+                    // Saw and pulse: within each period (shifted by phase, in periods) the saw rises
+                    // from offset to offset + amplitude during the duty cycle and falls back during
+                    // the rest; the pulse is offset + amplitude during the duty cycle, else offset.
                     double f = Fraction(t[i] / period[i] + phase[i]);
-                    double rise = f < duty[i] ? f / duty[i] : (1 - f) / (1 - duty[i]);
-                    y[i] = offset[i] + amplitude[i] * rise;
+                    if (saw != null)
+                        y[i] = offset[i] + amplitude[i] * (f < duty[i] ? f / duty[i] : (1 - f) / (1 - duty[i]));
+                    else if (pulse != null)
+                        y[i] = offset[i] + (f < duty[i] ? amplitude[i] : 0);
+                    else
+                        y[i] = offset[i] + amplitude[i] * Math.Sin(2 * Math.PI * (t[i] / period[i] + phase[i]));
                 }
-            }
-            else if (segment is PulseSegment)
-            {
-                // Within each period (shifted by phase, in periods) the value is offset + amplitude
-                // during the duty cycle and offset during the rest.
-                PulseSegment pulse = (PulseSegment)segment;
-                double[] amplitude = Parameter(pulse.Amplitude, "Amplitude", t);
-                double[] period = Parameter(pulse.Period, "Period", t);
-                double[] phase = Parameter(pulse.Phase, "Phase", t);
-                double[] offset = Parameter(pulse.Offset, "Offset", t);
-                double[] duty = Parameter(pulse.DutyCycle, "DutyCycle", t);
-                for (int i = 0; i < t.Length; i++)
-                    y[i] = offset[i] + (Fraction(t[i] / period[i] + phase[i]) < duty[i] ? amplitude[i] : 0);
             }
             else if (segment is ExpSegment)
             {

@@ -162,10 +162,11 @@ namespace HILAPI.torneTec.Model
         public ISymbol Slope { get { return Get("Slope"); } set { Set("Slope", value); } }
     }
 
-    internal class SineSegment : ParameterSegment, ISineSegment
+    /// <summary>Sine, saw and pulse: a periodic wave of amplitude, period, phase (in periods) and offset.</summary>
+    internal abstract class WaveSegment : ParameterSegment
     {
-        public SineSegment(StimulusModel model, double duration, double amplitude, double period, double phase, double offset)
-            : base(model, SegmentTypes.Sine, ExtendedSegmentTypes.Sin, duration)
+        protected WaveSegment(StimulusModel model, SegmentTypes type, ExtendedSegmentTypes segmentType, double duration, double amplitude, double period, double phase, double offset)
+            : base(model, type, segmentType, duration)
         {
             Init("Amplitude", amplitude);
             Init("Period", period);
@@ -179,41 +180,33 @@ namespace HILAPI.torneTec.Model
         public ISymbol Offset { get { return Get("Offset"); } set { Set("Offset", value); } }
     }
 
-    internal class SawSegment : ParameterSegment, ISawSegment
+    internal class SineSegment : WaveSegment, ISineSegment
+    {
+        public SineSegment(StimulusModel model, double duration, double amplitude, double period, double phase, double offset)
+            : base(model, SegmentTypes.Sine, ExtendedSegmentTypes.Sin, duration, amplitude, period, phase, offset)
+        {
+        }
+    }
+
+    internal class SawSegment : WaveSegment, ISawSegment
     {
         public SawSegment(StimulusModel model, double duration, double amplitude, double period, double offset, double phase, double dutyCycle)
-            : base(model, SegmentTypes.Saw, ExtendedSegmentTypes.Saw, duration)
+            : base(model, SegmentTypes.Saw, ExtendedSegmentTypes.Saw, duration, amplitude, period, phase, offset)
         {
-            Init("Amplitude", amplitude);
-            Init("Period", period);
-            Init("Phase", phase);
-            Init("Offset", offset);
             Init("DutyCycle", dutyCycle);
         }
 
-        public ISymbol Amplitude { get { return Get("Amplitude"); } set { Set("Amplitude", value); } }
-        public ISymbol Period { get { return Get("Period"); } set { Set("Period", value); } }
-        public ISymbol Phase { get { return Get("Phase"); } set { Set("Phase", value); } }
-        public ISymbol Offset { get { return Get("Offset"); } set { Set("Offset", value); } }
         public ISymbol DutyCycle { get { return Get("DutyCycle"); } set { Set("DutyCycle", value); } }
     }
 
-    internal class PulseSegment : ParameterSegment, IPulseSegment
+    internal class PulseSegment : WaveSegment, IPulseSegment
     {
         public PulseSegment(StimulusModel model, double duration, double amplitude, double period, double offset, double dutyCycle, double phase)
-            : base(model, SegmentTypes.Pulse, ExtendedSegmentTypes.Pulse, duration)
+            : base(model, SegmentTypes.Pulse, ExtendedSegmentTypes.Pulse, duration, amplitude, period, phase, offset)
         {
-            Init("Amplitude", amplitude);
-            Init("Period", period);
-            Init("Phase", phase);
-            Init("Offset", offset);
             Init("DutyCycle", dutyCycle);
         }
 
-        public ISymbol Amplitude { get { return Get("Amplitude"); } set { Set("Amplitude", value); } }
-        public ISymbol Period { get { return Get("Period"); } set { Set("Period", value); } }
-        public ISymbol Phase { get { return Get("Phase"); } set { Set("Phase", value); } }
-        public ISymbol Offset { get { return Get("Offset"); } set { Set("Offset", value); } }
         public ISymbol DutyCycle { get { return Get("DutyCycle"); } set { Set("DutyCycle", value); } }
     }
 
