@@ -84,6 +84,11 @@ namespace torneTec.SignalEditor.ViewLibrary
     public int Pagevalue;
     #endregion
 
+    /// <summary>
+    /// Mono's managed scroll bar needs mouse up to end its auto-repeat and mouse moves to drag the thumb.
+    /// </summary>
+    private static readonly bool m_bIsMono = Type.GetType("Mono.Runtime") != null;
+
     public CustomScrollbar()
       : base()
     { }
@@ -160,7 +165,7 @@ namespace torneTec.SignalEditor.ViewLibrary
       }
 
       // To allow the base class message handling as the Base class has bug to handle left mouse up when capture is set
-      if (m.Msg == WM_LBUTTONUP)
+      if (m.Msg == WM_LBUTTONUP && !m_bIsMono)
       {
         // Don't pass it along
         return;
@@ -194,7 +199,8 @@ namespace torneTec.SignalEditor.ViewLibrary
         }
 
         // Don't pass it along
-        return;
+        if (!m_bIsMono)
+          return;
       }
 
       base.WndProc(ref m);

@@ -112,7 +112,8 @@ namespace torneTec.SignalEditor.ViewLibrary
                 if (sgProxy != null)
                 {
                     Box1.Items.AddRange(sgProxy.AvailableDevices);
-                    Box1.Height = Box1.PreferredHeight;
+                    // Mono's preferred height is one font height per item, less than an item.
+                    Box1.Height = Math.Max(Box1.PreferredHeight, Box1.ItemHeight * Box1.Items.Count);
                     edSvc.DropDownControl(Box1);
                 }
                 if (Box1.SelectedItem != null)

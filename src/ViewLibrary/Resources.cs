@@ -301,7 +301,7 @@ namespace torneTec.SignalEditor.ViewLibrary {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Operation.
+        ///   Looks up a localized string similar to Signal Operation.
         /// </summary>
         internal static string IDS_Category_Signal_Operation {
             get {

@@ -227,7 +227,8 @@ namespace torneTec.SignalEditor.ViewLibrary
 		public SignalDescriptionControl() { InitializeComponent();
             DoubleBuffered = true;
 		    SetStyle(ControlStyles.SupportsTransparentBackColor, true);
-			Dock = DockStyle.Fill;
+			// Top, not Fill: Mono's table leaves Fill-docked rows out of its scroll area.
+			Dock = DockStyle.Top;
 			// Leaves 20 pixels of width for the vertical scroll bar.
 			var rect = new Rectangle(0, 0, Size.Width - 20, Size.Height);
 			_masterPane = new MasterPane("", rect);

@@ -1124,6 +1124,7 @@ namespace torneTec.SignalEditor.ViewLibrary
             firstControl = signalDescriptionControl;
             this.SetScrollRangeFromData(signalDescriptionControl.MaxXValue, signalDescriptionControl.GetMinYAxisSpace(), false);
             this.Controls.Add(signalDescriptionControl);
+            signalDescriptionControl.Dock = DockStyle.Fill;
         }
 
         /// <summary>
@@ -1143,9 +1144,10 @@ namespace torneTec.SignalEditor.ViewLibrary
 
             
 
-            //Force the refresh
+            //Force the refresh; wide enough for the vertical scroll bar, else Mono gives the
+            //horizontal one a negative range and throws when it hides it again.
             tableLayoutPanel1.Height = 10;
-            tableLayoutPanel1.Width = 10;
+            tableLayoutPanel1.Width = 20;
 
             tableLayoutPanel1.Visible = true;
             for (int i = 0; i < count; i++)
@@ -1161,6 +1163,8 @@ namespace torneTec.SignalEditor.ViewLibrary
             }
 
             tableLayoutPanel1.Dock = DockStyle.Fill;
+            if (signalDescriptionControl != null)
+                signalDescriptionControl.Dock = DockStyle.Top;
 
             this.SetScrollRangeFromData(maxXValue, yAxisSpace, false);
         }
