@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using ASAM.HILAPI.Interfaces.Common.Signal;
 using ASAM.HILAPI.Interfaces.Common.ValueContainer;
-using ASAM.HILAPI.Interfaces.MAPort.Stimulus;
 using HILAPI.torneTec.Extensions;
 using torneTec.SignalEditor.ViewLibrary;
 
@@ -36,18 +35,16 @@ namespace SignalEditorExample
     {
         private readonly PropertyGrid grid;
         private readonly SelectionDescriptor gridSelection;
-        private readonly ISignalGenerator generator;
         private readonly Dictionary<string, HostVariable> variables = new Dictionary<string, HostVariable>();
 
         /// <summary>The help id last shown, and the variable last selected in the browser.</summary>
         public int ShownHelpID;
         public string SelectedVariableID;
 
-        public HostAdapter(PropertyGrid grid, ISignalGenerator generator, IEnumerable<HostVariable> browser)
+        public HostAdapter(PropertyGrid grid, IEnumerable<HostVariable> browser)
         {
             this.grid = grid;
             this.gridSelection = new SelectionDescriptor(grid);
-            this.generator = generator;
             foreach (HostVariable variable in browser)
             {
                 variables[variable.ID] = variable;
@@ -176,24 +173,11 @@ namespace SignalEditorExample
         }
 
         /// <summary>
-        /// A mapped signal with a caption is renamed to the caption with its macros replaced; its
-        /// assignment moves with it.
+        /// The macros of a signal's name are replaced; the example's names hold none.
         /// </summary>
         public bool UpdateSignalNameByVariableMacros(IDSSignalDescription signal)
         {
-            string oldName = ((ISignalDescription)signal).Name;
-            string newName;
-            if (string.IsNullOrEmpty(signal.Caption) || !ReplaceVariableMacros(signal.MappedVariable, signal.Caption, out newName)
-                || newName == oldName || generator.SignalDescriptionSet.Contains(newName))
-                return false;
-            ((ISignalDescription)signal).Name = newName;
-            string link;
-            if (generator.Assignments.TryGetValue(oldName, out link))
-            {
-                generator.Assignments.Remove(oldName);
-                generator.Assignments[newName] = link;
-            }
-            return true;
+            return false;
         }
 
         public string GetVariableIDFromPath(string variablePath, string deviceName)

@@ -38,7 +38,7 @@ namespace SignalEditorExample
             BuildStimulus(Model, Generator.SignalDescriptionSet);
 
             Grid = new PropertyGrid { Dock = DockStyle.Right, Width = 340 };
-            Adapter = new HostAdapter(Grid, Generator, new[]
+            Adapter = new HostAdapter(Grid, new[]
             {
                 new HostVariable("Model/Engine/Speed", "Platform"),
                 new HostVariable("Model/Engine/Torque", "Platform")
@@ -106,10 +106,15 @@ namespace SignalEditorExample
 
         protected override void OnKeyDown(KeyEventArgs e)
         {
-            if (e.KeyData == (Keys.Control | Keys.Z))
-                CommandManager.Instance.Undo();
-            else if (e.KeyData == (Keys.Control | Keys.Y))
-                CommandManager.Instance.Redo();
+            if (e.KeyData == (Keys.Control | Keys.Z) || e.KeyData == (Keys.Control | Keys.Y))
+            {
+                if (e.KeyData == (Keys.Control | Keys.Z))
+                    CommandManager.Instance.Undo();
+                else
+                    CommandManager.Instance.Redo();
+                // The grid shows the selection's values as they are now.
+                CurrentContext.Instance.ShowInPropertyGrid();
+            }
             else if (e.KeyData == Keys.F1 && SetControl.ContainsFocus)
                 Adapter.DisplayHelp((int)SetControl.GetContextID(), Handle.ToInt32());
             base.OnKeyDown(e);

@@ -91,13 +91,19 @@ namespace SignalEditorExample
             public override object GetValue(object component)
             {
                 object value = inner.GetValue(selection[0]);
-                return Array.TrueForAll(selection, o => Equals(inner.GetValue(o), value)) ? value : null;
+                return Array.TrueForAll(selection, o => Equals(Own(o).GetValue(o), value)) ? value : null;
             }
 
             public override void SetValue(object component, object value)
             {
                 foreach (object o in selection)
-                    inner.SetValue(o, value);
+                    Own(o).SetValue(o, value);
+            }
+
+            /// <summary>The object's own descriptor of this property: selected objects may differ in type.</summary>
+            private PropertyDescriptor Own(object o)
+            {
+                return TypeDescriptor.GetProperties(o)[inner.Name];
             }
 
             public override object GetEditor(Type editorBaseType)

@@ -101,7 +101,7 @@ namespace torneTec.SignalEditor.ViewLibrary
                 new Fill(Color.White, Color.LightSteelBlue, 45F);
             if (this.segmentBox == null)
             {
-                // Only signal-value segments show text inside their box.
+                // The box of a signal-value segment is the drop area for measurements.
                 bool showText = (DataSegment.SegmentType == HILAPI.torneTec.Extensions.ExtendedSegmentTypes.SignalValue);
                 this.segmentBox = new SegmentBox(this, x, width, bgFill, showText);
             }

@@ -1539,8 +1539,8 @@ namespace torneTec.SignalEditor.ViewLibrary {
         ///   Looks up a localized string similar to Ramp Slope.
         /// </summary>
         internal static string IDS_Segment_RampSlope {
-            // This holds the same neutral text as IDS_Segment_Ramp. Both names exist as separate
-            // keys, so a translation can tell them apart.
+            // Its text differs from IDS_Segment_Ramp's: the segment kinds are told apart by their
+            // names, in the toolbox and in the icon list.
             get {
                 return ResourceManager.GetString("IDS_Segment_RampSlope", resourceCulture);
             }

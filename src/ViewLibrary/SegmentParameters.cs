@@ -13,7 +13,7 @@ namespace torneTec.SignalEditor.ViewLibrary
         public GraphicSegment graphicSegment;
 
         /// <summary>
-        /// The text is anchored at mid-height of the pane at the given X.
+        /// The text is anchored at mid-height of the chart at the given X.
         /// </summary>
         public SegmentParameters(GraphicSegment graphicSegment, double x, string displayText, bool blockRepresentation)
             : base(displayText, x, 0.5, CoordType.XScaleYChartFraction, AlignH.Left, AlignV.Top)

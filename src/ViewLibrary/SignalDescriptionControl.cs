@@ -964,8 +964,8 @@ namespace torneTec.SignalEditor.ViewLibrary
 			else if (ViewController.Instance.ViewDragData.DragDataType == DragData.DragDataTypes.SignalValue && interactiveObject == null)
 			{
 				ISignalSegment newSegment = ViewHelper.CreateDefaultValueSegment(ExtendedSegmentTypes.SignalValue, OperationTypes.Replace);
-				ViewHelper.AddSignalValueFromDropObject(newSegment, e.Data);
-				signalsList.Add(newSegment);
+				if (ViewHelper.AddSignalValueFromDropObject(newSegment, e.Data))
+					signalsList.Add(newSegment);
 			}
 
 			// The selection is cleared before inserting, so the new segments are not mixed with

@@ -592,6 +592,7 @@ namespace torneTec.SignalEditor.ViewLibrary
                 foreach (var control in signalDict.Values)
                 {
                     control.UpdateSignal(false);
+                    control.Invalidate(true);
                 }
             }
         }

@@ -303,6 +303,7 @@ namespace torneTec.SignalEditor.ViewLibrary
                     #region Delete
                     case CommandIDs.Delete:
                         clipboardSignalSelection.RemoveSelectedObjects(false);
+                        CurrentContext.Instance.Clear();
                         break;
                     #endregion
 

@@ -14,7 +14,7 @@ namespace torneTec.SignalEditor.ViewLibrary
 
         public XAxisBox(GraphicSegment graphicSegment, double x1, double width)
         {
-            // The box starts at the bottom edge of the pane (Y = 1) and extends 0.2 pane fraction
+            // The box starts at the bottom edge of the chart (Y = 1) and extends 0.2 chart fraction
             // downward, marking the segment's span on the axis.
             this.Location = new Location(x1, 1, width, 0.2, CoordType.XScaleYChartFraction,
                 AlignH.Left, AlignV.Top);
