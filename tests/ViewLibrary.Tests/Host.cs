@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Drawing;
 using System.Drawing.Design;
 using System.Linq;
 using System.Reflection;
@@ -97,6 +98,42 @@ namespace ViewLibrary.Tests
         public static T Find<T>(this Control control, string name) where T : Control
         {
             return (T)control.Controls.Find(name, true)[0];
+        }
+
+        /// <summary>Calls a method of the target by reflection, also a non-public or inherited one.</summary>
+        public static void Call(object target, string method, params object[] args)
+        {
+            for (Type type = target.GetType(); type != null; type = type.BaseType)
+            {
+                MethodInfo found = type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                    .FirstOrDefault(m => m.Name == method && m.GetParameters().Length == args.Length);
+                if (found != null)
+                {
+                    found.Invoke(target, args);
+                    return;
+                }
+            }
+            throw new MissingMethodException(method);
+        }
+
+        /// <summary>
+        /// A drag begun behind the licence gate: the drag data the source would carry, filled by
+        /// ViewHelper.FillDragData as DragEnter fills it.
+        /// </summary>
+        public static DragEventArgs DragArgs(IDataObject data, int keyState, Point screen)
+        {
+            DragEventArgs e = new DragEventArgs(data, keyState, screen.X, screen.Y, DragDropEffects.All, DragDropEffects.None);
+            ViewHelper.FillDragData(e, null, null);
+            ViewController.Instance.IsDragging = true;
+            return e;
+        }
+
+        /// <summary>Drags the data over a point of the row and drops it there (key state 8 = Ctrl).</summary>
+        public static void Drop(SignalDescriptionControl row, IDataObject data, PointF at, int keyState = 0)
+        {
+            DragEventArgs e = DragArgs(data, keyState, row.PointToScreen(Point.Round(at)));
+            Call(row, "GraphicSignalDescription_DragOver", row, e);
+            Call(row, "SignalDescriptionControl_DragDrop", row, e);
         }
 
         private class GridContext : ITypeDescriptorContext

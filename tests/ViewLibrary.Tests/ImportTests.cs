@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -12,12 +13,28 @@ using Xunit;
 
 namespace ViewLibrary.Tests
 {
-    public class ImportTests
+    /// <summary>The temporary files that a test writes are deleted when it ends.</summary>
+    public class ImportTests : IDisposable
     {
-        /// <summary>A Level-5 MAT-file of 1xN double vectors.</summary>
-        private static string WriteMat(params object[] nameThenValues)
+        private readonly List<string> temporaryFiles = new List<string>();
+
+        public void Dispose()
+        {
+            foreach (string file in temporaryFiles)
+                File.Delete(file);
+        }
+
+        private string TemporaryFile()
         {
             string file = Path.Combine(Path.GetTempPath(), "import-" + Guid.NewGuid() + ".mat");
+            temporaryFiles.Add(file);
+            return file;
+        }
+
+        /// <summary>A Level-5 MAT-file of 1xN double vectors.</summary>
+        private string WriteMat(params object[] nameThenValues)
+        {
+            string file = TemporaryFile();
             using (BinaryWriter w = new BinaryWriter(File.Create(file)))
             {
                 w.Write(Encoding.ASCII.GetBytes("MATLAB 5.0 MAT-file".PadRight(116)));
@@ -41,9 +58,11 @@ namespace ViewLibrary.Tests
             return file;
         }
 
-        private static readonly string Vectors = WriteMat(
-            "t", new double[] { 0, 1, 2, 3 }, "y", new double[] { 4, 5, 6, 7 },
-            "short", new double[] { 1, 2 }, "back", new double[] { 0, 2, 1, 3 });
+        private string WriteVectors()
+        {
+            return WriteMat("t", new double[] { 0, 1, 2, 3 }, "y", new double[] { 4, 5, 6, 7 },
+                "short", new double[] { 1, 2 }, "back", new double[] { 0, 2, 1, 3 });
+        }
 
         /// <summary>
         /// Opens the wizard of the signal-value segment's SignalValue and imports the file through
@@ -76,7 +95,7 @@ namespace ViewLibrary.Tests
             });
         }
 
-        private static System.Collections.Generic.IEnumerable<Control> Controls(Control parent)
+        private static IEnumerable<Control> Controls(Control parent)
         {
             return parent.Controls.Cast<Control>().SelectMany(child => new[] { child }.Concat(Controls(child)));
         }
@@ -95,7 +114,7 @@ namespace ViewLibrary.Tests
             {
                 ISignalValueSegment segment = (ISignalValueSegment)form.Signal("Signal_2")[4];
                 ISignalValue before = segment.SignalValue;
-                Import(form, Vectors, (wizard, page) =>
+                Import(form, WriteVectors(), (wizard, page) =>
                 {
                     Choose(wizard, "t", "y");
                     wizard.Find<Button>("finishButton").PerformClick();
@@ -109,22 +128,21 @@ namespace ViewLibrary.Tests
         }
 
         [Theory]
-        [InlineData("t", "y", true)]
-        [InlineData("t", "short", false)]
-        [InlineData("back", "y", false)]
-        public void TheWizardFinishesOnlyWithAnAscendingTimeVectorAndDataOfItsLength(string time, string data, bool finish)
+        [InlineData("t", "short")]
+        [InlineData("back", "y")]
+        public void TheWizardFinishesOnlyWithAnAscendingTimeVectorAndDataOfItsLength(string time, string data)
         {
             Host.Run(form =>
             {
                 ISignalValue before = ((ISignalValueSegment)form.Signal("Signal_2")[4]).SignalValue;
-                bool finishable = !finish;
-                Import(form, Vectors, (wizard, page) =>
+                bool finishable = true;
+                Import(form, WriteVectors(), (wizard, page) =>
                 {
                     Choose(wizard, time, data);
                     finishable = wizard.Find<Button>("finishButton").Enabled;
                     wizard.Find<Button>("cancelButton").PerformClick();
                 });
-                Assert.Equal(finish, finishable);
+                Assert.False(finishable);
                 Assert.Same(before, ((ISignalValueSegment)form.Signal("Signal_2")[4]).SignalValue);
             });
         }
@@ -132,7 +150,7 @@ namespace ViewLibrary.Tests
         [Fact]
         public void AFileThatIsNotAMatFileIsRefused()
         {
-            string file = Path.Combine(Path.GetTempPath(), "import-" + Guid.NewGuid() + ".mat");
+            string file = TemporaryFile();
             File.WriteAllText(file, "time;data\n0;1\n");
             Host.Run(form =>
             {

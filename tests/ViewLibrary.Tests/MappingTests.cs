@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using ASAM.HILAPI.Interfaces.Common.Signal;
 using ASAM.HILAPI.Interfaces.Common.ValueContainer;
@@ -14,11 +13,6 @@ namespace ViewLibrary.Tests
 {
     public class MappingTests
     {
-        private static void Handle(SignalDescriptionControl row, string handler, object e)
-        {
-            typeof(SignalDescriptionControl).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(row, new[] { row, e });
-        }
-
         /// <summary>
         /// A drop behind the licence gate: the drag data as DragEnter fills it, the pointer moved
         /// over the row (onto the segment, else onto the left of the row), then the drop.
@@ -32,12 +26,7 @@ namespace ViewLibrary.Tests
                 GraphicSegment graphic = row.SignalPane.GetAssociatedSegment(onto);
                 at = row.SignalPane.GeneralTransform((graphic.FirstXValue + graphic.LastXValue) / 2, 0.5, CoordType.XScaleYChartFraction);
             }
-            System.Drawing.Point screen = row.PointToScreen(System.Drawing.Point.Round(at));
-            DragEventArgs e = new DragEventArgs(new DataObject(format, data), 0, screen.X, screen.Y, DragDropEffects.All, DragDropEffects.None);
-            ViewHelper.FillDragData(e, null, null);
-            ViewController.Instance.IsDragging = true;
-            Handle(row, "GraphicSignalDescription_DragOver", e);
-            Handle(row, "SignalDescriptionControl_DragDrop", e);
+            Host.Drop(row, new DataObject(format, data), at);
         }
 
         private static void DropVariable(HostForm form, string signal, string path, string device)
@@ -67,8 +56,7 @@ namespace ViewLibrary.Tests
 
                 CurrentContext.Instance.Clear();
                 CurrentContext.Instance.AddElement(form.Row("Signal_2"));
-                typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance)
-                    .Invoke(form.Row("Signal_2"), new object[] { new KeyEventArgs(Keys.Control | Keys.B) });
+                form.Row("Signal_2").Key(Keys.Control | Keys.B);
                 Assert.Equal("Platform:Model/Engine/Speed", form.Adapter.SelectedVariableID);
             });
         }
@@ -125,6 +113,7 @@ namespace ViewLibrary.Tests
                 CurrentContext.Instance.Clear();
                 CurrentContext.Instance.AddElement(form.Row("Signal_2"));
                 CurrentContext.Instance.DoCommand(CommandIDs.Delete);
+                Assert.False(form.Generator.SignalDescriptionSet.Contains("Signal_2"));
                 Assert.Equal(new[] { "Model/Engine/Speed" }, MessageHandlerBase.Submitted.Single(m => m.MessageCode == 31).Parameters);
                 Assert.Equal(answer == DialogResultCode.Yes ? "" : AllOptions, Options(form));
                 Assert.Equal(answer == DialogResultCode.Yes ? 0 : 1, form.Generator.Assignments.Count);

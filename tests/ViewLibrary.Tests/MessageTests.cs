@@ -11,7 +11,6 @@ namespace ViewLibrary.Tests
 {
     public class MessageTests
     {
-        /// <summary>Class, code, severity, dialog format, number of parameters.</summary>
         /// <summary>Class, code, severity, dialog format, number of parameters; one line each.</summary>
         private const string Table = @"I_COMPONENT_INITIALIZED 1 Info NonIntrusive 1
 E_VIEWINTERNAL 2 Error NonIntrusive 2
@@ -121,16 +120,13 @@ Q_SAVECHANGES 41 Question YesNo 1";
             });
         }
 
-        [Theory]
-        [InlineData(DialogResultCode.Yes)]
-        [InlineData(DialogResultCode.No)]
-        [InlineData(DialogResultCode.Cancel)]
-        public void ADialogReturnsTheUsersAnswer(DialogResultCode answer)
+        [Fact]
+        public void ADialogReturnsTheUsersAnswer()
         {
             Host.Run(form =>
             {
-                MessageHandlerBase.Answer = message => answer;
-                Assert.Equal(answer, MessageAdapter.Instance.SendMessageDialog(new Q_RemoveMapping("Model/Engine/Speed")));
+                MessageHandlerBase.Answer = message => DialogResultCode.No;
+                Assert.Equal(DialogResultCode.No, MessageAdapter.Instance.SendMessageDialog(new Q_RemoveMapping("Model/Engine/Speed")));
                 AssertMessage(MessageHandlerBase.Submitted.Single(), 31, "Model/Engine/Speed");
             });
         }

@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using ASAM.HILAPI.Interfaces.Common.Signal;
 using ASAM.HILAPI.Interfaces.Common.Symbol;
@@ -41,8 +40,7 @@ namespace ViewLibrary.Tests
         private static void ClickTableBackground(HostForm form)
         {
             Control table = form.SetControl.Controls.Find("tableLayoutPanel1", true)[0];
-            typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance)
-                .Invoke(table, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0) });
+            table.Mouse("Down", MouseButtons.Left, new System.Drawing.Point(5, 5));
         }
 
         [Fact]

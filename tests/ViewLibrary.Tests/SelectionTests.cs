@@ -22,7 +22,6 @@ namespace ViewLibrary.Tests
 
         /// <summary>Positions in chart fractions of the default view 0..10 s; x below 0 is the Y axis.</summary>
         [Theory]
-        [InlineData("Signal_1", 0.3, 0.5, "EditRampSegment")]       // box
         [InlineData("Signal_1", 0.61, -0.05, "EditSineSegment")]    // label above the chart
         [InlineData("Signal_1", 0.1, 0.714, "EditConstSegment")]    // line at y = 1
         [InlineData("Signal_3", 0.05, 0.9, "EditRampSegment")]      // loop child

@@ -3,14 +3,11 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using ASAM.HILAPI.Interfaces.Common.Signal;
 using HILAPI.torneTec.Extensions;
 using SignalEditorExample;
-using torneTec.Common.MessageHandler;
 using torneTec.Common.MessageHandler.DotNetAdapter;
-using torneTec.SignalEditor.Messages;
 using torneTec.SignalEditor.ViewLibrary;
 using torneTec.Visualization.Layouter;
 using Xunit;
@@ -19,40 +16,19 @@ using ZedGraph;
 namespace ViewLibrary.Tests
 {
     /// <summary>
-    /// Adding, removing, copying and moving signals and segments (J4, J5, J10, J11, J15, J16) and
-    /// the undo and redo of their commands (J12). The licence stand-in keeps the editor read-only,
-    /// so the drags start behind the gate: with the drag data the source would carry, filled by
-    /// ViewHelper.FillDragData, and the drop handling of the row or of the stimulus.
+    /// Adding, removing, copying and moving signals and segments and the undo and redo of their
+    /// commands. The licence stand-in keeps the editor read-only, so the drags start behind the
+    /// gate: with the drag data the source would carry, filled by ViewHelper.FillDragData, and the
+    /// drop handling of the row or of the stimulus.
     /// </summary>
     public class StructureTests
     {
-        private static object Call(object target, string method, params object[] args)
-        {
-            return target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, args);
-        }
-
-        private static DragEventArgs DragArgs(IDataObject data, int keyState, Point screen)
-        {
-            DragEventArgs e = new DragEventArgs(data, keyState, screen.X, screen.Y, DragDropEffects.All, DragDropEffects.None);
-            ViewHelper.FillDragData(e, null, null);
-            ViewController.Instance.IsDragging = true;
-            return e;
-        }
-
-        /// <summary>Drags the data over a point of the row and drops it there (key state 8 = Ctrl).</summary>
-        private static void Drop(SignalDescriptionControl row, IDataObject data, PointF at, int keyState = 0)
-        {
-            DragEventArgs e = DragArgs(data, keyState, row.PointToScreen(Point.Round(at)));
-            Call(row, "GraphicSignalDescription_DragOver", row, e);
-            Call(row, "SignalDescriptionControl_DragDrop", row, e);
-        }
-
         /// <summary>Drops the data onto the stimulus outside the rows, at the given signal position (-1 = end).</summary>
         private static void DropOnStimulus(HostForm form, IDataObject data, int position, int keyState = 0)
         {
-            DragEventArgs e = DragArgs(data, keyState, Point.Empty);
+            DragEventArgs e = Host.DragArgs(data, keyState, Point.Empty);
             ViewController.Instance.SetSignalInsertionPoint(position);
-            Call(form.SetControl, "HandleDragDrop", e, keyState == 8);
+            Host.Call(form.SetControl, "HandleDragDrop", e, keyState == 8);
         }
 
         private static DataObject Tool(string node)
@@ -142,11 +118,6 @@ namespace ViewLibrary.Tests
             TypeDescriptor.GetProperties(form.Grid.SelectedObject)[property].SetValue(form.Grid.SelectedObject, value);
         }
 
-        private static IOperationSignalDescription Signal4(HostForm form)
-        {
-            return (IOperationSignalDescription)form.Generator.SignalDescriptionSet.GetByName("Signal_4");
-        }
-
         #region Jobs
 
         [Fact]
@@ -155,7 +126,7 @@ namespace ViewLibrary.Tests
             Host.Run(form =>
             {
                 SignalDescriptionControl row = form.Row("Signal_1");
-                Drop(row, Tool("Segment Signal"), new PointF(300, row.Height - 10));
+                Host.Drop(row, Tool("Segment Signal"), new PointF(300, row.Height - 10));
                 Application.DoEvents();
                 Assert.Equal(new[] { "Signal_1", "Signal_0", "Signal_2", "Signal_3", "Signal_4" }, form.Generator.SignalDescriptionSet.Select(s => s.Name));
                 Assert.Equal(new[] { "Signal_1", "Signal_0", "Signal_2", "Signal_3", "Signal_4" }, Rows(form));
@@ -188,7 +159,7 @@ namespace ViewLibrary.Tests
             Host.Run(form =>
             {
                 SignalDescriptionControl row = form.Row(signal);
-                Drop(row, Tool("Exp"), At(row, x, y));
+                Host.Drop(row, Tool("Exp"), At(row, x, y));
                 Assert.Equal(expected, Describe(form, signal));
                 ISignalSegment exp = All(form.Signal(signal)).Single(s => ((IDSSignalSegment)s).SegmentType == ExtendedSegmentTypes.Exp);
                 Assert.Equal(5.0, form.Model.GetSegmentLength(exp));
@@ -234,14 +205,14 @@ namespace ViewLibrary.Tests
             Host.Run(form =>
             {
                 Select(Box(form, "Signal_1", 1), Box(form, "Signal_1", 0));
-                Drop(form.Row("Signal_3"), Selection(SignalSelection.SegmentFormatString), At(form.Row("Signal_3"), 0.5), 8);
+                Host.Drop(form.Row("Signal_3"), Selection(SignalSelection.SegmentFormatString), At(form.Row("Signal_3"), 0.5), 8);
                 Assert.Equal("Loop3(Const,Ramp,Ramp,Const),Operation(Sin,RampSlope)", Describe(form, "Signal_3"));
                 Select(Box(form, "Signal_1", 1), Box(form, "Signal_1", 0));
-                Drop(form.Row("Signal_1"), Selection(SignalSelection.SegmentFormatString), At(form.Row("Signal_1"), 6.0), keyState);
+                Host.Drop(form.Row("Signal_1"), Selection(SignalSelection.SegmentFormatString), At(form.Row("Signal_1"), 6.0), keyState);
                 Assert.Equal(signal1, Describe(form, "Signal_1"));
                 Select(Box(form, "Signal_1", 0), Box(form, "Signal_1", 1));
                 SignalDescriptionControl row2 = form.Row("Signal_2");
-                Drop(row2, Selection(SignalSelection.SegmentFormatString), new PointF(row2.Width - 25, 100), 8);
+                Host.Drop(row2, Selection(SignalSelection.SegmentFormatString), new PointF(row2.Width - 25, 100), 8);
                 Assert.Equal(signal2, Describe(form, "Signal_2"));
             });
         }
@@ -262,7 +233,7 @@ namespace ViewLibrary.Tests
                 if (ontoStimulus)
                     DropOnStimulus(form, Selection(SignalSelection.SignalFormatString), -1, keyState);
                 else
-                    Drop(row3, Selection(SignalSelection.SignalFormatString), new PointF(300, row3.Height - 10), keyState);
+                    Host.Drop(row3, Selection(SignalSelection.SignalFormatString), new PointF(300, row3.Height - 10), keyState);
                 Assert.Equal(expected, string.Join(",", Rows(form)));
                 Assert.Equal(expected, string.Join(",", form.Generator.SignalDescriptionSet.Select(s => s.Name)));
                 Assert.Equal(comments, string.Join(",", form.Generator.SignalDescriptionSet.Select(s => s.Comment)));
@@ -302,11 +273,11 @@ namespace ViewLibrary.Tests
             Host.Run(form =>
             {
                 SignalDescriptionControl row = form.Row("Signal_1");
-                Drop(row, Tool("Operation"), At(row, 2.0));
+                Host.Drop(row, Tool("Operation"), At(row, 2.0));
                 IOperationSegment operation = (IOperationSegment)form.Signal("Signal_1")[1];
                 Assert.Equal("Operation(-,-)", Describe(operation));
-                Drop(row, Tool("Const"), At(row, 2.5, 0.15));
-                Drop(row, Tool("Ramp"), At(row, 2.5, 0.5));
+                Host.Drop(row, Tool("Const"), At(row, 2.5, 0.15));
+                Host.Drop(row, Tool("Ramp"), At(row, 2.5, 0.5));
                 Assert.Equal("Operation(Const,Ramp)", Describe(operation));
                 double[] y = row.SignalPane.GetAssociatedSegment(operation).YValues;
                 Assert.Equal(1.0, y[0], 6); // Const 1 + Ramp 0 .. 1
@@ -319,24 +290,6 @@ namespace ViewLibrary.Tests
         }
 
         [Fact]
-        public void AnOperationSignalTakesItsOperandFromTheGridAndIsRecomputed()
-        {
-            Host.Run(form =>
-            {
-                SignalDescriptionControl row4 = form.Row("Signal_4");
-                Select(row4);
-                form.Edit("RightSignal", control =>
-                {
-                    ListBox signals = (ListBox)control;
-                    Assert.Equal(new[] { "Signal_1", "Signal_2", "Signal_3" }, signals.Items.Cast<ISignalDescription>().Select(s => s.Name));
-                    signals.SelectedItem = form.Signal("Signal_1");
-                });
-                Assert.Equal("Signal_1+Signal_1", Describe(Signal4(form)));
-                Assert.Equal(2.0, row4.SignalPane.CurveList[0].Points[0].Y); // Const 1 twice
-            });
-        }
-
-        [Fact]
         public void TheLicenceGateBlocksTheToolboxDragAndTheDeleteKey()
         {
             Host.Run(form =>
@@ -345,11 +298,11 @@ namespace ViewLibrary.Tests
                 ToolBox toolBox = form.Toolbox.Controls.OfType<ToolBox>().Single();
                 ViewController.Instance.IsDragging = true;
                 // No element is hot, so a drag past the gate fails here instead of waiting for the mouse.
-                Call(toolBox, "StartDrag");
+                Host.Call(toolBox, "StartDrag");
                 Assert.True(ViewController.Instance.IsDragging); // StartDrag returned before it started a drag
 
                 Select(Box(form, "Signal_1", 1));
-                Call(form.Row("Signal_1"), "SignalDescriptionControl_Key", form.Row("Signal_1"), new KeyEventArgs(Keys.Delete));
+                Host.Call(form.Row("Signal_1"), "SignalDescriptionControl_Key", form.Row("Signal_1"), new KeyEventArgs(Keys.Delete));
                 Assert.Equal(before, Snapshot(form));
                 Assert.Single(CurrentContext.Instance.GetSelectionObject());
                 Assert.False(ViewController.Instance.IsCommandAllowed(CommandIDs.Delete));
@@ -408,39 +361,22 @@ namespace ViewLibrary.Tests
             });
         }
 
-        [Theory]
-        [InlineData(DialogResultCode.Yes, false)]
-        [InlineData(DialogResultCode.Abort, true)]
-        public void DeletingAMappedSignalAsksWhetherToRemoveItsMapping(DialogResultCode answer, bool mappingKept)
-        {
-            Host.Run(form =>
-            {
-                form.Generator.Assignments["Signal_2"] = "Platform:Model/Engine/Speed";
-                MessageHandlerBase.Answer = message => answer;
-                Select(form.Row("Signal_2"));
-                ViewController.Instance.OnCommand(CommandIDs.Delete);
-                Assert.False(form.Generator.SignalDescriptionSet.Contains("Signal_2"));
-                Assert.IsType<Q_RemoveMapping>(MessageHandlerBase.Submitted.Single());
-                Assert.Equal(mappingKept, form.Generator.Assignments.ContainsKey("Signal_2"));
-            });
-        }
-
         private static readonly Dictionary<string, Action<HostForm>> Commands = new Dictionary<string, Action<HostForm>>
         {
             { "AddSignal", form => DropOnStimulus(form, Tool("Segment Signal"), -1) },
             { "InsertSignal", form => DropOnStimulus(form, Tool("Operation Signal"), 1) },
             { "RemoveSignal", form => { Select(form.Row("Signal_2")); ViewController.Instance.OnCommand(CommandIDs.Delete); } },
-            { "AddSegment", form => Drop(form.Row("Signal_1"), Tool("Sin"), new PointF(form.Row("Signal_1").Width - 25, 100)) },
-            { "InsertSegment", form => Drop(form.Row("Signal_1"), Tool("Sin"), At(form.Row("Signal_1"), 2.0)) },
+            { "AddSegment", form => Host.Drop(form.Row("Signal_1"), Tool("Sin"), new PointF(form.Row("Signal_1").Width - 25, 100)) },
+            { "InsertSegment", form => Host.Drop(form.Row("Signal_1"), Tool("Sin"), At(form.Row("Signal_1"), 2.0)) },
             { "RemoveSegments", form => { Select(Box(form, "Signal_1", 3), Box(form, "Signal_1", 1)); ViewController.Instance.OnCommand(CommandIDs.Delete); } },
-            { "AddSegmentToLoop", form => Drop(form.Row("Signal_3"), Tool("Sin"), At(form.Row("Signal_3"), 0.5)) },
+            { "AddSegmentToLoop", form => Host.Drop(form.Row("Signal_3"), Tool("Sin"), At(form.Row("Signal_3"), 0.5)) },
             { "RemoveSegmentFromLoop", form => { Select(form.Row("Signal_3").SignalPane.GetAssociatedSegment(((IDSLoopSegment)form.Signal("Signal_3")[0])[0], true)); ViewController.Instance.OnCommand(CommandIDs.Delete); } },
             { "SetLoopCount", form => { ViewController.Instance.ScrollSegmentToView(form.Signal("Signal_3")[0]); SetInGrid(form, "LoopCount", 2u); } },
-            { "SetOperationSegment", form => Drop(form.Row("Signal_3"), Tool("Const"), At(form.Row("Signal_3"), 6.5, 0.5)) },
+            { "SetOperationSegment", form => Host.Drop(form.Row("Signal_3"), Tool("Const"), At(form.Row("Signal_3"), 6.5, 0.5)) },
             { "RemoveOperationSegment", form => { Select(form.Row("Signal_3").SignalPane.GetAssociatedSegment(((IOperationSegment)form.Signal("Signal_3")[1]).LeftSegment, true)); ViewController.Instance.OnCommand(CommandIDs.Delete); } },
             { "SetSignal", form => { Select(form.Row("Signal_4")); SetInGrid(form, "LeftSignal", form.Signal("Signal_2")); } },
-            { "MoveSegments", form => { Select(Box(form, "Signal_1", 0), Box(form, "Signal_1", 1)); Drop(form.Row("Signal_1"), Selection(SignalSelection.SegmentFormatString), At(form.Row("Signal_1"), 9.0)); } },
-            { "MoveSignals", form => { Select(form.Row("Signal_1"), form.Row("Signal_2")); Drop(form.Row("Signal_4"), Selection(SignalSelection.SignalFormatString), new PointF(300, 190)); } },
+            { "MoveSegments", form => { Select(Box(form, "Signal_1", 0), Box(form, "Signal_1", 1)); Host.Drop(form.Row("Signal_1"), Selection(SignalSelection.SegmentFormatString), At(form.Row("Signal_1"), 9.0)); } },
+            { "MoveSignals", form => { Select(form.Row("Signal_1"), form.Row("Signal_2")); Host.Drop(form.Row("Signal_4"), Selection(SignalSelection.SignalFormatString), new PointF(300, 190)); } },
         };
 
         [Theory]

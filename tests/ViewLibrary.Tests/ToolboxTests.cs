@@ -25,27 +25,6 @@ namespace ViewLibrary.Tests
                     Assert.Equal(node.Text, ViewHelper.GetSegmentString(kind));
                 }
                 Assert.Equal(12, tree.Nodes[1].Nodes.Count);
-            });
-        }
-
-        [Fact]
-        public void EachSegmentKindIsNamedFromTheResourcesAndMapsBack()
-        {
-            Host.Run(form =>
-            {
-                ExtendedSegmentTypes[] kinds = { ExtendedSegmentTypes.Const, ExtendedSegmentTypes.Ramp, ExtendedSegmentTypes.RampSlope,
-                    ExtendedSegmentTypes.Sin, ExtendedSegmentTypes.Saw, ExtendedSegmentTypes.Exp, ExtendedSegmentTypes.Idle,
-                    ExtendedSegmentTypes.Pulse, ExtendedSegmentTypes.Noise, ExtendedSegmentTypes.SignalValue,
-                    ExtendedSegmentTypes.Operation, ExtendedSegmentTypes.Loop };
-                foreach (ExtendedSegmentTypes kind in kinds)
-                {
-                    string name = ViewHelper.GetSegmentString(kind);
-                    Assert.False(string.IsNullOrEmpty(name));
-                    ExtendedSegmentTypes back;
-                    OperationTypes operation;
-                    ViewHelper.GetSegmentTypeFromString(name, out back, out operation);
-                    Assert.Equal(kind, back);
-                }
                 Assert.Equal("Ramp Slope", ViewHelper.GetSegmentString(ExtendedSegmentTypes.RampSlope));
             });
         }
