@@ -68,7 +68,7 @@ namespace torneTec.CSMatIO.Io
                 throw new IOException("Unsupported MAT-file version 0x" + version.ToString("X4") + ".");
             }
             string text = Encoding.ASCII.GetString(b, 0, 116).TrimEnd(' ', '\0');
-            MatFileHeader = new MatFileHeader(text, version, endian == "IM" ? "little-endian" : "big-endian");
+            MatFileHeader = new MatFileHeader(text);
             ReadElements(b, 128, b.Length);
         }
 

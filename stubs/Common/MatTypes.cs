@@ -55,17 +55,13 @@ namespace torneTec.CSMatIO.Types
     /// <summary>The 128-byte header of a Level-5 MAT-file.</summary>
     public class MatFileHeader
     {
-        internal MatFileHeader(string description, int version, string byteOrder)
+        internal MatFileHeader(string description)
         {
             Description = description;
-            Version = version;
-            ByteOrder = byteOrder;
         }
 
         /// <summary>The header text, e.g. "MATLAB 5.0 MAT-file, Platform: ..., Created on: ...".</summary>
         public string Description { get; private set; }
-        public int Version { get; private set; }
-        public string ByteOrder { get; private set; }
 
         public override string ToString()
         {

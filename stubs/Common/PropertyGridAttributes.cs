@@ -1,8 +1,8 @@
 // Stand-in for the property-grid attributes of torneTec.Visualization,
 // torneTec.Visualization.PropertyGrid and torneTec.Common.PropertyGrid. The localizable ones read
 // their text from the named resources (falling back to the id) and derive from the standard
-// System.ComponentModel attributes, so a standard PropertyGrid shows them; the others only keep
-// their values for the host's grid.
+// System.ComponentModel attributes, so a standard PropertyGrid shows them; the others only take
+// their values, which nothing here reads.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -17,10 +17,7 @@ namespace torneTec.Visualization
     {
         public HelpIDAttribute(int helpId)
         {
-            HelpID = helpId;
         }
-
-        public int HelpID { get; private set; }
     }
 }
 
@@ -90,7 +87,7 @@ namespace torneTec.Visualization.PropertyGrid
         }
     }
 
-    /// <summary>A category whose name is a resource id; Order sorts the categories in the host's grid.</summary>
+    /// <summary>A category whose name is a resource id; the order sorts the categories in the host's grid.</summary>
     public class LocalizableCategoryAttribute : CategoryAttribute
     {
         private readonly string baseName, assembly;
@@ -100,10 +97,7 @@ namespace torneTec.Visualization.PropertyGrid
         {
             this.baseName = baseName;
             this.assembly = assembly;
-            Order = order;
         }
-
-        public int Order { get; private set; }
 
         protected override string GetLocalizedString(string value)
         {
@@ -117,10 +111,7 @@ namespace torneTec.Visualization.PropertyGrid
     {
         public SortOrderAttribute(int order)
         {
-            Order = order;
         }
-
-        public int Order { get; private set; }
     }
 
     /// <summary>The unit shown after the value.</summary>
@@ -129,10 +120,7 @@ namespace torneTec.Visualization.PropertyGrid
     {
         public UnitAttribute(string unit)
         {
-            Unit = unit;
         }
-
-        public string Unit { get; private set; }
     }
 
     /// <summary>The four settings of the spin button of a number, in the order written.</summary>
@@ -141,24 +129,16 @@ namespace torneTec.Visualization.PropertyGrid
     {
         public SpinButtonIncrementAttribute(double value1, double value2, double value3, double value4)
         {
-            Values = new double[] { value1, value2, value3, value4 };
         }
-
-        public double[] Values { get; private set; }
     }
 
-    /// <summary>The row is active only while the sibling property PropertyName has the value Value.</summary>
+    /// <summary>The row is active only while the named sibling property has the given value.</summary>
     [AttributeUsage(AttributeTargets.All)]
     public class DependencyInvokeBindingAttribute : Attribute
     {
         public DependencyInvokeBindingAttribute(string propertyName, bool value)
         {
-            PropertyName = propertyName;
-            Value = value;
         }
-
-        public string PropertyName { get; private set; }
-        public bool Value { get; private set; }
     }
 
     /// <summary>The class that draws the value cell.</summary>
@@ -167,10 +147,7 @@ namespace torneTec.Visualization.PropertyGrid
     {
         public OwnerDrawCellAttribute(Type cellType)
         {
-            CellType = cellType;
         }
-
-        public Type CellType { get; private set; }
     }
 
     /// <summary>The class of the control that edits the value cell.</summary>
@@ -179,10 +156,7 @@ namespace torneTec.Visualization.PropertyGrid
     {
         public EditControlCellAttribute(Type cellType)
         {
-            CellType = cellType;
         }
-
-        public Type CellType { get; private set; }
     }
 }
 

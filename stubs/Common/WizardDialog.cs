@@ -76,11 +76,6 @@ namespace torneTec.Common.Types.Wizard
             {
                 flow.PaneConfigurationChanged += delegate { UpdateButtons(); };
             }
-            IWizardParentReceiver receiver = page as IWizardParentReceiver;
-            if (started && receiver != null)
-            {
-                receiver.SetOwner(this);
-            }
         }
 
         /// <summary>The page shown, or null before the dialog is loaded.</summary>
