@@ -9,7 +9,7 @@ namespace SignalEditorExample
     /// The host's property grid shows the selection itself, the object[] that the library hands to
     /// IProperties.SelectObjects: editors and converters get it as context.Instance, each property
     /// is read from and written to every selected object, and what a drop-down editor returns is
-    /// always written back, also when it is the same object that it was given.
+    /// always written back, also when it is the same object that it was given (a null, nothing picked among differing values, is not).
     /// </summary>
     public class SelectionDescriptor : TypeDescriptionProvider
     {
@@ -87,9 +87,11 @@ namespace SignalEditorExample
             public override void ResetValue(object component) { }
             public override bool ShouldSerializeValue(object component) { return false; }
 
-            /// <summary>The value shared by all selected objects, else null.</summary>
+            /// <summary>The value of one selected object, or the one shared by all of them, else null.</summary>
             public override object GetValue(object component)
             {
+                if (!(component is object[]))
+                    return Own(component).GetValue(component);
                 object value = inner.GetValue(selection[0]);
                 return Array.TrueForAll(selection, o => Equals(Own(o).GetValue(o), value)) ? value : null;
             }
@@ -130,8 +132,12 @@ namespace SignalEditorExample
 
                 public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value)
                 {
-                    property.SetValue(context.Instance, editor.EditValue(context, provider, value));
+                    object result = editor.EditValue(context, provider, value);
+                    if (result != null)
+                        property.SetValue(context.Instance, result);
                     property.grid.Refresh();
+                    // Mono's drop-down gives no control the focus back, so keys reach no window.
+                    property.grid.Focus();
                     // The value as it is now, so that the grid has nothing left to write.
                     return property.GetValue(context.Instance);
                 }

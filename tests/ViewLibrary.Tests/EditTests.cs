@@ -29,6 +29,17 @@ namespace ViewLibrary.Tests
                 Assert.Equal(2.5, graphic.YValues[0]);
                 CommandManager.Instance.Undo();
                 Assert.Equal(1.0, form.Row("Signal_1").SignalPane.GetAssociatedSegment(constant).YValues[0]);
+
+                // A pulse and an exp segment selected together: each takes the duration through its own editor object.
+                SignalDescriptionControl row = form.Row("Signal_2");
+                row.ClickAt(row.At(0.1, 0.5));
+                Input.Holding(Keys.Control, () => row.ClickAt(row.At(0.4, 0.5)));
+                form.Edit("Duration", control =>
+                {
+                    control.Find<NumericUpDown>("constUpDown").Value = 2;
+                    control.Find<Button>("bOK").PerformClick();
+                });
+                Assert.Equal(new[] { 2.0, 2.0 }, new[] { form.Signal("Signal_2")[0], form.Signal("Signal_2")[1] }.Select(s => form.Model.GetSegmentLength(s)));
             });
         }
 

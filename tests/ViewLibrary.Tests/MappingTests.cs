@@ -84,6 +84,8 @@ namespace ViewLibrary.Tests
         {
             Host.Run(form =>
             {
+                // A caption with a variable macro leaves the name as it is.
+                form.Signal("Signal_2").Caption = "{%VARIABLE%}";
                 DropVariable(form, "Signal_2", "Model/Engine/Speed", "Platform");
                 for (int i = 0; i < 4; i++)
                     CommandManager.Instance.Undo();
@@ -114,6 +116,7 @@ namespace ViewLibrary.Tests
                 CurrentContext.Instance.AddElement(form.Row("Signal_2"));
                 CurrentContext.Instance.DoCommand(CommandIDs.Delete);
                 Assert.False(form.Generator.SignalDescriptionSet.Contains("Signal_2"));
+                Assert.Empty(CurrentContext.Instance.GetSelectionObject());
                 Assert.Equal(new[] { "Model/Engine/Speed" }, MessageHandlerBase.Submitted.Single(m => m.MessageCode == 31).Parameters);
                 Assert.Equal(answer == DialogResultCode.Yes ? "" : AllOptions, Options(form));
                 Assert.Equal(answer == DialogResultCode.Yes ? 0 : 1, form.Generator.Assignments.Count);
@@ -130,6 +133,11 @@ namespace ViewLibrary.Tests
         {
             Host.Run(form =>
             {
+                // An empty measurement is refused and adds nothing.
+                MessageHandlerBase.Answer = message => DialogResultCode.OK;
+                Drop(form, "Signal_2", typeof(ISignalValue).FullName, form.Model.CreateSignalValue(new double[0], new double[0]));
+                Assert.Equal(5, form.Signal("Signal_2").Count);
+                Assert.Equal(new[] { 4 }, MessageHandlerBase.Submitted.Select(m => m.MessageCode));
                 ISignalValue measurement = form.Model.CreateSignalValue(new double[] { 0, 1, 2 }, new double[] { 5, 6, 7 });
                 Drop(form, "Signal_2", typeof(ISignalValue).FullName, measurement);
                 ISignalValueSegment added = (ISignalValueSegment)form.Signal("Signal_2")[0];

@@ -73,6 +73,9 @@ namespace ViewLibrary.Tests
                 IOperationSignalDescription sum = (IOperationSignalDescription)form.Generator.SignalDescriptionSet.GetByName("Signal_4");
                 int points = Points(form, "Signal_4");
                 SelectRow(form, "Signal_4");
+                // No category shares its text with a property: Mono's grid would nest the one under the other.
+                PropertyDescriptor[] rows = TypeDescriptor.GetProperties(form.Grid.SelectedObject).Cast<PropertyDescriptor>().ToArray();
+                Assert.Empty(rows.Select(row => row.Category).Intersect(rows.Select(row => row.DisplayName)));
                 object[] candidates = null;
                 form.Edit("RightSignal", control =>
                 {
@@ -109,14 +112,22 @@ namespace ViewLibrary.Tests
                 int[] points = { Points(form, "Signal_1"), Points(form, "Signal_2"), Points(form, "Signal_4") };
                 ClickTableBackground(form);
                 Assert.IsType<SignalDescriptionSetPropertyProxy>(Shown(form));
+                bool repainted = false;
+                form.Row("Signal_2").Invalidated += delegate { repainted = true; };
                 Set(form, "PlotResolution", 0.1);
                 Assert.True(Points(form, "Signal_1") < points[0] && Points(form, "Signal_2") < points[1] && Points(form, "Signal_4") < points[2]);
+                Assert.True(repainted);
 
                 CurrentContext.Instance.SelectSignalGenerator(form.Generator);
                 Assert.IsType<SignalGeneratorPropertyProxy>(Shown(form));
                 Set(form, "Name", "Bench");
                 Set(form, "Comment", "Engine runs");
-                form.Edit("ConnectedDevice", control => ((ListBox)control).SelectedItem = "Platform");
+                form.Edit("ConnectedDevice", control =>
+                {
+                    // Tall enough to show its device.
+                    Assert.True(control.Height >= ((ListBox)control).ItemHeight);
+                    ((ListBox)control).SelectedItem = "Platform";
+                });
                 Assert.Equal("Bench", form.Generator.Name);
                 Assert.Equal("Engine runs", form.Generator.SignalDescriptionSet.Comment);
                 Assert.Equal("Platform", form.Model.GetMappingOptions(form.Generator).GetByName("Device"));

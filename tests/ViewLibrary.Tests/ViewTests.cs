@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
 using System.Reflection;
@@ -51,6 +52,13 @@ namespace ViewLibrary.Tests
                 pane = form.Row("Signal_3").SignalPane;
                 Assert.Equal(new[] { "0..2", "2..6" }, pane.GraphObjList.OfType<LoopBackgound>().Select(span));
                 Assert.Equal(12, form.Row("Signal_4").MaxXValue, 6);
+
+                // Rows past the window lie inside the table's scroll range.
+                form.ClientSize = new Size(1280, 560);
+                Application.DoEvents();
+                ScrollableControl table = form.SetControl.Find<ScrollableControl>("tableLayoutPanel1");
+                Assert.True(table.VerticalScroll.Visible);
+                Assert.True(table.VerticalScroll.Maximum >= form.Row("Signal_4").Bottom - 1);
             });
         }
 
@@ -108,6 +116,8 @@ namespace ViewLibrary.Tests
                 edit(2);
                 form.Key(Keys.Control | Keys.Z);
                 Assert.Equal(1, shown());
+                // The grid shows the value as it is after the undo.
+                Assert.Equal("1", TypeDescriptor.GetProperties(form.Grid.SelectedObject)["Value"].GetValue(form.GridObjects()[0]).ToString());
                 form.Key(Keys.Control | Keys.Y);
                 Assert.Equal(2, shown());
                 form.Key(Keys.Control | Keys.Z);
@@ -201,6 +211,16 @@ namespace ViewLibrary.Tests
                 Assert.Equal("4..8", Input.Range(row.SignalPane.XAxis));
                 form.SetControl.ScrollXAxis(1);
                 Assert.Equal("0..4", Input.Range(row.SignalPane.XAxis));
+
+                // One click on the right arrow moves the view one step, and no further once the button is up.
+                IntPtr arrow = (IntPtr)((bar.Height / 2 << 16) | (bar.Width - 5));
+                Host.Call(bar, "WndProc", Message.Create(bar.Handle, 0x201, (IntPtr)1, arrow));
+                Host.Call(bar, "WndProc", Message.Create(bar.Handle, 0x202, IntPtr.Zero, arrow));
+                string step = Input.Range(row.SignalPane.XAxis);
+                for (DateTime end = DateTime.Now.AddSeconds(1); DateTime.Now < end; )
+                    Application.DoEvents();
+                Assert.NotEqual("0..4", step);
+                Assert.Equal(step, Input.Range(row.SignalPane.XAxis));
             });
         }
 
