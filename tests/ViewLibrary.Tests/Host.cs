@@ -86,6 +86,20 @@ namespace ViewLibrary.Tests
             return (IDSSegmentSignalDescription)form.Generator.SignalDescriptionSet.GetByName(name);
         }
 
+        /// <summary>Writes a property through the host's grid, as a committed grid cell does.</summary>
+        public static void SetInGrid(this HostForm form, string property, object value)
+        {
+            TypeDescriptor.GetProperties(form.Grid.SelectedObject)[property].SetValue(form.Grid.SelectedObject, value);
+        }
+
+        /// <summary>Selects the items alone, as clicks on them do.</summary>
+        public static void Select(params ISelectable[] items)
+        {
+            CurrentContext.Instance.Clear();
+            foreach (ISelectable item in items)
+                CurrentContext.Instance.AddElement(item);
+        }
+
         /// <summary>Edits a property of what the grid shows through its editor, as the user does.</summary>
         public static void Edit(this HostForm form, string property, Action<Control> user)
         {

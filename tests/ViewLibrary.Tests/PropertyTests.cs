@@ -20,18 +20,6 @@ namespace ViewLibrary.Tests
             return ((object[])form.Grid.SelectedObject)[0];
         }
 
-        /// <summary>Writes a property through the host's grid, as a committed grid cell does.</summary>
-        private static void Set(HostForm form, string property, object value)
-        {
-            TypeDescriptor.GetProperties(form.Grid.SelectedObject)[property].SetValue(form.Grid.SelectedObject, value);
-        }
-
-        private static void SelectRow(HostForm form, string signal)
-        {
-            CurrentContext.Instance.Clear();
-            CurrentContext.Instance.AddElement(form.Row(signal));
-        }
-
         private static int Points(HostForm form, string signal)
         {
             return form.Row(signal).SignalPane.CurveList.Sum(curve => curve.Points.Count);
@@ -50,11 +38,11 @@ namespace ViewLibrary.Tests
             {
                 IDSSegmentSignalDescription signal = form.Signal("Signal_1");
                 int own = Points(form, "Signal_1"), sum = Points(form, "Signal_4");
-                SelectRow(form, "Signal_1");
+                Host.Select(form.Row("Signal_1"));
                 Assert.IsType<EditSegmentSignal>(Shown(form));
-                Set(form, "LoopCount", 2u);
-                Set(form, "Comment", "Speed profile");
-                Set(form, "ShowSegmentParameters", true);
+                form.SetInGrid("LoopCount", 2u);
+                form.SetInGrid("Comment", "Speed profile");
+                form.SetInGrid("ShowSegmentParameters", true);
                 ((EditSignal)Shown(form)).Caption.Commit("{%BLOCK%} {%VARIABLE%}");
                 Assert.Equal(2u, signal.LoopCount);
                 Assert.Equal("Speed profile", signal.Comment);
@@ -72,7 +60,7 @@ namespace ViewLibrary.Tests
             {
                 IOperationSignalDescription sum = (IOperationSignalDescription)form.Generator.SignalDescriptionSet.GetByName("Signal_4");
                 int points = Points(form, "Signal_4");
-                SelectRow(form, "Signal_4");
+                Host.Select(form.Row("Signal_4"));
                 // No category shares its text with a property: Mono's grid would nest the one under the other.
                 PropertyDescriptor[] rows = TypeDescriptor.GetProperties(form.Grid.SelectedObject).Cast<PropertyDescriptor>().ToArray();
                 Assert.Empty(rows.Select(row => row.Category).Intersect(rows.Select(row => row.DisplayName)));
@@ -98,8 +86,8 @@ namespace ViewLibrary.Tests
         {
             Host.Run(form =>
             {
-                SelectRow(form, "Signal_3");
-                Set(form, "LoopCount", value);
+                Host.Select(form.Row("Signal_3"));
+                form.SetInGrid("LoopCount", value);
                 Assert.Equal(stored, form.Signal("Signal_3").LoopCount);
             });
         }
@@ -114,14 +102,14 @@ namespace ViewLibrary.Tests
                 Assert.IsType<SignalDescriptionSetPropertyProxy>(Shown(form));
                 bool repainted = false;
                 form.Row("Signal_2").Invalidated += delegate { repainted = true; };
-                Set(form, "PlotResolution", 0.1);
+                form.SetInGrid("PlotResolution", 0.1);
                 Assert.True(Points(form, "Signal_1") < points[0] && Points(form, "Signal_2") < points[1] && Points(form, "Signal_4") < points[2]);
                 Assert.True(repainted);
 
                 CurrentContext.Instance.SelectSignalGenerator(form.Generator);
                 Assert.IsType<SignalGeneratorPropertyProxy>(Shown(form));
-                Set(form, "Name", "Bench");
-                Set(form, "Comment", "Engine runs");
+                form.SetInGrid("Name", "Bench");
+                form.SetInGrid("Comment", "Engine runs");
                 form.Edit("ConnectedDevice", control =>
                 {
                     // Tall enough to show its device.
@@ -148,7 +136,7 @@ namespace ViewLibrary.Tests
                 MessageHandlerBase.Answer = message => DialogResultCode.OK;
                 string name = string.Concat(Enumerable.Repeat(part, times));
                 CurrentContext.Instance.SelectSignalGenerator(form.Generator);
-                Set(form, "Name", name);
+                form.SetInGrid("Name", name);
                 Assert.Equal(refusal == 0 ? name : "Stimulus", form.Generator.Name);
                 Assert.Equal(refusal == 0 ? new int[0] : new[] { refusal }, MessageHandlerBase.Submitted.Select(m => m.MessageCode));
             });
@@ -168,7 +156,7 @@ namespace ViewLibrary.Tests
                     CurrentContext.Instance.SelectSignalGenerator(form.Generator);
                 else
                     ClickTableBackground(form);
-                Set(form, "PlotResolution", value);
+                form.SetInGrid("PlotResolution", value);
                 Assert.Equal(stored, ((IDSSignalDescriptionSet)form.Generator.SignalDescriptionSet).PlotResolution);
             });
         }
@@ -198,20 +186,20 @@ namespace ViewLibrary.Tests
                             ViewController.Instance.ScrollSegmentToView(constant);
                             EditSymbol value = ((EditConstSegment)Shown(form)).Value;
                             value.ResultObject = 3.0;
-                            Set(form, "Value", value);
+                            form.SetInGrid("Value", value);
                         };
                         break;
                     case "segment parameter":
                         read = () => loop.LoopCount;
-                        edit = () => { ViewController.Instance.ScrollSegmentToView(loop); Set(form, "LoopCount", 5u); };
+                        edit = () => { ViewController.Instance.ScrollSegmentToView(loop); form.SetInGrid("LoopCount", 5u); };
                         break;
                     case "signal attribute":
                         read = () => signal.Comment;
-                        edit = () => { SelectRow(form, "Signal_1"); Set(form, "Comment", "Speed profile"); };
+                        edit = () => { Host.Select(form.Row("Signal_1")); form.SetInGrid("Comment", "Speed profile"); };
                         break;
                     case "signal loop count":
                         read = () => signal.LoopCount;
-                        edit = () => { SelectRow(form, "Signal_1"); Set(form, "LoopCount", 4u); };
+                        edit = () => { Host.Select(form.Row("Signal_1")); form.SetInGrid("LoopCount", 4u); };
                         break;
                     case "set attribute":
                         read = () => form.Generator.SignalDescriptionSet.Comment;

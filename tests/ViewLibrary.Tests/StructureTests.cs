@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
@@ -50,13 +49,6 @@ namespace ViewLibrary.Tests
         private static GraphicSegment Box(HostForm form, string signal, int index)
         {
             return form.Row(signal).SignalPane.GetAssociatedSegment(form.Signal(signal)[index]);
-        }
-
-        private static void Select(params ISelectable[] items)
-        {
-            CurrentContext.Instance.Clear();
-            foreach (ISelectable item in items)
-                CurrentContext.Instance.AddElement(item);
         }
 
         private static string Describe(ISignalSegment segment)
@@ -111,11 +103,6 @@ namespace ViewLibrary.Tests
             Application.DoEvents();
             return string.Join("; ", form.Generator.SignalDescriptionSet.Select(s => s.Name + "=" + Describe(s)))
                 + " | " + string.Join("; ", Rows(form).Select(name => name + "=" + string.Join(",", form.Row(name).SignalPane.SegmentDict.Keys.Select(Describe))));
-        }
-
-        private static void SetInGrid(HostForm form, string property, object value)
-        {
-            TypeDescriptor.GetProperties(form.Grid.SelectedObject)[property].SetValue(form.Grid.SelectedObject, value);
         }
 
         #region Jobs
@@ -173,18 +160,18 @@ namespace ViewLibrary.Tests
         {
             Host.Run(form =>
             {
-                Select(Box(form, "Signal_1", 1), Box(form, "Signal_1", 2));
+                Host.Select(Box(form, "Signal_1", 1), Box(form, "Signal_1", 2));
                 ViewController.Instance.OnCommand(CommandIDs.Copy);
-                Select(form.Row("Signal_2"));
+                Host.Select(form.Row("Signal_2"));
                 ViewController.Instance.OnCommand(CommandIDs.Paste);
                 Assert.Equal("Pulse,Exp,Noise,Idle,SignalValue,Ramp,RampSlope", Describe(form, "Signal_2"));
                 Assert.NotSame(form.Signal("Signal_1")[1], form.Signal("Signal_2")[5]);
 
-                Select(Box(form, "Signal_1", 3));
+                Host.Select(Box(form, "Signal_1", 3));
                 ViewController.Instance.OnCommand(CommandIDs.Delete);
                 Assert.Equal("Const,Ramp,RampSlope,Saw", Describe(form, "Signal_1"));
 
-                Select(form.Row("Signal_2"), form.Row("Signal_1"));
+                Host.Select(form.Row("Signal_2"), form.Row("Signal_1"));
                 ViewController.Instance.OnCommand(CommandIDs.Cut);
                 Assert.Equal(new[] { "Signal_3", "Signal_4" }, Rows(form));
                 // A click on the stimulus between its two rows, then paste: the copies get new names.
@@ -204,13 +191,13 @@ namespace ViewLibrary.Tests
         {
             Host.Run(form =>
             {
-                Select(Box(form, "Signal_1", 1), Box(form, "Signal_1", 0));
+                Host.Select(Box(form, "Signal_1", 1), Box(form, "Signal_1", 0));
                 Host.Drop(form.Row("Signal_3"), Selection(SignalSelection.SegmentFormatString), At(form.Row("Signal_3"), 0.5), 8);
                 Assert.Equal("Loop3(Const,Ramp,Ramp,Const),Operation(Sin,RampSlope)", Describe(form, "Signal_3"));
-                Select(Box(form, "Signal_1", 1), Box(form, "Signal_1", 0));
+                Host.Select(Box(form, "Signal_1", 1), Box(form, "Signal_1", 0));
                 Host.Drop(form.Row("Signal_1"), Selection(SignalSelection.SegmentFormatString), At(form.Row("Signal_1"), 6.0), keyState);
                 Assert.Equal(signal1, Describe(form, "Signal_1"));
-                Select(Box(form, "Signal_1", 0), Box(form, "Signal_1", 1));
+                Host.Select(Box(form, "Signal_1", 0), Box(form, "Signal_1", 1));
                 SignalDescriptionControl row2 = form.Row("Signal_2");
                 Host.Drop(row2, Selection(SignalSelection.SegmentFormatString), new PointF(row2.Width - 25, 100), 8);
                 Assert.Equal(signal2, Describe(form, "Signal_2"));
@@ -228,7 +215,7 @@ namespace ViewLibrary.Tests
                 form.Signal("Signal_1").Comment = "a";
                 form.Signal("Signal_2").Comment = "b";
                 form.Generator.Assignments["Signal_1"] = "Platform:Model/Engine/Speed";
-                Select(form.Row("Signal_2"), form.Row("Signal_1"));
+                Host.Select(form.Row("Signal_2"), form.Row("Signal_1"));
                 SignalDescriptionControl row3 = form.Row("Signal_3");
                 if (ontoStimulus)
                     DropOnStimulus(form, Selection(SignalSelection.SignalFormatString), -1, keyState);
@@ -250,15 +237,15 @@ namespace ViewLibrary.Tests
                 SignalDescriptionControl row3 = form.Row("Signal_3");
                 IDSLoopSegment loop = (IDSLoopSegment)form.Signal("Signal_3")[0];
                 ViewController.Instance.ScrollSegmentToView(loop);
-                SetInGrid(form, "LoopCount", 5u);
+                form.SetInGrid("LoopCount", 5u);
                 GraphicSegment drawn = row3.SignalPane.GetAssociatedSegment(loop);
                 Assert.Equal(new[] { 0.0, 10.0 }, new[] { drawn.FirstXValue, drawn.LastXValue });
                 GraphicSegment constChild = (GraphicSegment)row3.SignalPane.GetAssociatedSegment(loop[1], true);
                 Assert.Equal(new[] { 1.0, 2.0 }, new[] { constChild.FirstXValue, constChild.LastXValue });
 
                 SignalDescriptionControl row1 = form.Row("Signal_1");
-                Select(row1);
-                SetInGrid(form, "LoopCount", 3u);
+                Host.Select(row1);
+                form.SetInGrid("LoopCount", 3u);
                 Assert.Equal(36.0, row1.MaxXValue);
                 CurveItem repetitions = row1.SignalPane.CurveList.OfType<LoopLine>().Single();
                 Assert.Equal(Color.Gray, repetitions.Color);
@@ -283,7 +270,7 @@ namespace ViewLibrary.Tests
                 Assert.Equal(1.0, y[0], 6); // Const 1 + Ramp 0 .. 1
                 Assert.Equal(2.0, y[y.Length - 1], 2);
 
-                Select(row.SignalPane.GetAssociatedSegment(operation.LeftSegment, true));
+                Host.Select(row.SignalPane.GetAssociatedSegment(operation.LeftSegment, true));
                 ViewController.Instance.OnCommand(CommandIDs.Delete);
                 Assert.Equal("Operation(-,Ramp)", Describe(operation));
             });
@@ -301,7 +288,7 @@ namespace ViewLibrary.Tests
                 Host.Call(toolBox, "StartDrag");
                 Assert.True(ViewController.Instance.IsDragging); // StartDrag returned before it started a drag
 
-                Select(Box(form, "Signal_1", 1));
+                Host.Select(Box(form, "Signal_1", 1));
                 Host.Call(form.Row("Signal_1"), "SignalDescriptionControl_Key", form.Row("Signal_1"), new KeyEventArgs(Keys.Delete));
                 Assert.Equal(before, Snapshot(form));
                 Assert.Single(CurrentContext.Instance.GetSelectionObject());
@@ -365,18 +352,18 @@ namespace ViewLibrary.Tests
         {
             { "AddSignal", form => DropOnStimulus(form, Tool("Segment Signal"), -1) },
             { "InsertSignal", form => DropOnStimulus(form, Tool("Operation Signal"), 1) },
-            { "RemoveSignal", form => { Select(form.Row("Signal_2")); ViewController.Instance.OnCommand(CommandIDs.Delete); } },
+            { "RemoveSignal", form => { Host.Select(form.Row("Signal_2")); ViewController.Instance.OnCommand(CommandIDs.Delete); } },
             { "AddSegment", form => Host.Drop(form.Row("Signal_1"), Tool("Sin"), new PointF(form.Row("Signal_1").Width - 25, 100)) },
             { "InsertSegment", form => Host.Drop(form.Row("Signal_1"), Tool("Sin"), At(form.Row("Signal_1"), 2.0)) },
-            { "RemoveSegments", form => { Select(Box(form, "Signal_1", 3), Box(form, "Signal_1", 1)); ViewController.Instance.OnCommand(CommandIDs.Delete); } },
+            { "RemoveSegments", form => { Host.Select(Box(form, "Signal_1", 3), Box(form, "Signal_1", 1)); ViewController.Instance.OnCommand(CommandIDs.Delete); } },
             { "AddSegmentToLoop", form => Host.Drop(form.Row("Signal_3"), Tool("Sin"), At(form.Row("Signal_3"), 0.5)) },
-            { "RemoveSegmentFromLoop", form => { Select(form.Row("Signal_3").SignalPane.GetAssociatedSegment(((IDSLoopSegment)form.Signal("Signal_3")[0])[0], true)); ViewController.Instance.OnCommand(CommandIDs.Delete); } },
-            { "SetLoopCount", form => { ViewController.Instance.ScrollSegmentToView(form.Signal("Signal_3")[0]); SetInGrid(form, "LoopCount", 2u); } },
+            { "RemoveSegmentFromLoop", form => { Host.Select(form.Row("Signal_3").SignalPane.GetAssociatedSegment(((IDSLoopSegment)form.Signal("Signal_3")[0])[0], true)); ViewController.Instance.OnCommand(CommandIDs.Delete); } },
+            { "SetLoopCount", form => { ViewController.Instance.ScrollSegmentToView(form.Signal("Signal_3")[0]); form.SetInGrid("LoopCount", 2u); } },
             { "SetOperationSegment", form => Host.Drop(form.Row("Signal_3"), Tool("Const"), At(form.Row("Signal_3"), 6.5, 0.5)) },
-            { "RemoveOperationSegment", form => { Select(form.Row("Signal_3").SignalPane.GetAssociatedSegment(((IOperationSegment)form.Signal("Signal_3")[1]).LeftSegment, true)); ViewController.Instance.OnCommand(CommandIDs.Delete); } },
-            { "SetSignal", form => { Select(form.Row("Signal_4")); SetInGrid(form, "LeftSignal", form.Signal("Signal_2")); } },
-            { "MoveSegments", form => { Select(Box(form, "Signal_1", 0), Box(form, "Signal_1", 1)); Host.Drop(form.Row("Signal_1"), Selection(SignalSelection.SegmentFormatString), At(form.Row("Signal_1"), 9.0)); } },
-            { "MoveSignals", form => { Select(form.Row("Signal_1"), form.Row("Signal_2")); Host.Drop(form.Row("Signal_4"), Selection(SignalSelection.SignalFormatString), new PointF(300, 190)); } },
+            { "RemoveOperationSegment", form => { Host.Select(form.Row("Signal_3").SignalPane.GetAssociatedSegment(((IOperationSegment)form.Signal("Signal_3")[1]).LeftSegment, true)); ViewController.Instance.OnCommand(CommandIDs.Delete); } },
+            { "SetSignal", form => { Host.Select(form.Row("Signal_4")); form.SetInGrid("LeftSignal", form.Signal("Signal_2")); } },
+            { "MoveSegments", form => { Host.Select(Box(form, "Signal_1", 0), Box(form, "Signal_1", 1)); Host.Drop(form.Row("Signal_1"), Selection(SignalSelection.SegmentFormatString), At(form.Row("Signal_1"), 9.0)); } },
+            { "MoveSignals", form => { Host.Select(form.Row("Signal_1"), form.Row("Signal_2")); Host.Drop(form.Row("Signal_4"), Selection(SignalSelection.SignalFormatString), new PointF(300, 190)); } },
         };
 
         [Theory]
