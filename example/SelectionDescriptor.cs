@@ -9,7 +9,8 @@ namespace SignalEditorExample
     /// The host's property grid shows the selection itself, the object[] that the library hands to
     /// IProperties.SelectObjects: editors and converters get it as context.Instance, each property
     /// is read from and written to every selected object, and what a drop-down editor returns is
-    /// always written back, also when it is the same object that it was given (a null, nothing picked among differing values, is not).
+    /// always written back, also when it is the same object that it was given; a null (nothing
+    /// picked among differing values) is not.
     /// </summary>
     public class SelectionDescriptor : TypeDescriptionProvider
     {
