@@ -222,7 +222,7 @@ namespace torneTec.SignalEditor.ViewLibrary
     public static Point GetMousePosition(Message mouseMessage)
     {
       // Get the hit positions from the mouse mouseMessage
-      int lParamInt = mouseMessage.LParam.ToInt32();
+      int lParamInt = unchecked((int)mouseMessage.LParam.ToInt64());
       // Only the low 16 bits hold X; Y is always 0 because hit tests use X alone, and the 1x1
       // intersect test passes for Y 0 only when the client rectangle starts at the top.
       int lParamX = lParamInt & 0xFFFF;

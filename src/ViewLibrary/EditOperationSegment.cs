@@ -53,7 +53,7 @@ namespace torneTec.SignalEditor.ViewLibrary
         /// Gets or sets the signal operation.
         /// </summary>
         [LocalizableDisplayName("IDS_Display_Name_Signal_Operation", "torneTec.SignalEditor.ViewLibrary.Resources", "torneTec.SignalEditor.ViewLibrary")]
-        [LocalizableDescription("IDS_Display_Name_Signal_Operation", "torneTec.SignalEditor.ViewLibrary.Resources", "torneTec.SignalEditor.ViewLibrary")]
+        [LocalizableDescription("IDS_Description_Signal_Operation", "torneTec.SignalEditor.ViewLibrary.Resources", "torneTec.SignalEditor.ViewLibrary")]
         [SortOrder(10)]
         [Browsable(true)]
         [CategoryParameter]

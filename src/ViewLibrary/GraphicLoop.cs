@@ -210,6 +210,7 @@ namespace torneTec.SignalEditor.ViewLibrary
                         upperRight.Y, ptXGray, topLocation.Y - LoopDiamond.HdiamondHeigh);
                     graphics.DrawLine(dashPen, ptXGray, topLocation.Y - LoopDiamond.HdiamondHeigh,
                         Math.Max(ptX, ptXMax), topLocation.Y - LoopDiamond.HdiamondHeigh);
+                    dashPen.Dispose();
                 }
                 diamond.Draw(graphics);
             }
@@ -243,10 +244,9 @@ namespace torneTec.SignalEditor.ViewLibrary
         #region data segment actions
 
         /// <summary>
-        /// Lays out each child in sequence, then the whole loop. The returned length is child
-        /// length times LoopCount, e.g. children ending at 3 with LoopCount 4 give 12; this uses
-        /// the absolute end x, so it equals the real length only when the loop starts at 0. Always
-        /// returns true.
+        /// Lays out each child in sequence, then the whole loop. The returned end x is the loop
+        /// start plus the children's length times LoopCount, e.g. children from 2 to 5 with
+        /// LoopCount 4 end at 14. Always returns true.
         /// </summary>
         internal override bool Evaluate(double firstXValue, out double xLenght, bool blockRepresentation)
         {
@@ -307,7 +307,7 @@ namespace torneTec.SignalEditor.ViewLibrary
                     xLenght = xPropLenght;
                     if (!evalAsIndependent && loopSegment.Count > 0)
                     {
-                        xLenght = firstXValue * loopSegment.LoopCount;
+                        xLenght = actXValue + (firstXValue - actXValue) * loopSegment.LoopCount;
                         loopXValues.Add(xLenght);
                         loopYValues.Add(double.NaN);
                         SetValues(loopXValues.ToArray(), loopYValues.ToArray(), true, segmentPosition);

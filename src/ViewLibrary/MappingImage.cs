@@ -23,7 +23,7 @@ namespace torneTec.SignalEditor.ViewLibrary
             this.Image = image;
             this.IsScaled = false;
             this.Location.X = 0.01;
-            this.Location.Y = 0.01;
+            this.Location.Y = 0.99;
             this.Location.Width = 0.02;
             this.Location.Height = 0.10;
             this.Location.CoordinateFrame = CoordType.ChartFraction;

@@ -154,9 +154,9 @@ namespace torneTec.SignalEditor.ViewLibrary
         /// <param name="pane">Contains base methods and properties for drawing a graph in the Windows Form</param>
         public void Draw(RectangleF newRect, System.Drawing.Graphics g, float scalefactor, PaneBase pane)
         {
-            // The width is always reset to boxWidth, so the width of the passed rectangle is
-            // ignored.
-            newRect.Width = boxWidth;
+            // The width is that of the hit area, at most boxWidth and never past the segment end,
+            // so the width of the passed rectangle is ignored.
+            newRect.Width = GetBoundsRectangle(HighlightArea.All).Width;
             _fill.Draw(g, newRect);
             _border.Draw(g, pane, scalefactor, newRect);
         }

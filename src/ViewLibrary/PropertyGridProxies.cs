@@ -59,8 +59,8 @@ namespace torneTec.SignalEditor.ViewLibrary
 			if(edSvc != null) 
 			{			
 				edSvc.DropDownControl(Box1); 
-				// The result is null if the drop-down closes without a pick.
-				return Box1.SelectedItem;
+				// Without a pick the old value stays.
+				return Box1.SelectedItem ?? value;
 			}
 			return value;
 		}

@@ -41,9 +41,12 @@ namespace torneTec.SignalEditor.ViewLibrary
             get { return stimulusEvents; }
             set 
             { 
+                // The handler moves from the old source to the new one, so each event comes once.
+                if (stimulusEvents != null)
+                {
+                    stimulusEvents.OnSignalGeneratorChanged -= new HILAPI.torneTec.Extensions.ObjectChangedEventHandler<ISignalGenerator>(stimulusEvents_OnSignalGeneratorChanged);
+                }
                 stimulusEvents = value;
-                // Each assignment adds a handler and none is removed, so setting the same source
-                // twice delivers events twice.
                 if (stimulusEvents != null)
                 {
                     stimulusEvents.OnSignalGeneratorChanged += new HILAPI.torneTec.Extensions.ObjectChangedEventHandler<ISignalGenerator>(stimulusEvents_OnSignalGeneratorChanged);

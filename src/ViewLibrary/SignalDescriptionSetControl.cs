@@ -208,7 +208,7 @@ namespace torneTec.SignalEditor.ViewLibrary
             pt = this.PointToScreen(pt);
 
             var pane = FirstSyncPane();
-            if (!this.Bounds.Contains(ptCtl) || pane == null)
+            if (!this.ClientRectangle.Contains(ptCtl) || pane == null)
             {
                 StopAutoScroll();
                 return;
@@ -321,6 +321,7 @@ namespace torneTec.SignalEditor.ViewLibrary
                 RectangleF bounds = new RectangleF(cellRect.X, cellRect.Y - 2, cellRect.Width, 4);
                 Brush dragBrush = new SolidBrush(Color.Red);
                 e.Graphics.FillRectangle(dragBrush, bounds);
+                dragBrush.Dispose();
             }
             else if ( tableLayoutPanel1.Controls.Count == insertPoint && insertPoint == row+1)
             {
@@ -329,6 +330,7 @@ namespace torneTec.SignalEditor.ViewLibrary
                 RectangleF bounds = new RectangleF(cellRect.X, cellRect.Y + height + 2, cellRect.Width, 4);
                 Brush dragBrush = new SolidBrush(Color.Red);
                 e.Graphics.FillRectangle(dragBrush, bounds);
+                dragBrush.Dispose();
             }
         }
 
@@ -1383,6 +1385,10 @@ namespace torneTec.SignalEditor.ViewLibrary
             if (disposing && (components != null))
             {
                 components.Dispose();
+            }
+            if (disposing && autoScrollTimer != null)
+            {
+                autoScrollTimer.Dispose();
             }
             base.Dispose(disposing);
         }

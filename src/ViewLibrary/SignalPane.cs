@@ -550,10 +550,12 @@ namespace torneTec.SignalEditor.ViewLibrary {
                     if (!ViewHelper.UseSampleRatePointsCalc) {
                         if (!item.IsOuterView(viewMinX, viewMaxX)) {
                             double[] values = item.XValues;
-                            // BinarySearch yields a negative complement for X values between
-                            // samples, so the count is only an estimate near the edges.
+                            // BinarySearch yields the complement of the next sample's index for X
+                            // values between samples, so that index is taken.
                             int valFirst = Array.BinarySearch(values, viewMinX);
                             int valLast = Array.BinarySearch(values, viewMaxX);
+                            if (valFirst < 0) valFirst = ~valFirst;
+                            if (valLast < 0) valLast = ~valLast;
                             int count = Math.Abs(valFirst - valLast);
                             // A segment outside the view keeps the value set for the previous
                             // segment.
@@ -587,7 +589,8 @@ namespace torneTec.SignalEditor.ViewLibrary {
                     }
                 }
                 if (shortSegmentRect != RectangleF.Empty) {
-                    graphics.FillRectangle(new SolidBrush(Color.FromArgb(100, Color.OrangeRed)), shortSegmentRect);
+                    using (Brush shortSegmentBrush = new SolidBrush(Color.FromArgb(100, Color.OrangeRed)))
+                        graphics.FillRectangle(shortSegmentBrush, shortSegmentRect);
                 }
             }
             /********************** loop drawing ****************************/

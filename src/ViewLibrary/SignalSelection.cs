@@ -84,8 +84,8 @@ namespace torneTec.SignalEditor.ViewLibrary
         public SignalSelection Copy()
         {
             // This is a shallow copy that shares the same selectable items. The saved lists and
-            // the selected area are not carried over.
-            SignalSelection sel = new SignalSelection(selectionList.ToArray());
+            // the selected area are not carried over. An empty selection gives an empty copy.
+            SignalSelection sel = selectionList.Count > 0 ? new SignalSelection(selectionList.ToArray()) : new SignalSelection();
             return sel;
         }
 
@@ -540,7 +540,7 @@ namespace torneTec.SignalEditor.ViewLibrary
                 
                 ISignalSegment segment2 = ((ISegmentSelectable)y).GetDataObject();
                 IDSSegmentSignalDescription parentSignalY = ViewController.Instance.StimulusAccess.GetParentSignal(segment2);
-                objy = parentSignalX.IndexOf(segment2);
+                objy = parentSignalY.IndexOf(segment2);
                 if (objx < objy)
                 {
                     retval = -1;

@@ -22,6 +22,14 @@ namespace torneTec.SignalEditor.ViewLibrary
 			{
 				components.Dispose();
 			}
+			// The value panels that are not shown are no longer among the controls.
+			if (disposing)
+			{
+				panelConst.Dispose();
+				panelSignal.Dispose();
+				panelWatcher.Dispose();
+				panelString.Dispose();
+			}
 			base.Dispose(disposing);
 		}
 

@@ -84,6 +84,7 @@ namespace torneTec.SignalEditor.ViewLibrary
         // Blocks until the drop-down closes; the selection read afterwards becomes the new value.
         editorService.DropDownControl(signalBox);
         value = signalBox.SelectedItem;
+        signalBox.Dispose();
       }
       return value;
     }

@@ -72,8 +72,10 @@ namespace torneTec.SignalEditor.ViewLibrary
                         if (control.Result == DialogResult.OK)
                         {
                             symbol.ResultObject = control.GetResultObject();
+                            control.Dispose();
                             return symbol;
                         }
+                        control.Dispose();
                     }
                 }
                 catch (Exception e)

@@ -389,6 +389,7 @@ namespace torneTec.SignalEditor.ViewLibrary
             {
                 brush = new SolidBrush(Color.FromArgb(100, Color.Red));
                 g.FillRectangle(brush, highLightObject.GetBoundsRectangle(highlightArea));
+                brush.Dispose();
             }
         }
 

@@ -231,15 +231,15 @@ namespace torneTec.SignalEditor.ViewLibrary
                     var builder = new StringBuilder();
                     foreach (var keyPair in options)
                     {
-                        // For the platform-name option, the value resolved from the variable
-                        // object is shown in place of the stored option value.
-                        if (keyPair.Key == Resources.IDS_Mapping_Option_PlatformName)
+                        // Each option shows its label. For the device option, the value resolved
+                        // from the variable object is shown in place of the stored option value.
+                        if (keyPair.Key == HILAPI.torneTec.Extensions.Resources.NonLocalizable.CommonResources.IDS_Mapping_Option_Device)
                         {
-                            builder.AppendLine(keyPair.Key + ": " + platform);
+                            builder.AppendLine(GetMappingOptionDisplayString(keyPair.Key) + ": " + platform);
                         }
                         else
                         {
-                            builder.AppendLine(keyPair.Key + ": " + keyPair.Value);
+                            builder.AppendLine(GetMappingOptionDisplayString(keyPair.Key) + ": " + keyPair.Value);
                         }
                     }
                     mappingOptions = builder.ToString();
@@ -333,11 +333,9 @@ namespace torneTec.SignalEditor.ViewLibrary
                     }
                 }
             }
-            if (!stillTrying)
+            if (!stillTrying && signalGenerator != null)
             {
                 string assignedValue;
-                // This fallback dereferences signalGenerator even when the null check above
-                // skipped, so a null generator throws here.
                 var assignments = ((ISignalGenerator)signalGenerator).Assignments;
                 if (assignments.TryGetValue(symbolName, out assignedValue))
                 {

@@ -19,6 +19,7 @@ namespace torneTec.SignalEditor.ViewLibrary
             this.Location = new Location(x1, 1, width, 0.2, CoordType.XScaleYChartFraction,
                 AlignH.Left, AlignV.Top);
 
+            this.graphicSegment = graphicSegment;
             Border.IsVisible = false;
             Fill = new Fill(Color.Red);
 

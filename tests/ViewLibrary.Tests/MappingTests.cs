@@ -51,13 +51,15 @@ namespace ViewLibrary.Tests
                 Assert.Equal(AllOptions, Options(form));
                 SignalPane pane = form.Row("Signal_2").SignalPane;
                 Assert.True(pane.YAxis.Title.FontSpec.IsBold);
-                Assert.StartsWith("Variable: Model/Engine/Speed\nDevice: Platform", pane.GetMappingTooltip());
+                Assert.StartsWith("Variable: Model/Engine/Speed\nPlatform Specific: Platform\nPlatform Type: Offline", pane.GetMappingTooltip());
                 Assert.IsType<SignalGeneratorPropertyProxy>(((object[])form.Grid.SelectedObject)[0]);
 
                 CurrentContext.Instance.Clear();
                 CurrentContext.Instance.AddElement(form.Row("Signal_2"));
                 form.Row("Signal_2").Key(Keys.Control | Keys.B);
                 Assert.Equal("Platform:Model/Engine/Speed", form.Adapter.SelectedVariableID);
+                string variableID;
+                Assert.False(ViewHelper.GetVariableID(null, "Signal_2", out variableID));
             });
         }
 

@@ -73,6 +73,7 @@ namespace ViewLibrary.Tests
                 SignalDescriptionControl row = form.Row("Signal_1");
                 row.Key(Keys.Control | Keys.A);
                 Assert.Empty(Input.Selected());
+                Assert.Equal(0, CurrentContext.Instance.GetSelectionObject().Copy().Count);
                 row.ClickAt(row.At(0.3, 0.5));
                 row.Key(Keys.Control | Keys.A);
                 Assert.Equal(5, Input.Selected().Length);

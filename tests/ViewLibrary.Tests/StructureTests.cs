@@ -242,6 +242,12 @@ namespace ViewLibrary.Tests
                 Assert.Equal(new[] { 0.0, 10.0 }, new[] { drawn.FirstXValue, drawn.LastXValue });
                 GraphicSegment constChild = (GraphicSegment)row3.SignalPane.GetAssociatedSegment(loop[1], true);
                 Assert.Equal(new[] { 1.0, 2.0 }, new[] { constChild.FirstXValue, constChild.LastXValue });
+                // A loop that cannot be evaluated whole is laid out from its children, from its own start.
+                form.Signal("Signal_3").Insert(form.Model.CreateConstSegment(2, 0), 0);
+                ((IConstSegment)loop[1]).Duration = form.Model.CreateWatcherSymbol(form.Model.CreateWatcher("speed > 3"));
+                drawn = row3.SignalPane.GetAssociatedSegment(loop);
+                // From 2, five passes of 1 s ramp and the watcher's 5 s stand-in length end at 32.
+                Assert.Equal(new[] { 2.0, 32.0, 32.0 }, new[] { drawn.FirstXValue, drawn.LastXValue, row3.SignalPane.GetAssociatedSegment(form.Signal("Signal_3")[2]).FirstXValue });
 
                 SignalDescriptionControl row1 = form.Row("Signal_1");
                 Host.Select(row1);

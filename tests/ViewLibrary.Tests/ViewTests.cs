@@ -209,6 +209,12 @@ namespace ViewLibrary.Tests
                 Assert.Equal("0..4", Input.Range(row.SignalPane.XAxis));
                 form.SetControl.ScrollXAxis(6);
                 Assert.Equal("4..8", Input.Range(row.SignalPane.XAxis));
+                // A drag held at the left edge of the view scrolls it to the left.
+                Cursor.Position = form.SetControl.PointToScreen(new Point(10, form.SetControl.Height / 2));
+                Host.Call(form.SetControl, "CheckAutoScroll", Cursor.Position);
+                Host.Call(form.SetControl, "DoAutoScrollTick");
+                Host.Call(form.SetControl, "StopAutoScroll");
+                Assert.Equal("3.9..7.9", Input.Range(row.SignalPane.XAxis));
                 form.SetControl.ScrollXAxis(1);
                 Assert.Equal("0..4", Input.Range(row.SignalPane.XAxis));
 
