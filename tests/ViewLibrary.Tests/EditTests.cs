@@ -67,6 +67,9 @@ namespace ViewLibrary.Tests
                 });
                 // The signal itself and Signal_4, which uses it, are no candidates.
                 Assert.Equal(new object[] { form.Signal("Signal_2"), form.Signal("Signal_3") }, candidates);
+                // A ramp needs a known duration; the ramp slope, which keeps its slope, takes a watcher.
+                IRampSlopeSegment rampSlope = (IRampSlopeSegment)form.Signal("Signal_1")[2];
+                ViewController.Instance.ScrollSegmentToView(rampSlope);
                 form.Edit("Duration", control =>
                 {
                     control.Find<RadioButton>("rbWatcher").Checked = true;
@@ -77,8 +80,8 @@ namespace ViewLibrary.Tests
                 });
                 Assert.Equal("Gain", ((IStringSymbol)ramp.Start).Value);
                 Assert.Same(form.Signal("Signal_3"), ((ISignalSymbol)ramp.Stop).Signal);
-                Assert.Equal("speed > 3", ((IWatcherSymbol)ramp.Duration).Watcher.Condition);
-                Assert.Equal(4.0, ((IWatcherSymbol)ramp.Duration).Watcher.Timeout);
+                Assert.Equal("speed > 3", ((IWatcherSymbol)rampSlope.Duration).Watcher.Condition);
+                Assert.Equal(4.0, ((IWatcherSymbol)rampSlope.Duration).Watcher.Timeout);
             });
         }
 
