@@ -33,7 +33,7 @@ namespace torneTec.SignalEditor.ViewLibrary
             {
                 if (child is IOperationSegment)
                 {
-                    graphicChild = new GraphicOperationSegment2(child);
+                    graphicChild = new GraphicOperationSegment(child);
                     graphicChild.IsLoopChild = true;
                 }
                 else

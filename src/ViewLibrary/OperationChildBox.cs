@@ -54,7 +54,7 @@ namespace torneTec.SignalEditor.ViewLibrary
 
             SignalPane signalPane = graphicChild.GraphicParent.ParentSignal;
 
-            GraphicOperationSegment2 parentSegment = graphicChild.GraphicParent;
+            GraphicOperationSegment parentSegment = graphicChild.GraphicParent;
 
             RectangleF drawRect = signalPane.Chart.Rect;
 
@@ -104,7 +104,7 @@ namespace torneTec.SignalEditor.ViewLibrary
         {
             SignalPane signalPane = graphicChild.GraphicParent.ParentSignal;
 
-            GraphicOperationSegment2 parentSegment = graphicChild.GraphicParent;
+            GraphicOperationSegment parentSegment = graphicChild.GraphicParent;
 
             RectangleF drawRect = signalPane.Chart.Rect;
 

@@ -28,7 +28,7 @@ namespace torneTec.SignalEditor.ViewLibrary
         /// <summary>
         /// Parent of each child, which contains this instance
         /// </summary>
-        private GraphicOperationSegment2 graphicParent;
+        private GraphicOperationSegment graphicParent;
         /// <summary>
         /// test implementation to draw each child
         /// </summary>
@@ -47,7 +47,7 @@ namespace torneTec.SignalEditor.ViewLibrary
         /// <summary>
         /// Gets the parent of the OperationChildSegment
         /// </summary>
-        public GraphicOperationSegment2 GraphicParent
+        public GraphicOperationSegment GraphicParent
         {
             get { return graphicParent; }
         }
@@ -107,7 +107,7 @@ namespace torneTec.SignalEditor.ViewLibrary
         /// Paints this instance.
         /// </summary>
         /// <param name="topLeft">The location of the child box.</param>
-        /// <param name="graphics">The graphics handle of the <see cref="GraphicOperationSegment2"/> instance.</param>
+        /// <param name="graphics">The graphics handle of the <see cref="GraphicOperationSegment"/> instance.</param>
         /// <param name="signalPane">The parent pane of the child segment.</param>
         /// <param name="scaleFactor">The factor by which everything on the pane gets resized.</param>
         /// <param name="tryDrawImage">Determines if the images of the segment should be used instead of the textual presentation.</param>
@@ -162,7 +162,7 @@ namespace torneTec.SignalEditor.ViewLibrary
         /// <param name="displayString">The string which should be displayed.</param>
         /// <param name="xPosition">The x position of the segment's child box.</param>
         /// <param name="number">The consecutive number of the child segment.</param>
-        public OperationChildSegment(IDSSignalSegment dataSegment, GraphicOperationSegment2 graphicParent, string displayString, double xPosition, int number)
+        public OperationChildSegment(IDSSignalSegment dataSegment, GraphicOperationSegment graphicParent, string displayString, double xPosition, int number)
         {
             this.dataSegment = dataSegment;
             this.graphicParent = graphicParent;

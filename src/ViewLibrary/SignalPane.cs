@@ -269,7 +269,7 @@ namespace torneTec.SignalEditor.ViewLibrary {
                 if (itm is IDSLoopSegment) {
                     gSegment = new GraphicLoop(itm);
                 } else if (itm is IOperationSegment) {
-                    gSegment = new GraphicOperationSegment2(itm);
+                    gSegment = new GraphicOperationSegment(itm);
                 } else {
                     gSegment = new GraphicSegment(itm);
                 }

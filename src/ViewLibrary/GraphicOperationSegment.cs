@@ -10,7 +10,7 @@ namespace torneTec.SignalEditor.ViewLibrary
     /// <summary>
     /// The Underling class of an operation segment which contains two child segments.
     /// </summary>
-    public class GraphicOperationSegment2 : GraphicSegment
+    public class GraphicOperationSegment : GraphicSegment
     {
         /// <summary>
         /// There are always two children: index 0 is the left operand and index 1 the right.
@@ -19,7 +19,7 @@ namespace torneTec.SignalEditor.ViewLibrary
 
         OperationChildSegment[] childSegments;
 
-        public GraphicOperationSegment2(IDSSignalSegment dataSegment)
+        public GraphicOperationSegment(IDSSignalSegment dataSegment)
             : base(dataSegment)
         { 
             showImage = false;
