@@ -385,11 +385,10 @@ namespace torneTec.SignalEditor.ViewLibrary
 
         public virtual bool IsDropable(DragData dragData)
         {
-            bool isDropable = false;
             if (dragData.DragDataType == DragData.DragDataTypes.SignalValue && this.DataSegment is ASAM.HILAPI.Interfaces.Common.Signal.ISignalValueSegment)
-                isDropable = true;
+                return true;
             
-            return isDropable;
+            return false;
         }
 
         /// <summary>
@@ -473,9 +472,8 @@ namespace torneTec.SignalEditor.ViewLibrary
                 // spilling into the next segment.
                 graphics.SetClip(new RectangleF(x - 2, 0, x2 - x, signalPane.Rect.Height));
                 // Label
-                SegmentLabel segmentLabel = this.segmentLabel;
                 segmentLabel.FontSpec.Draw(graphics, signalPane, segmentLabel.Text, x, upperLeft.Y,
-                    ((GraphObj)segmentLabel).Location.AlignH, ((GraphObj)segmentLabel).Location.AlignV, scaleFactor);
+                    segmentLabel.Location.AlignH, segmentLabel.Location.AlignV, scaleFactor);
                 if (hasWatcher)
                 {
                     SizeF size = segmentLabel.FontSpec.MeasureString(graphics, segmentLabel.Text, scaleFactor);
@@ -492,7 +490,7 @@ namespace torneTec.SignalEditor.ViewLibrary
                 // Parameters
                 if (isShowParameters && (this.segmentParameters != null))
                     segmentParameters.FontSpec.Draw(graphics, signalPane, segmentParameters.Text, x, upperLeft.Y,
-                        ((GraphObj)segmentParameters).Location.AlignH, ((GraphObj)segmentParameters).Location.AlignV, scaleFactor);
+                        segmentParameters.Location.AlignH, segmentParameters.Location.AlignV, scaleFactor);
             }
         }
         #endregion
