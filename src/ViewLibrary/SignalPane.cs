@@ -334,13 +334,13 @@ namespace torneTec.SignalEditor.ViewLibrary {
                 // The loop background spans from the first repeated X to the last; it needs at
                 // least two points to have a width.
                 if (loopXValues.Count >= 2) {
-                    double loopWidht_x = loopXValues[0];
-                    double loopWidht_length = loopXValues[loopXValues.Count - 1] - loopWidht_x;
+                    double loopStartX = loopXValues[0];
+                    double loopLength = loopXValues[loopXValues.Count - 1] - loopStartX;
                     if (this.loopBackground == null) {
-                        this.loopBackground = new LoopBackgoundSignal(loopWidht_x, loopWidht_length);
+                        this.loopBackground = new LoopBackgoundSignal(loopStartX, loopLength);
 
                     } else {
-                        this.loopBackground.SetValues(loopWidht_x, loopWidht_length);
+                        this.loopBackground.SetValues(loopStartX, loopLength);
                     }
                 }
             }
@@ -350,8 +350,8 @@ namespace torneTec.SignalEditor.ViewLibrary {
         }
 
         private void ShowGraphicSegments() {
-            foreach (var item2 in this.segmentDict.Values) {
-                item2.Show(this.parentControl);
+            foreach (var item in this.segmentDict.Values) {
+                item.Show(this.parentControl);
             }
 
             // The loop background is added together with the loop line and only outside the block
@@ -434,18 +434,18 @@ namespace torneTec.SignalEditor.ViewLibrary {
         }
 
         public GraphicSegment GetAssociatedSegment(ISignalSegment dataSegment) {
-            GraphicSegment itm1;
-            bool foundItem = this.segmentDict.TryGetValue(dataSegment, out itm1);
+            GraphicSegment graphicSegment;
+            this.segmentDict.TryGetValue(dataSegment, out graphicSegment);
             // Returns null when the segment is not drawn on this pane.
-            return itm1;
+            return graphicSegment;
         }
 
         public ISegmentSelectable GetAssociatedSegment(ISignalSegment dataSegment, bool searchChilds) {
             ISegmentSelectable retVal = null;
-            GraphicSegment itm1;
-            bool foundItem = this.segmentDict.TryGetValue(dataSegment, out itm1);
+            GraphicSegment graphicSegment;
+            bool foundItem = this.segmentDict.TryGetValue(dataSegment, out graphicSegment);
             if (foundItem) {
-                retVal = itm1;
+                retVal = graphicSegment;
             } else if (searchChilds) {
                 foreach (var item in this.segmentDict.Values) {
                     retVal = item.GetAssociatedChildSegment(dataSegment);
@@ -492,10 +492,10 @@ namespace torneTec.SignalEditor.ViewLibrary {
                 SegmentInsertionPoint itm = item as SegmentInsertionPoint;
                 if (itm != null) {
                     RectangleF bounds = itm.Location.TransformRect(this);
-                    PointF posFIface;
+                    PointF closestPoint;
                     PointF endPoint = new PointF(bounds.Left + bounds.Width, bounds.Top + bounds.Height);
                     // Distance is measured to the diagonal of the insertion point's bounding box.
-                    calculatedDistance = ViewHelper.ClosestPointToLine(realPos, bounds.Location, endPoint, out posFIface);
+                    calculatedDistance = ViewHelper.ClosestPointToLine(realPos, bounds.Location, endPoint, out closestPoint);
                 }
                 if (minDistance > calculatedDistance) {
                     minDistance = calculatedDistance;
@@ -604,8 +604,7 @@ namespace torneTec.SignalEditor.ViewLibrary {
                 graphics.DrawLine(LoopDiamond.loopLinePen, startX, defaultDiamond.Bottom.Y, startX, defaultDiamond.Bottom.Y + LoopDiamond.HdiamondHeigh);
                 graphics.DrawLine(LoopDiamond.loopLinePen, startX, defaultDiamond.Bottom.Y + LoopDiamond.HdiamondHeigh, startX + 2 * LoopDiamond.HDiamondWidht, defaultDiamond.Bottom.Y + LoopDiamond.HdiamondHeigh);
                 graphics.DrawLine(LoopDiamond.loopLinePen, startX + 2 * LoopDiamond.HDiamondWidht, defaultDiamond.Bottom.Y + LoopDiamond.HdiamondHeigh, startX + 2 * LoopDiamond.HDiamondWidht, defaultDiamond.Right.Y);
-                float endx;
-                endx = defaultDiamond.Right.X;
+                float endx = defaultDiamond.Right.X;
                 graphics.DrawLine(LoopDiamond.loopLinePen, startX + 2 * LoopDiamond.HDiamondWidht, defaultDiamond.Right.Y, endx, defaultDiamond.Right.Y);
                 graphics.DrawLine(LoopDiamond.loopLinePen, endx, defaultDiamond.Right.Y, endx + 4, defaultDiamond.Right.Y - 4);
                 graphics.DrawLine(LoopDiamond.loopLinePen, endx, defaultDiamond.Right.Y, endx + 4, defaultDiamond.Right.Y + 4);
@@ -636,11 +635,10 @@ namespace torneTec.SignalEditor.ViewLibrary {
         /// A loop symbol is needed only for segment signals repeating more than once.
         /// </summary>
         private Boolean ShowLoop() {
-            Boolean result = false;
             if (this.dataSignal is IDSSegmentSignalDescription && ((IDSSegmentSignalDescription)this.dataSignal).LoopCount > 1) {
-                result = true;
+                return true;
             }
-            return result;
+            return false;
         }
 
         internal void UpdateLoopDisplay () {
