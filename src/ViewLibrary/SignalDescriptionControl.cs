@@ -427,11 +427,10 @@ namespace torneTec.SignalEditor.ViewLibrary
 		{
 			get
 			{
-				Int64 helpId = 578817002;
 				// Operation signals use a different help id from segment signals.
 				if (SignalPane.IsOperationSignal)
-					helpId = 578817001;
-				return helpId;
+					return (Int64)HelpIDs.SigOperation;
+				return (Int64)HelpIDs.SigSegment;
 			}
 		}
 
@@ -797,7 +796,6 @@ namespace torneTec.SignalEditor.ViewLibrary
 		// Parameter selectNew: immediately select new object.
 		private bool DoAddSegment(ISignalSegment newSegment, bool scrollToNew, bool selectNew) 
 		{
-			bool success = false;
 			ICommandObject cmdObj = null;
 
 			// fixed position is used for copy and paste
@@ -822,7 +820,7 @@ namespace torneTec.SignalEditor.ViewLibrary
 				if (actInsertionPoint.ParentType == SegmentInsertionPoint.ParentTypes.LoopSegment && actInsertionPoint.PreviousGraphicSegment != null)
 				{
 					IDSSignalSegment previous = actInsertionPoint.PreviousGraphicSegment.DataSegment;
-					object loopSegment = previous is IDSLoopSegment ? (object)previous : ViewController.Instance.StimulusAccess.GetParentContainer(previous);
+					object loopSegment = previous is IDSLoopSegment ? previous : ViewController.Instance.StimulusAccess.GetParentContainer(previous);
 					if (loopSegment is IDSLoopSegment)
 					{
 						if (fixedPosition != -1)
@@ -874,7 +872,7 @@ namespace torneTec.SignalEditor.ViewLibrary
 				}
 				if (!isUpdated) Invalidate();
 			}
-			return success;
+			return false;
 		}
 
 		private bool IsDropable(DragData dragData)
@@ -1011,9 +1009,9 @@ namespace torneTec.SignalEditor.ViewLibrary
 			else
 			{
 				// insert on top: reversed at a fixed insertion point, in order when appended
-				for (int item = signalsList.Count - 1; item >= 0; item--)
+				for (int i = signalsList.Count - 1; i >= 0; i--)
 				{
-					DoAddSegment(signalsList[ViewController.Instance.ActInsertionPoint != null ? item : signalsList.Count - 1 - item], true, false);
+					DoAddSegment(signalsList[ViewController.Instance.ActInsertionPoint != null ? i : signalsList.Count - 1 - i], true, false);
 				}
 			}
 
@@ -1021,21 +1019,21 @@ namespace torneTec.SignalEditor.ViewLibrary
 			{
 				if (parentSetControl.SignalGenerator != null)
 				{
-					string platformName;
+					string variableName;
 					object varInfo;
-					string interfaceInst;
-					string displayVar;
-					string actualVar;
-					string variable;
-					bool isSegment = ViewController.Instance.Adapter.Data.GetVariableInfoFromDropObject(e.Data, out varInfo, out platformName, out interfaceInst, out displayVar,
-																				 out actualVar, out variable);
+					string variablePath;
+					string deviceName;
+					string variableDescriptionName;
+					string platformType;
+					bool hasVariableInfo = ViewController.Instance.Adapter.Data.GetVariableInfoFromDropObject(e.Data, out varInfo, out variableName, out variablePath, out deviceName,
+																				 out variableDescriptionName, out platformType);
 
-					if (isSegment)
+					if (hasVariableInfo)
 					{
 						// Mapping is wrapped in begin and end notifications so listeners can treat
 						// it as one procedure.
 						ViewController.Instance.SendOnBeginMappingProcedure();
-						ViewHelper.DoMapping(parentSetControl.SignalGenerator, dataSignal.Name, interfaceInst, displayVar, actualVar, variable, varInfo);
+						ViewHelper.DoMapping(parentSetControl.SignalGenerator, dataSignal.Name, variablePath, deviceName, variableDescriptionName, platformType, varInfo);
 						ViewController.Instance.SendOnEndMappingProcedure();
 
 						CurrentContext.Instance.SelectSignalGenerator(parentSetControl.SignalGenerator as IDSSignalGenerator);
@@ -1402,7 +1400,7 @@ namespace torneTec.SignalEditor.ViewLibrary
 			SignalPane.ReverseTransform(mouseEndPt, out endX, out endXord, out endY, out endYOrd);
 
 			// Precondition for zoom: No 0-Zoom
-			bool doZoom = false;
+			bool isZeroZoom = false;
 			if (ViewController.Instance.EnableXZoom)
 			{
 				double minX = Math.Min(startX, endX);
@@ -1410,15 +1408,15 @@ namespace torneTec.SignalEditor.ViewLibrary
 				double minXOrd = Math.Min(startXord, endXord);
 				double maxXOrd = Math.Max(startXord, endXord);
 				if (Math.Abs(startX - endX) < ZoomResolution || Math.Abs(startXord - endXord) < ZoomResolution)
-					doZoom = true;
+					isZeroZoom = true;
 			}
-			if (ViewController.Instance.EnableYZoom && !doZoom)
+			if (ViewController.Instance.EnableYZoom && !isZeroZoom)
 			{
 				for (int i = 0; i < startY.Length; i++)
 				{
 					if (Math.Abs(startY[i] - endY[i]) < ZoomResolution)
 					{
-						doZoom = true;
+						isZeroZoom = true;
 						break;
 					}
 				}
@@ -1426,13 +1424,13 @@ namespace torneTec.SignalEditor.ViewLibrary
 				{
 					if (Math.Abs(startYOrd[i] - endYOrd[i]) < ZoomResolution)
 					{
-						doZoom = true;
+						isZeroZoom = true;
 						break;
 					}
 				}
 			}
 
-			if (!doZoom)
+			if (!isZeroZoom)
 			{
 				if (ViewController.Instance.EnableXZoom)
 				{
@@ -1610,7 +1608,7 @@ namespace torneTec.SignalEditor.ViewLibrary
 							// Looks at the segment before the insertion point: a loop itself, or
 							// else its parent container.
 							IDSSignalSegment prev = iPoint.PreviousGraphicSegment.DataSegment;
-							object loopSegment = prev is IDSLoopSegment ? (object)prev : ViewController.Instance.StimulusAccess.GetParentContainer(prev);
+							object loopSegment = prev is IDSLoopSegment ? prev : ViewController.Instance.StimulusAccess.GetParentContainer(prev);
 							if (loopSegment is IDSLoopSegment)
 							{
 								// For an insertion point inside a loop, the loop segment is
@@ -2269,10 +2267,10 @@ namespace torneTec.SignalEditor.ViewLibrary
                 ISignalDescriptionSet sourceSignalSet = selection.SavedSelectionControl.ParentSignalSet;
 
 				// Insert Saved selections: reversed at a fixed insertion point, in order when appended
-				for (int count = selection.SavedSegments.Count-1; count >= 0; count--)
+				for (int i = selection.SavedSegments.Count-1; i >= 0; i--)
 				{
 					// Each paste inserts a copy, so the saved segments can be pasted again.
-					ISignalSegment insertSegment = ViewController.Instance.StimulusAccess.CopySegment(selection.SavedSegments[ViewController.Instance.ActInsertionPoint != null ? count : selection.SavedSegments.Count - 1 - count], false);
+					ISignalSegment insertSegment = ViewController.Instance.StimulusAccess.CopySegment(selection.SavedSegments[ViewController.Instance.ActInsertionPoint != null ? i : selection.SavedSegments.Count - 1 - i], false);
 					DoAddSegment(insertSegment, true, false);
 				}
 			}
