@@ -866,59 +866,45 @@ namespace torneTec.SignalEditor.ViewLibrary
         /// </summary>
         public static long GetHelpID(ExtendedSegmentTypes segmentType)
         {
-            long helpId;
-            var minValue = -1;
             switch (segmentType)
             {
             case ExtendedSegmentTypes.RampSlope:
-                helpId = 578817011L;
-                return helpId;
+                return (long)HelpIDs.SegRampeSlope;
 
             case ExtendedSegmentTypes.Ramp:
-                helpId = 578817010L;
-                return helpId;
+                return (long)HelpIDs.SegRamp;
 
             case ExtendedSegmentTypes.Const:
-                helpId = 578817003L;
-                return helpId;
+                return (long)HelpIDs.SegConst;
 
             case ExtendedSegmentTypes.Sin:
-                helpId = 578817014L;
-                return helpId;
+                return (long)HelpIDs.SegSine;
 
             case ExtendedSegmentTypes.Saw:
-                helpId = 578817012L;
-                return helpId;
+                return (long)HelpIDs.SegSaw;
 
             case ExtendedSegmentTypes.Exp:
-                helpId = 578817004L;
-                return helpId;
+                return (long)HelpIDs.SegExp;
 
             case ExtendedSegmentTypes.Idle:
-                helpId = 578817005L;
-                return helpId;
+                return (long)HelpIDs.SegIdle;
 
             case ExtendedSegmentTypes.Pulse:
-                helpId = 578817009L;
-                return helpId;
+                return (long)HelpIDs.SegPulse;
 
             case ExtendedSegmentTypes.Noise:
-                helpId = 578817007L;
-                return helpId;
+                return (long)HelpIDs.SegNoise;
 
             case ExtendedSegmentTypes.SignalValue:
-                helpId = 578817013L;
-                return helpId;
+                return (long)HelpIDs.SegMeasurement;
 
             case ExtendedSegmentTypes.Operation:
-                helpId = 578817008L;
-                return helpId;
+                return (long)HelpIDs.SegOperation;
 
             case ExtendedSegmentTypes.Loop:
-                helpId = 578817015L;
-                return helpId;
+                return (long)HelpIDs.SegLoop;
             }
-            return (long)minValue;
+            return -1;
         }
 
         /// <summary>
