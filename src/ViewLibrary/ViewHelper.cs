@@ -256,7 +256,6 @@ namespace torneTec.SignalEditor.ViewLibrary
         /// </summary>
         public static string GetOrUpdateVariableInfos(IDSSignalDescription signal, string mappedVariable, IDSSignalGenerator currentGenerator, out string platform)
         {
-            var str = string.Empty;
             platform = string.Empty;
             var offlinePlatform = string.Empty;
             var isMultiPlatform = false;
@@ -305,11 +304,9 @@ namespace torneTec.SignalEditor.ViewLibrary
                 // Example: offlinePlatform "MP/Child" has "/" at index 2, so the first 3
                 // characters of mappedVariable are dropped. If offlinePlatform has no "/", IndexOf
                 // gives -1 and the full string is kept.
-                str = mappedVariable.Substring(offlinePlatform.IndexOf("/") + 1);
-                return str;
+                return mappedVariable.Substring(offlinePlatform.IndexOf("/") + 1);
             }
-            str = mappedVariable;
-            return str;
+            return mappedVariable;
         }
 
         /// <summary>
@@ -362,8 +359,7 @@ namespace torneTec.SignalEditor.ViewLibrary
                 // how GetByName's return type defines equality with a string.
                 if (variableDescriptionOption == variableDescriptionName)
                 {
-                    var link = value;
-                    ICommandObject linkCommand = new ChangeMappingLinkCommand(generator, name, link, variableObject);
+                    ICommandObject linkCommand = new ChangeMappingLinkCommand(generator, name, value, variableObject);
                     if (linkCommand.Do())
                     {
                         CommandManager.Instance.AddUndoCommand(linkCommand);
@@ -374,8 +370,7 @@ namespace torneTec.SignalEditor.ViewLibrary
                 MessageAdapter.Instance.SendMessageDialog(new W_MAPPINGCONFIGWRONG());
                 return;
             }
-            var linkValue = value;
-            ICommandObject command = new ChangeMappingLinkCommand(generator, name, linkValue, variableObject);
+            ICommandObject command = new ChangeMappingLinkCommand(generator, name, value, variableObject);
             if (command.Do())
             {
                 CommandManager.Instance.AddUndoCommand(command);
@@ -408,7 +403,6 @@ namespace torneTec.SignalEditor.ViewLibrary
         /// </summary>
         internal static bool DeleteMapping(ISignalGenerator iSignalGenerator, string symbolString)
         {
-            var flag = false;
             ICommandObject command = new ChangeMappingLinkCommand(iSignalGenerator, symbolString, null, null);
             if (command.Do())
             {
@@ -418,9 +412,9 @@ namespace torneTec.SignalEditor.ViewLibrary
             if (assignments.Count == 0)
             {
                 ClearMapping(iSignalGenerator);
-                flag = true;
+                return true;
             }
-            return flag;
+            return false;
         }
 
         /// <summary>
@@ -841,7 +835,6 @@ namespace torneTec.SignalEditor.ViewLibrary
         /// </summary>
         public static string GetSegmentString(ExtendedSegmentTypes segmentType)
         {
-            var str = "";
             switch (segmentType)
             {
             case ExtendedSegmentTypes.RampSlope: return Resources.IDS_Segment_RampSlope;
@@ -858,7 +851,7 @@ namespace torneTec.SignalEditor.ViewLibrary
             case ExtendedSegmentTypes.Loop:
                 return Resources.IDS_Segment_Loop;
             }
-            return str;
+            return "";
         }
 
         /// <summary>
@@ -943,7 +936,6 @@ namespace torneTec.SignalEditor.ViewLibrary
         /// </summary>
         public static string GetSegmentString(IDSSignalSegment segment)
         {
-            var str = "";
             switch (segment.SegmentType)
             {
             case ExtendedSegmentTypes.RampSlope: return Resources.IDS_Segment_RampSlope;
@@ -963,7 +955,7 @@ namespace torneTec.SignalEditor.ViewLibrary
                 }
                 return Resources.IDS_Tool_OperationMult;
             }
-            return str;
+            return "";
         }
 
         public static Icon GetSegmentImage(ExtendedSegmentTypes segmentType)
@@ -994,7 +986,6 @@ namespace torneTec.SignalEditor.ViewLibrary
         /// </summary>
         public static Bitmap GetSegmentImageBig(ExtendedSegmentTypes segmentType)
         {
-            Bitmap bmp = null;
             switch (segmentType)
             {
             case ExtendedSegmentTypes.RampSlope: return Resources.IMG_Big_Ramp;
@@ -1010,7 +1001,7 @@ namespace torneTec.SignalEditor.ViewLibrary
             case ExtendedSegmentTypes.Operation:
                 return Resources.IMG_Big_Op;
             }
-            return bmp;
+            return null;
         }
 
         /// <summary>
@@ -1018,7 +1009,6 @@ namespace torneTec.SignalEditor.ViewLibrary
         /// </summary>
         public static Icon GetSegmentImage(SegmentTypes segmentType, OperationTypes operationType)
         {
-            Icon icon = null;
             if (segmentType == SegmentTypes.Operation)
             {
                 if (operationType == OperationTypes.Plus)
@@ -1027,7 +1017,7 @@ namespace torneTec.SignalEditor.ViewLibrary
                 }
                 return Resources.ICO_Mult;
             }
-            return icon;
+            return null;
         }
 
         /// <summary>
@@ -1039,81 +1029,79 @@ namespace torneTec.SignalEditor.ViewLibrary
         {
             result = ExtendedSegmentTypes.Const;
             operationType = OperationTypes.Plus;
-            var b = true;
             if (typestring == Resources.IDS_Segment_RampSlope)
             {
                 result = ExtendedSegmentTypes.RampSlope;
-                return b;
+                return true;
             }
             if (typestring == Resources.IDS_Segment_Ramp)
             {
                 result = ExtendedSegmentTypes.Ramp;
-                return b;
+                return true;
             }
             if (typestring == Resources.IDS_Segment_Const)
             {
                 result = ExtendedSegmentTypes.Const;
-                return b;
+                return true;
             }
             if (typestring == Resources.IDS_Segment_Sin)
             {
                 result = ExtendedSegmentTypes.Sin;
-                return b;
+                return true;
             }
             if (typestring == Resources.IDS_Segment_Saw)
             {
                 result = ExtendedSegmentTypes.Saw;
-                return b;
+                return true;
             }
             if (typestring == Resources.IDS_Segment_Exp)
             {
                 result = ExtendedSegmentTypes.Exp;
-                return b;
+                return true;
             }
             if (typestring == Resources.IDS_Segment_Idle)
             {
                 result = ExtendedSegmentTypes.Idle;
-                return b;
+                return true;
             }
             if (typestring == Resources.IDS_Segment_Pulse)
             {
                 result = ExtendedSegmentTypes.Pulse;
-                return b;
+                return true;
             }
             if (typestring == Resources.IDS_Segment_Noise)
             {
                 result = ExtendedSegmentTypes.Noise;
-                return b;
+                return true;
             }
             if (typestring == Resources.IDS_Segment_SignalValue)
             {
                 result = ExtendedSegmentTypes.SignalValue;
-                return b;
+                return true;
             }
             if (typestring == Resources.IDS_Segment_Operation)
             {
                 result = ExtendedSegmentTypes.Operation;
-                return b;
+                return true;
             }
             if (typestring == Resources.IDS_Tool_OperationAdd)
             {
                 result = ExtendedSegmentTypes.Operation;
                 operationType = OperationTypes.Plus;
-                return b;
+                return true;
             }
             if (typestring == Resources.IDS_Tool_OperationMult)
             {
                 result = ExtendedSegmentTypes.Operation;
                 operationType = OperationTypes.Mult;
-                return b;
+                return true;
             }
             if (typestring == Resources.IDS_Segment_Loop)
             {
                 result = ExtendedSegmentTypes.Loop;
-                return b;
+                return true;
             }
-            b = false;
-            return b;
+            return false;
         }
 
         /// <summary>
@@ -1161,19 +1149,16 @@ namespace torneTec.SignalEditor.ViewLibrary
         public static bool IsSignal(string typeString, out bool isOperationSignal)
         {
             isOperationSignal = false;
-            var flag = false;
             if (typeString == Resources.IDS_Tool_OperationSignal)
             {
-                flag = true;
                 isOperationSignal = true;
-                return flag;
+                return true;
             }
             if (typeString == Resources.IDS_Tool_SegmentSignal)
             {
-                flag = true;
-                return flag;
+                return true;
             }
-            return flag;
+            return false;
         }
 
         public static bool IsOperationSegment(string typeString)
@@ -1200,11 +1185,10 @@ namespace torneTec.SignalEditor.ViewLibrary
         /// </summary>
         public static bool IsDropable(DragData dragData, IInteractiveSegment dropTarget)
         {
-            var flag = false;
             var graphicSegment = dropTarget.GetGraphicSegment();
             if (graphicSegment == null)
             {
-                return flag;
+                return false;
             }
             var isOperationTarget = graphicSegment.DataSegment.SegmentType == ExtendedSegmentTypes.Operation;
             var isLoopTarget = graphicSegment.DataSegment.SegmentType == ExtendedSegmentTypes.Loop;
@@ -1213,23 +1197,15 @@ namespace torneTec.SignalEditor.ViewLibrary
             var isLoopSegment = dragData.IsLoopSegment;
             var isSignalValue = dragData.IsSignalValue;
             var isPlainSegment = (!isOperationSegment && !isLoopSegment) && !isSignalValue;
-            if (isSignalValueTarget && (isSignalValue != false))
+            if (isSignalValueTarget && isSignalValue)
             {
                 return true;
             }
             if (isLoopTarget)
             {
-                if (isOperationSegment || isPlainSegment)
-                {
-                    flag = true;
-                }
-                return flag;
+                return isOperationSegment || isPlainSegment;
             }
-            if (isOperationTarget && isPlainSegment)
-            {
-                flag = true;
-            }
-            return flag;
+            return isOperationTarget && isPlainSegment;
         }
 
         /// <summary>
