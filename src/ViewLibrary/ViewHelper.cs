@@ -220,14 +220,14 @@ namespace torneTec.SignalEditor.ViewLibrary
             if (generator != null)
             {
                 string platform;
-                var assignments = ((ISignalGenerator)generator).Assignments;
-                // The ISignalDescription cast is applied to signal without a null check, so this
-                // method needs a non-null signal whenever the generator is non-null.
-                if (assignments.TryGetValue(((ISignalDescription)signal).Name, out mappedValue))
+                var assignments = generator.Assignments;
+                // signal.Name is read without a null check, so this method needs a non-null
+                // signal whenever the generator is non-null.
+                if (assignments.TryGetValue(signal.Name, out mappedValue))
                 {
                     isMapped = true;
                     mappedValue = GetOrUpdateVariableInfos(signal, mappedValue, generator, out platform);
-                    var options = ViewController.Instance.StimulusAccess.GetMappingOptions((ISignalGenerator)generator);
+                    var options = ViewController.Instance.StimulusAccess.GetMappingOptions(generator);
                     var builder = new StringBuilder();
                     foreach (var keyPair in options)
                     {
@@ -323,7 +323,7 @@ namespace torneTec.SignalEditor.ViewLibrary
                 if (signalGenerator.DeviceName != "")
                 {
                     string mappedVariable;
-                    if (((ISignalGenerator)signalGenerator).Assignments.TryGetValue(symbolName, out mappedVariable))
+                    if (signalGenerator.Assignments.TryGetValue(symbolName, out mappedVariable))
                     {
                         variableID = ViewController.Instance.Adapter.Data.GetVariableIDFromPath(mappedVariable, signalGenerator.DeviceName);
                         stillTrying = !string.IsNullOrEmpty(variableID);
@@ -333,7 +333,7 @@ namespace torneTec.SignalEditor.ViewLibrary
             if (!stillTrying && signalGenerator != null)
             {
                 string assignedValue;
-                var assignments = ((ISignalGenerator)signalGenerator).Assignments;
+                var assignments = signalGenerator.Assignments;
                 if (assignments.TryGetValue(symbolName, out assignedValue))
                 {
                     variableID = assignedValue;
