@@ -187,14 +187,14 @@ namespace torneTec.SignalEditor.ViewLibrary
             // Any enum value that GetSegmentString does not handle gets the key "", and
             // GetSegmentImageBig gives null for Loop and any unhandled value. The big-image
             // dictionary can therefore hold null entries.
-            ExtendedSegmentTypes[] array = (ExtendedSegmentTypes[])Enum.GetValues(typeof(ExtendedSegmentTypes));
-            foreach (ExtendedSegmentTypes key in array)
+            ExtendedSegmentTypes[] segmentTypes = (ExtendedSegmentTypes[])Enum.GetValues(typeof(ExtendedSegmentTypes));
+            foreach (ExtendedSegmentTypes segmentType in segmentTypes)
             {
-                var str = GetSegmentString(key);
-                var image = GetSegmentImage(key);
-                ViewHelper.SegmentIconDict.Add(str, image);
-                ViewHelper.SegmentIconList.Images.Add(str, image);
-                ViewHelper.SegmentBigImageDict.Add(key, GetSegmentImageBig(key));
+                var displayName = GetSegmentString(segmentType);
+                var image = GetSegmentImage(segmentType);
+                ViewHelper.SegmentIconDict.Add(displayName, image);
+                ViewHelper.SegmentIconList.Images.Add(displayName, image);
+                ViewHelper.SegmentBigImageDict.Add(segmentType, GetSegmentImageBig(segmentType));
             }
             ViewHelper.SegmentIconDict.Add(Resources.IDS_Tool_OperationSignal, Resources.ICO_OperationSignal);
             ViewHelper.SegmentIconList.Images.Add(Resources.IDS_Tool_OperationSignal, Resources.ICO_OperationSignal);
@@ -317,7 +317,7 @@ namespace torneTec.SignalEditor.ViewLibrary
         public static bool GetVariableID(IDSSignalGenerator signalGenerator, string symbolName, out string variableID)
         {
             variableID = "";
-            var stillTrying = false;
+            var isResolved = false;
             if (signalGenerator != null)
             {
                 if (signalGenerator.DeviceName != "")
@@ -326,11 +326,11 @@ namespace torneTec.SignalEditor.ViewLibrary
                     if (signalGenerator.Assignments.TryGetValue(symbolName, out mappedVariable))
                     {
                         variableID = ViewController.Instance.Adapter.Data.GetVariableIDFromPath(mappedVariable, signalGenerator.DeviceName);
-                        stillTrying = !string.IsNullOrEmpty(variableID);
+                        isResolved = !string.IsNullOrEmpty(variableID);
                     }
                 }
             }
-            if (!stillTrying && signalGenerator != null)
+            if (!isResolved && signalGenerator != null)
             {
                 string assignedValue;
                 var assignments = signalGenerator.Assignments;
@@ -339,7 +339,7 @@ namespace torneTec.SignalEditor.ViewLibrary
                     variableID = assignedValue;
                 }
             }
-            return stillTrying;
+            return isResolved;
         }
 
         /// <summary>
@@ -384,12 +384,12 @@ namespace torneTec.SignalEditor.ViewLibrary
         /// Maps a non-localizable option key to its localized label. Unknown or null keys yield
         /// string.Empty.
         /// </summary>
-        internal static string GetMappingOptionDisplayString(string commomString)
+        internal static string GetMappingOptionDisplayString(string optionKey)
         {
             string displayString = string.Empty;
             try
             {
-                displayString = ViewHelper.MappingOptionDisplayDict[commomString];
+                displayString = ViewHelper.MappingOptionDisplayDict[optionKey];
             }
             catch (Exception)
             {
@@ -906,28 +906,28 @@ namespace torneTec.SignalEditor.ViewLibrary
         /// </summary>
         public static string GetValueString(ISymbol symbol)
         {
-            var str = string.Empty;
+            var valueString = string.Empty;
             if (symbol is IConstSymbol)
             {
                 var constSymbol = (IConstSymbol)symbol;
-                str = constSymbol.Value.ToString();
+                valueString = constSymbol.Value.ToString();
             }
             else if (symbol is ISignalSymbol)
             {
                 var signalSymbol = (ISignalSymbol)symbol;
-                str = signalSymbol.Signal != null ? signalSymbol.Signal.Name : string.Empty;
+                valueString = signalSymbol.Signal != null ? signalSymbol.Signal.Name : string.Empty;
             }
             else if (symbol is IStringSymbol)
             {
                 var stringSymbol = (IStringSymbol)symbol;
-                str = stringSymbol.Value != null ? stringSymbol.Value : string.Empty;
+                valueString = stringSymbol.Value != null ? stringSymbol.Value : string.Empty;
             }
             else if (symbol is IWatcherSymbol)
             {
                 var watcherSymbol = (IWatcherSymbol)symbol;
-                str = watcherSymbol.Watcher.Condition;
+                valueString = watcherSymbol.Watcher.Condition;
             }
-            return str;
+            return valueString;
         }
 
         /// <summary>
@@ -1110,19 +1110,19 @@ namespace torneTec.SignalEditor.ViewLibrary
         /// </summary>
         public static string GenerateNewSignalName(ISignalDescriptionSet parentSet)
         {
-            var str = "Signal_";
+            var prefix = "Signal_";
             if (parentSet != null)
             {
                 for (var i = 0; i < 1000; i++)
                 {
-                    var name = str + i.ToString();
+                    var name = prefix + i.ToString();
                     if (!parentSet.Contains(name))
                     {
                         return name;
                     }
                 }
             }
-            return str + Guid.NewGuid().ToString();
+            return prefix + Guid.NewGuid().ToString();
         }
 
         /// <summary>
@@ -1131,19 +1131,19 @@ namespace torneTec.SignalEditor.ViewLibrary
         /// </summary>
         public static string GenerateNewSignalName(ISignalDescriptionSet parentSet, string basename, ISignalDescription signal)
         {
-            var str = basename + "_";
+            var prefix = basename + "_";
             if (parentSet != null)
             {
                 for (var i = 1; i < 1000; i++)
                 {
-                    var name = str + i.ToString();
+                    var name = prefix + i.ToString();
                     if (!parentSet.Contains(name) || (signal == parentSet.GetByName(name)))
                     {
                         return name;
                     }
                 }
             }
-            return str + Guid.NewGuid().ToString();
+            return prefix + Guid.NewGuid().ToString();
         }
 
         public static bool IsSignal(string typeString, out bool isOperationSignal)
@@ -1290,13 +1290,13 @@ namespace torneTec.SignalEditor.ViewLibrary
         /// </summary>
         public static bool FillDragData(DragEventArgs e, GraphicSegment gs, SignalDescriptionControl signal)
         {
-            var flag = false;
+            var isKnownDrag = false;
             var data = new DragData();
             if (e.Data.GetDataPresent(SignalEditorToolBox.FormatString))
             {
                 bool isOperationSignal;
                 var typeString = e.Data.GetData(SignalEditorToolBox.FormatString) as string;
-                flag = true;
+                isKnownDrag = true;
                 if (IsSignal(typeString, out isOperationSignal))
                 {
                     data.SetNewSignal();
@@ -1311,27 +1311,27 @@ namespace torneTec.SignalEditor.ViewLibrary
             else if (ViewController.Instance.Adapter.Data.CanExtractSignalValue(e.Data))
             {
                 data.SetSignalValue();
-                flag = true;
+                isKnownDrag = true;
                 CurrentContext.Instance.Clear();
             }
             else if (ViewController.Instance.Adapter.Data.CanExtractVariableInfo(e.Data))
             {
                 data.SetVariable();
-                flag = true;
+                isKnownDrag = true;
                 CurrentContext.Instance.Clear();
             }
             else if (e.Data.GetDataPresent(SignalSelection.SegmentFormatString))
             {
                 data.SetSegmentSelection(CurrentContext.Instance.GetSelectionObject().Copy());
-                flag = true;
+                isKnownDrag = true;
             }
             else if (e.Data.GetDataPresent(SignalSelection.SignalFormatString))
             {
                 data.SetSignalSelection(CurrentContext.Instance.GetSelectionObject().Copy());
-                flag = true;
+                isKnownDrag = true;
             }
             ViewController.Instance.ViewDragData = data;
-            return flag;
+            return isKnownDrag;
         }
 
         /// <summary>
@@ -1510,28 +1510,28 @@ namespace torneTec.SignalEditor.ViewLibrary
                 }
                 else if ((selectable is ISignalSelectable) && (clickObject is ISignalSelectable))
                 {
-                    var dataObject = ((ISignalSelectable)selectable).GetDataObject();
+                    var actSignal = ((ISignalSelectable)selectable).GetDataObject();
                     var clickSignal = ((ISignalSelectable)clickObject).GetDataObject();
-                    var parentSet = ViewController.Instance.StimulusAccess.GetParentSet(dataObject);
+                    var parentSet = ViewController.Instance.StimulusAccess.GetParentSet(actSignal);
                     var clickSet = ViewController.Instance.StimulusAccess.GetParentSet(clickSignal);
                     // Signal ranges are limited to the active set, because only its signals are in
                     // ActiveView.SignalDict.
                     if ((parentSet == clickSet) && (clickSet == ViewController.Instance.ActiveSignalDescriptionSet))
                     {
-                        var index = clickSet.IndexOf(dataObject);
+                        var index = clickSet.IndexOf(actSignal);
                         var clickIndex = clickSet.IndexOf(clickSignal);
                         if (index < clickIndex)
                         {
-                            for (var k = index; k <= clickIndex; k++)
+                            for (var i = index; i <= clickIndex; i++)
                             {
-                                selectables.Add(ViewController.Instance.ActiveView.SignalDict[clickSet[k]]);
+                                selectables.Add(ViewController.Instance.ActiveView.SignalDict[clickSet[i]]);
                             }
                         }
                         else if (index > clickIndex)
                         {
-                            for (var m = index; m >= clickIndex; m--)
+                            for (var j = index; j >= clickIndex; j--)
                             {
-                                selectables.Add(ViewController.Instance.ActiveView.SignalDict[clickSet[m]]);
+                                selectables.Add(ViewController.Instance.ActiveView.SignalDict[clickSet[j]]);
                             }
                         }
                     }
