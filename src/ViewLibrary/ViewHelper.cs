@@ -144,7 +144,7 @@ namespace torneTec.SignalEditor.ViewLibrary
             // The scroll bar works in integer units across the full int range, so scroll positions
             // keep fine resolution even when the signal is long compared with the view.
             // HandleScroll and SetScroll both depend on this span.
-            ViewHelper._ScrollControlSpan = 2147483647;
+            ViewHelper._ScrollControlSpan = int.MaxValue;
             ViewHelper.imgRestore = Resources.IMG_restore;
             ViewHelper.imgMaximize = Resources.IMG_maximize;
             ViewHelper.ZoomKey = Keys.Control;
