@@ -342,11 +342,7 @@ namespace torneTec.SignalEditor.ViewLibrary
 
         public long GetContextID()
         {
-            long lRet = -1;
-
-            lRet = CurrentContext.Instance.GetContextHelpID();
-
-            return lRet;
+            return CurrentContext.Instance.GetContextHelpID();
         }
 
         /// <summary>
@@ -369,7 +365,7 @@ namespace torneTec.SignalEditor.ViewLibrary
 
             DragData dragData = ViewController.Instance.ViewDragData;
 
-            if ((e.KeyState & 8) == 8)
+            if ((e.KeyState & ViewHelper.CtrlKey) == ViewHelper.CtrlKey)
             {
                 copyState = true;
             }
@@ -516,7 +512,7 @@ namespace torneTec.SignalEditor.ViewLibrary
 
             bool copyState = false;
 
-            if ((e.KeyState & 8) == 8)
+            if ((e.KeyState & ViewHelper.CtrlKey) == ViewHelper.CtrlKey)
             {
                 copyState = true;
             }
@@ -538,7 +534,7 @@ namespace torneTec.SignalEditor.ViewLibrary
             {
                 CommandManager.Instance.AddUndoCommand(command);
                
-                SignalDescriptionControl control = signalDict[signal] as SignalDescriptionControl;
+                SignalDescriptionControl control = signalDict[signal];
                 this.tableLayoutPanel1.ScrollControlIntoView(control);
 
                 if (selectNew)
@@ -556,7 +552,7 @@ namespace torneTec.SignalEditor.ViewLibrary
             {
                 CommandManager.Instance.AddUndoCommand(command);
                 
-                SignalDescriptionControl control = signalDict[signal] as SignalDescriptionControl;
+                SignalDescriptionControl control = signalDict[signal];
                 this.tableLayoutPanel1.ScrollControlIntoView(control);
 
                 if (selectNew)
@@ -601,7 +597,7 @@ namespace torneTec.SignalEditor.ViewLibrary
 
         void StimulusEvents_OnLoopSegmentChanged(IDSLoopSegment parent, ISignalSegment item, string info, int position)
         {
-            ISignalDescription parentSignal = ViewController.Instance.StimulusAccess.GetParentSignal((ISignalSegment)item);
+            ISignalDescription parentSignal = ViewController.Instance.StimulusAccess.GetParentSignal(item);
             if (parentSignal == null) return;
 
             SignalDescriptionControl checkControl;
@@ -712,11 +708,11 @@ namespace torneTec.SignalEditor.ViewLibrary
                 {
                     string link = (string)param;
                     
-                    var controlParam = signalDescriptionSet[link];
+                    var linkedSignal = signalDescriptionSet[link];
                     
-                    if (controlParam != null)
+                    if (linkedSignal != null)
                     {
-                        SignalDescriptionControl control = signalDict[controlParam];
+                        SignalDescriptionControl control = signalDict[linkedSignal];
 
                         control.SignalPane.UpdateMappingDisplay();
                         control.Refresh();
@@ -1107,8 +1103,8 @@ namespace torneTec.SignalEditor.ViewLibrary
         /// </summary>
         private void hScrollBar1_RangeChanged(object sender, EventArgs e)
         {
-            double numerator = (double)hScrollBar1.Maximum;
-            double div = (double)hScrollBar1.Pagevalue;
+            double numerator = hScrollBar1.Maximum;
+            double div = hScrollBar1.Pagevalue;
             double factor = numerator/div;
             this.UpdateViewPeriod(_xScrollRange.Max / factor, true);
         }
