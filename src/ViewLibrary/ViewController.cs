@@ -208,7 +208,7 @@ namespace torneTec.SignalEditor.ViewLibrary
             {
                 // Clearing the zoom flag always switches to Select, even when the current mode is
                 // Panning.
-                if (value == true)
+                if (value)
                 {
                     mouseMode = ViewMouseMode.Zoom;
                 }
