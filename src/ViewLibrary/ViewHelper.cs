@@ -144,7 +144,7 @@ namespace torneTec.SignalEditor.ViewLibrary
             // The scroll bar works in integer units across the full int range, so scroll positions
             // keep fine resolution even when the signal is long compared with the view.
             // HandleScroll and SetScroll both depend on this span.
-            ViewHelper._ScrollControlSpan = 2147483647;
+            ViewHelper._ScrollControlSpan = int.MaxValue;
             ViewHelper.imgRestore = Resources.IMG_restore;
             ViewHelper.imgMaximize = Resources.IMG_maximize;
             ViewHelper.ZoomKey = Keys.Control;
@@ -187,14 +187,14 @@ namespace torneTec.SignalEditor.ViewLibrary
             // Any enum value that GetSegmentString does not handle gets the key "", and
             // GetSegmentImageBig gives null for Loop and any unhandled value. The big-image
             // dictionary can therefore hold null entries.
-            ExtendedSegmentTypes[] array = (ExtendedSegmentTypes[])Enum.GetValues(typeof(ExtendedSegmentTypes));
-            foreach (ExtendedSegmentTypes key in array)
+            ExtendedSegmentTypes[] segmentTypes = (ExtendedSegmentTypes[])Enum.GetValues(typeof(ExtendedSegmentTypes));
+            foreach (ExtendedSegmentTypes segmentType in segmentTypes)
             {
-                var str = GetSegmentString(key);
-                var image = GetSegmentImage(key);
-                ViewHelper.SegmentIconDict.Add(str, image);
-                ViewHelper.SegmentIconList.Images.Add(str, image);
-                ViewHelper.SegmentBigImageDict.Add(key, GetSegmentImageBig(key));
+                var displayName = GetSegmentString(segmentType);
+                var image = GetSegmentImage(segmentType);
+                ViewHelper.SegmentIconDict.Add(displayName, image);
+                ViewHelper.SegmentIconList.Images.Add(displayName, image);
+                ViewHelper.SegmentBigImageDict.Add(segmentType, GetSegmentImageBig(segmentType));
             }
             ViewHelper.SegmentIconDict.Add(Resources.IDS_Tool_OperationSignal, Resources.ICO_OperationSignal);
             ViewHelper.SegmentIconList.Images.Add(Resources.IDS_Tool_OperationSignal, Resources.ICO_OperationSignal);
@@ -220,14 +220,14 @@ namespace torneTec.SignalEditor.ViewLibrary
             if (generator != null)
             {
                 string platform;
-                var assignments = ((ISignalGenerator)generator).Assignments;
-                // The ISignalDescription cast is applied to signal without a null check, so this
-                // method needs a non-null signal whenever the generator is non-null.
-                if (assignments.TryGetValue(((ISignalDescription)signal).Name, out mappedValue))
+                var assignments = generator.Assignments;
+                // signal.Name is read without a null check, so this method needs a non-null
+                // signal whenever the generator is non-null.
+                if (assignments.TryGetValue(signal.Name, out mappedValue))
                 {
                     isMapped = true;
                     mappedValue = GetOrUpdateVariableInfos(signal, mappedValue, generator, out platform);
-                    var options = ViewController.Instance.StimulusAccess.GetMappingOptions((ISignalGenerator)generator);
+                    var options = ViewController.Instance.StimulusAccess.GetMappingOptions(generator);
                     var builder = new StringBuilder();
                     foreach (var keyPair in options)
                     {
@@ -256,7 +256,6 @@ namespace torneTec.SignalEditor.ViewLibrary
         /// </summary>
         public static string GetOrUpdateVariableInfos(IDSSignalDescription signal, string mappedVariable, IDSSignalGenerator currentGenerator, out string platform)
         {
-            var str = string.Empty;
             platform = string.Empty;
             var offlinePlatform = string.Empty;
             var isMultiPlatform = false;
@@ -305,11 +304,9 @@ namespace torneTec.SignalEditor.ViewLibrary
                 // Example: offlinePlatform "MP/Child" has "/" at index 2, so the first 3
                 // characters of mappedVariable are dropped. If offlinePlatform has no "/", IndexOf
                 // gives -1 and the full string is kept.
-                str = mappedVariable.Substring(offlinePlatform.IndexOf("/") + 1);
-                return str;
+                return mappedVariable.Substring(offlinePlatform.IndexOf("/") + 1);
             }
-            str = mappedVariable;
-            return str;
+            return mappedVariable;
         }
 
         /// <summary>
@@ -320,29 +317,29 @@ namespace torneTec.SignalEditor.ViewLibrary
         public static bool GetVariableID(IDSSignalGenerator signalGenerator, string symbolName, out string variableID)
         {
             variableID = "";
-            var stillTrying = false;
+            var isResolved = false;
             if (signalGenerator != null)
             {
                 if (signalGenerator.DeviceName != "")
                 {
                     string mappedVariable;
-                    if (((ISignalGenerator)signalGenerator).Assignments.TryGetValue(symbolName, out mappedVariable))
+                    if (signalGenerator.Assignments.TryGetValue(symbolName, out mappedVariable))
                     {
                         variableID = ViewController.Instance.Adapter.Data.GetVariableIDFromPath(mappedVariable, signalGenerator.DeviceName);
-                        stillTrying = !string.IsNullOrEmpty(variableID);
+                        isResolved = !string.IsNullOrEmpty(variableID);
                     }
                 }
             }
-            if (!stillTrying && signalGenerator != null)
+            if (!isResolved && signalGenerator != null)
             {
                 string assignedValue;
-                var assignments = ((ISignalGenerator)signalGenerator).Assignments;
+                var assignments = signalGenerator.Assignments;
                 if (assignments.TryGetValue(symbolName, out assignedValue))
                 {
                     variableID = assignedValue;
                 }
             }
-            return stillTrying;
+            return isResolved;
         }
 
         /// <summary>
@@ -362,8 +359,7 @@ namespace torneTec.SignalEditor.ViewLibrary
                 // how GetByName's return type defines equality with a string.
                 if (variableDescriptionOption == variableDescriptionName)
                 {
-                    var link = value;
-                    ICommandObject linkCommand = new ChangeMappingLinkCommand(generator, name, link, variableObject);
+                    ICommandObject linkCommand = new ChangeMappingLinkCommand(generator, name, value, variableObject);
                     if (linkCommand.Do())
                     {
                         CommandManager.Instance.AddUndoCommand(linkCommand);
@@ -374,8 +370,7 @@ namespace torneTec.SignalEditor.ViewLibrary
                 MessageAdapter.Instance.SendMessageDialog(new W_MAPPINGCONFIGWRONG());
                 return;
             }
-            var linkValue = value;
-            ICommandObject command = new ChangeMappingLinkCommand(generator, name, linkValue, variableObject);
+            ICommandObject command = new ChangeMappingLinkCommand(generator, name, value, variableObject);
             if (command.Do())
             {
                 CommandManager.Instance.AddUndoCommand(command);
@@ -389,12 +384,12 @@ namespace torneTec.SignalEditor.ViewLibrary
         /// Maps a non-localizable option key to its localized label. Unknown or null keys yield
         /// string.Empty.
         /// </summary>
-        internal static string GetMappingOptionDisplayString(string commomString)
+        internal static string GetMappingOptionDisplayString(string optionKey)
         {
             string displayString = string.Empty;
             try
             {
-                displayString = ViewHelper.MappingOptionDisplayDict[commomString];
+                displayString = ViewHelper.MappingOptionDisplayDict[optionKey];
             }
             catch (Exception)
             {
@@ -408,7 +403,6 @@ namespace torneTec.SignalEditor.ViewLibrary
         /// </summary>
         internal static bool DeleteMapping(ISignalGenerator iSignalGenerator, string symbolString)
         {
-            var flag = false;
             ICommandObject command = new ChangeMappingLinkCommand(iSignalGenerator, symbolString, null, null);
             if (command.Do())
             {
@@ -418,9 +412,9 @@ namespace torneTec.SignalEditor.ViewLibrary
             if (assignments.Count == 0)
             {
                 ClearMapping(iSignalGenerator);
-                flag = true;
+                return true;
             }
-            return flag;
+            return false;
         }
 
         /// <summary>
@@ -841,7 +835,6 @@ namespace torneTec.SignalEditor.ViewLibrary
         /// </summary>
         public static string GetSegmentString(ExtendedSegmentTypes segmentType)
         {
-            var str = "";
             switch (segmentType)
             {
             case ExtendedSegmentTypes.RampSlope: return Resources.IDS_Segment_RampSlope;
@@ -858,7 +851,7 @@ namespace torneTec.SignalEditor.ViewLibrary
             case ExtendedSegmentTypes.Loop:
                 return Resources.IDS_Segment_Loop;
             }
-            return str;
+            return "";
         }
 
         /// <summary>
@@ -866,59 +859,45 @@ namespace torneTec.SignalEditor.ViewLibrary
         /// </summary>
         public static long GetHelpID(ExtendedSegmentTypes segmentType)
         {
-            long helpId;
-            var minValue = -1;
             switch (segmentType)
             {
             case ExtendedSegmentTypes.RampSlope:
-                helpId = 578817011L;
-                return helpId;
+                return (long)HelpIDs.SegRampeSlope;
 
             case ExtendedSegmentTypes.Ramp:
-                helpId = 578817010L;
-                return helpId;
+                return (long)HelpIDs.SegRamp;
 
             case ExtendedSegmentTypes.Const:
-                helpId = 578817003L;
-                return helpId;
+                return (long)HelpIDs.SegConst;
 
             case ExtendedSegmentTypes.Sin:
-                helpId = 578817014L;
-                return helpId;
+                return (long)HelpIDs.SegSine;
 
             case ExtendedSegmentTypes.Saw:
-                helpId = 578817012L;
-                return helpId;
+                return (long)HelpIDs.SegSaw;
 
             case ExtendedSegmentTypes.Exp:
-                helpId = 578817004L;
-                return helpId;
+                return (long)HelpIDs.SegExp;
 
             case ExtendedSegmentTypes.Idle:
-                helpId = 578817005L;
-                return helpId;
+                return (long)HelpIDs.SegIdle;
 
             case ExtendedSegmentTypes.Pulse:
-                helpId = 578817009L;
-                return helpId;
+                return (long)HelpIDs.SegPulse;
 
             case ExtendedSegmentTypes.Noise:
-                helpId = 578817007L;
-                return helpId;
+                return (long)HelpIDs.SegNoise;
 
             case ExtendedSegmentTypes.SignalValue:
-                helpId = 578817013L;
-                return helpId;
+                return (long)HelpIDs.SegMeasurement;
 
             case ExtendedSegmentTypes.Operation:
-                helpId = 578817008L;
-                return helpId;
+                return (long)HelpIDs.SegOperation;
 
             case ExtendedSegmentTypes.Loop:
-                helpId = 578817015L;
-                return helpId;
+                return (long)HelpIDs.SegLoop;
             }
-            return (long)minValue;
+            return -1;
         }
 
         /// <summary>
@@ -927,28 +906,28 @@ namespace torneTec.SignalEditor.ViewLibrary
         /// </summary>
         public static string GetValueString(ISymbol symbol)
         {
-            var str = string.Empty;
+            var valueString = string.Empty;
             if (symbol is IConstSymbol)
             {
                 var constSymbol = (IConstSymbol)symbol;
-                str = constSymbol.Value.ToString();
+                valueString = constSymbol.Value.ToString();
             }
             else if (symbol is ISignalSymbol)
             {
                 var signalSymbol = (ISignalSymbol)symbol;
-                str = signalSymbol.Signal != null ? signalSymbol.Signal.Name : string.Empty;
+                valueString = signalSymbol.Signal != null ? signalSymbol.Signal.Name : string.Empty;
             }
             else if (symbol is IStringSymbol)
             {
                 var stringSymbol = (IStringSymbol)symbol;
-                str = stringSymbol.Value != null ? stringSymbol.Value : string.Empty;
+                valueString = stringSymbol.Value != null ? stringSymbol.Value : string.Empty;
             }
             else if (symbol is IWatcherSymbol)
             {
                 var watcherSymbol = (IWatcherSymbol)symbol;
-                str = watcherSymbol.Watcher.Condition;
+                valueString = watcherSymbol.Watcher.Condition;
             }
-            return str;
+            return valueString;
         }
 
         /// <summary>
@@ -957,7 +936,6 @@ namespace torneTec.SignalEditor.ViewLibrary
         /// </summary>
         public static string GetSegmentString(IDSSignalSegment segment)
         {
-            var str = "";
             switch (segment.SegmentType)
             {
             case ExtendedSegmentTypes.RampSlope: return Resources.IDS_Segment_RampSlope;
@@ -977,7 +955,7 @@ namespace torneTec.SignalEditor.ViewLibrary
                 }
                 return Resources.IDS_Tool_OperationMult;
             }
-            return str;
+            return "";
         }
 
         public static Icon GetSegmentImage(ExtendedSegmentTypes segmentType)
@@ -1008,7 +986,6 @@ namespace torneTec.SignalEditor.ViewLibrary
         /// </summary>
         public static Bitmap GetSegmentImageBig(ExtendedSegmentTypes segmentType)
         {
-            Bitmap bmp = null;
             switch (segmentType)
             {
             case ExtendedSegmentTypes.RampSlope: return Resources.IMG_Big_Ramp;
@@ -1024,7 +1001,7 @@ namespace torneTec.SignalEditor.ViewLibrary
             case ExtendedSegmentTypes.Operation:
                 return Resources.IMG_Big_Op;
             }
-            return bmp;
+            return null;
         }
 
         /// <summary>
@@ -1032,7 +1009,6 @@ namespace torneTec.SignalEditor.ViewLibrary
         /// </summary>
         public static Icon GetSegmentImage(SegmentTypes segmentType, OperationTypes operationType)
         {
-            Icon icon = null;
             if (segmentType == SegmentTypes.Operation)
             {
                 if (operationType == OperationTypes.Plus)
@@ -1041,7 +1017,7 @@ namespace torneTec.SignalEditor.ViewLibrary
                 }
                 return Resources.ICO_Mult;
             }
-            return icon;
+            return null;
         }
 
         /// <summary>
@@ -1053,81 +1029,79 @@ namespace torneTec.SignalEditor.ViewLibrary
         {
             result = ExtendedSegmentTypes.Const;
             operationType = OperationTypes.Plus;
-            var b = true;
             if (typestring == Resources.IDS_Segment_RampSlope)
             {
                 result = ExtendedSegmentTypes.RampSlope;
-                return b;
+                return true;
             }
             if (typestring == Resources.IDS_Segment_Ramp)
             {
                 result = ExtendedSegmentTypes.Ramp;
-                return b;
+                return true;
             }
             if (typestring == Resources.IDS_Segment_Const)
             {
                 result = ExtendedSegmentTypes.Const;
-                return b;
+                return true;
             }
             if (typestring == Resources.IDS_Segment_Sin)
             {
                 result = ExtendedSegmentTypes.Sin;
-                return b;
+                return true;
             }
             if (typestring == Resources.IDS_Segment_Saw)
             {
                 result = ExtendedSegmentTypes.Saw;
-                return b;
+                return true;
             }
             if (typestring == Resources.IDS_Segment_Exp)
             {
                 result = ExtendedSegmentTypes.Exp;
-                return b;
+                return true;
             }
             if (typestring == Resources.IDS_Segment_Idle)
             {
                 result = ExtendedSegmentTypes.Idle;
-                return b;
+                return true;
             }
             if (typestring == Resources.IDS_Segment_Pulse)
             {
                 result = ExtendedSegmentTypes.Pulse;
-                return b;
+                return true;
             }
             if (typestring == Resources.IDS_Segment_Noise)
             {
                 result = ExtendedSegmentTypes.Noise;
-                return b;
+                return true;
             }
             if (typestring == Resources.IDS_Segment_SignalValue)
             {
                 result = ExtendedSegmentTypes.SignalValue;
-                return b;
+                return true;
             }
             if (typestring == Resources.IDS_Segment_Operation)
             {
                 result = ExtendedSegmentTypes.Operation;
-                return b;
+                return true;
             }
             if (typestring == Resources.IDS_Tool_OperationAdd)
             {
                 result = ExtendedSegmentTypes.Operation;
                 operationType = OperationTypes.Plus;
-                return b;
+                return true;
             }
             if (typestring == Resources.IDS_Tool_OperationMult)
             {
                 result = ExtendedSegmentTypes.Operation;
                 operationType = OperationTypes.Mult;
-                return b;
+                return true;
             }
             if (typestring == Resources.IDS_Segment_Loop)
             {
                 result = ExtendedSegmentTypes.Loop;
-                return b;
+                return true;
             }
-            b = false;
-            return b;
+            return false;
         }
 
         /// <summary>
@@ -1136,19 +1110,19 @@ namespace torneTec.SignalEditor.ViewLibrary
         /// </summary>
         public static string GenerateNewSignalName(ISignalDescriptionSet parentSet)
         {
-            var str = "Signal_";
+            var prefix = "Signal_";
             if (parentSet != null)
             {
                 for (var i = 0; i < 1000; i++)
                 {
-                    var name = str + i.ToString();
+                    var name = prefix + i.ToString();
                     if (!parentSet.Contains(name))
                     {
                         return name;
                     }
                 }
             }
-            return str + Guid.NewGuid().ToString();
+            return prefix + Guid.NewGuid().ToString();
         }
 
         /// <summary>
@@ -1157,37 +1131,34 @@ namespace torneTec.SignalEditor.ViewLibrary
         /// </summary>
         public static string GenerateNewSignalName(ISignalDescriptionSet parentSet, string basename, ISignalDescription signal)
         {
-            var str = basename + "_";
+            var prefix = basename + "_";
             if (parentSet != null)
             {
                 for (var i = 1; i < 1000; i++)
                 {
-                    var name = str + i.ToString();
+                    var name = prefix + i.ToString();
                     if (!parentSet.Contains(name) || (signal == parentSet.GetByName(name)))
                     {
                         return name;
                     }
                 }
             }
-            return str + Guid.NewGuid().ToString();
+            return prefix + Guid.NewGuid().ToString();
         }
 
         public static bool IsSignal(string typeString, out bool isOperationSignal)
         {
             isOperationSignal = false;
-            var flag = false;
             if (typeString == Resources.IDS_Tool_OperationSignal)
             {
-                flag = true;
                 isOperationSignal = true;
-                return flag;
+                return true;
             }
             if (typeString == Resources.IDS_Tool_SegmentSignal)
             {
-                flag = true;
-                return flag;
+                return true;
             }
-            return flag;
+            return false;
         }
 
         public static bool IsOperationSegment(string typeString)
@@ -1214,11 +1185,10 @@ namespace torneTec.SignalEditor.ViewLibrary
         /// </summary>
         public static bool IsDropable(DragData dragData, IInteractiveSegment dropTarget)
         {
-            var flag = false;
             var graphicSegment = dropTarget.GetGraphicSegment();
             if (graphicSegment == null)
             {
-                return flag;
+                return false;
             }
             var isOperationTarget = graphicSegment.DataSegment.SegmentType == ExtendedSegmentTypes.Operation;
             var isLoopTarget = graphicSegment.DataSegment.SegmentType == ExtendedSegmentTypes.Loop;
@@ -1227,23 +1197,15 @@ namespace torneTec.SignalEditor.ViewLibrary
             var isLoopSegment = dragData.IsLoopSegment;
             var isSignalValue = dragData.IsSignalValue;
             var isPlainSegment = (!isOperationSegment && !isLoopSegment) && !isSignalValue;
-            if (isSignalValueTarget && (isSignalValue != false))
+            if (isSignalValueTarget && isSignalValue)
             {
                 return true;
             }
             if (isLoopTarget)
             {
-                if (isOperationSegment || isPlainSegment)
-                {
-                    flag = true;
-                }
-                return flag;
+                return isOperationSegment || isPlainSegment;
             }
-            if (isOperationTarget && isPlainSegment)
-            {
-                flag = true;
-            }
-            return flag;
+            return isOperationTarget && isPlainSegment;
         }
 
         /// <summary>
@@ -1328,13 +1290,13 @@ namespace torneTec.SignalEditor.ViewLibrary
         /// </summary>
         public static bool FillDragData(DragEventArgs e, GraphicSegment gs, SignalDescriptionControl signal)
         {
-            var flag = false;
+            var isKnownDrag = false;
             var data = new DragData();
             if (e.Data.GetDataPresent(SignalEditorToolBox.FormatString))
             {
                 bool isOperationSignal;
                 var typeString = e.Data.GetData(SignalEditorToolBox.FormatString) as string;
-                flag = true;
+                isKnownDrag = true;
                 if (IsSignal(typeString, out isOperationSignal))
                 {
                     data.SetNewSignal();
@@ -1349,27 +1311,27 @@ namespace torneTec.SignalEditor.ViewLibrary
             else if (ViewController.Instance.Adapter.Data.CanExtractSignalValue(e.Data))
             {
                 data.SetSignalValue();
-                flag = true;
+                isKnownDrag = true;
                 CurrentContext.Instance.Clear();
             }
             else if (ViewController.Instance.Adapter.Data.CanExtractVariableInfo(e.Data))
             {
                 data.SetVariable();
-                flag = true;
+                isKnownDrag = true;
                 CurrentContext.Instance.Clear();
             }
             else if (e.Data.GetDataPresent(SignalSelection.SegmentFormatString))
             {
                 data.SetSegmentSelection(CurrentContext.Instance.GetSelectionObject().Copy());
-                flag = true;
+                isKnownDrag = true;
             }
             else if (e.Data.GetDataPresent(SignalSelection.SignalFormatString))
             {
                 data.SetSignalSelection(CurrentContext.Instance.GetSelectionObject().Copy());
-                flag = true;
+                isKnownDrag = true;
             }
             ViewController.Instance.ViewDragData = data;
-            return flag;
+            return isKnownDrag;
         }
 
         /// <summary>
@@ -1548,28 +1510,28 @@ namespace torneTec.SignalEditor.ViewLibrary
                 }
                 else if ((selectable is ISignalSelectable) && (clickObject is ISignalSelectable))
                 {
-                    var dataObject = ((ISignalSelectable)selectable).GetDataObject();
+                    var actSignal = ((ISignalSelectable)selectable).GetDataObject();
                     var clickSignal = ((ISignalSelectable)clickObject).GetDataObject();
-                    var parentSet = ViewController.Instance.StimulusAccess.GetParentSet(dataObject);
+                    var parentSet = ViewController.Instance.StimulusAccess.GetParentSet(actSignal);
                     var clickSet = ViewController.Instance.StimulusAccess.GetParentSet(clickSignal);
                     // Signal ranges are limited to the active set, because only its signals are in
                     // ActiveView.SignalDict.
                     if ((parentSet == clickSet) && (clickSet == ViewController.Instance.ActiveSignalDescriptionSet))
                     {
-                        var index = clickSet.IndexOf(dataObject);
+                        var index = clickSet.IndexOf(actSignal);
                         var clickIndex = clickSet.IndexOf(clickSignal);
                         if (index < clickIndex)
                         {
-                            for (var k = index; k <= clickIndex; k++)
+                            for (var i = index; i <= clickIndex; i++)
                             {
-                                selectables.Add(ViewController.Instance.ActiveView.SignalDict[clickSet[k]]);
+                                selectables.Add(ViewController.Instance.ActiveView.SignalDict[clickSet[i]]);
                             }
                         }
                         else if (index > clickIndex)
                         {
-                            for (var m = index; m >= clickIndex; m--)
+                            for (var j = index; j >= clickIndex; j--)
                             {
-                                selectables.Add(ViewController.Instance.ActiveView.SignalDict[clickSet[m]]);
+                                selectables.Add(ViewController.Instance.ActiveView.SignalDict[clickSet[j]]);
                             }
                         }
                     }
