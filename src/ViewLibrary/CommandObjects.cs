@@ -91,7 +91,7 @@ namespace torneTec.SignalEditor.ViewLibrary
             {
                 // Unexpected exceptions are reported under this class's fixed code, which Do and
                 // Undo share; each command class has its own code.
-                MessageAdapter.Instance.SendInternalError((Convert.ToString(501)), ex.Message);
+                MessageAdapter.Instance.SendInternalError(Convert.ToString(501), ex.Message);
                 MessageAdapter.Instance.SendLogError(ex.ToString());
             }
             return false;
@@ -114,7 +114,7 @@ namespace torneTec.SignalEditor.ViewLibrary
             }
             catch (Exception ex)
             {
-                MessageAdapter.Instance.SendInternalError((Convert.ToString(501)), ex.Message);
+                MessageAdapter.Instance.SendInternalError(Convert.ToString(501), ex.Message);
                 MessageAdapter.Instance.SendLogError(ex.ToString());
             }
             return false;
@@ -172,7 +172,7 @@ namespace torneTec.SignalEditor.ViewLibrary
             }
             catch (Exception ex)
             {
-                MessageAdapter.Instance.SendInternalError((Convert.ToString(502)), ex.Message);
+                MessageAdapter.Instance.SendInternalError(Convert.ToString(502), ex.Message);
                 MessageAdapter.Instance.SendLogError(ex.ToString());
             }
             return false;
@@ -195,7 +195,7 @@ namespace torneTec.SignalEditor.ViewLibrary
             }
             catch (Exception ex)
             {
-                MessageAdapter.Instance.SendInternalError((Convert.ToString(502)), ex.Message);
+                MessageAdapter.Instance.SendInternalError(Convert.ToString(502), ex.Message);
                 MessageAdapter.Instance.SendLogError(ex.ToString());
             }
             return false;
@@ -253,7 +253,7 @@ namespace torneTec.SignalEditor.ViewLibrary
             }
             catch (Exception ex)
             {
-                MessageAdapter.Instance.SendInternalError((Convert.ToString(509)), ex.Message);
+                MessageAdapter.Instance.SendInternalError(Convert.ToString(509), ex.Message);
                 MessageAdapter.Instance.SendLogError(ex.ToString());
             }
             return false;
@@ -275,7 +275,7 @@ namespace torneTec.SignalEditor.ViewLibrary
             }
             catch (Exception ex)
             {
-                MessageAdapter.Instance.SendInternalError((Convert.ToString(509)), ex.Message);
+                MessageAdapter.Instance.SendInternalError(Convert.ToString(509), ex.Message);
                 MessageAdapter.Instance.SendLogError(ex.ToString());
             }
             return false;
@@ -330,7 +330,7 @@ namespace torneTec.SignalEditor.ViewLibrary
             }
             catch (Exception ex)
             {
-                MessageAdapter.Instance.SendInternalError((Convert.ToString(503)), ex.Message);
+                MessageAdapter.Instance.SendInternalError(Convert.ToString(503), ex.Message);
                 MessageAdapter.Instance.SendLogError(ex.ToString());
             }
             return false;
@@ -353,7 +353,7 @@ namespace torneTec.SignalEditor.ViewLibrary
             }
             catch (Exception ex)
             {
-                MessageAdapter.Instance.SendInternalError((Convert.ToString(503)), ex.Message);
+                MessageAdapter.Instance.SendInternalError(Convert.ToString(503), ex.Message);
                 MessageAdapter.Instance.SendLogError(ex.ToString());
             }
             return false;
@@ -408,7 +408,7 @@ namespace torneTec.SignalEditor.ViewLibrary
             }
             catch (Exception ex)
             {
-                MessageAdapter.Instance.SendInternalError((Convert.ToString(510)), ex.Message);
+                MessageAdapter.Instance.SendInternalError(Convert.ToString(510), ex.Message);
                 MessageAdapter.Instance.SendLogError(ex.ToString());
             }
             return false;
@@ -429,7 +429,7 @@ namespace torneTec.SignalEditor.ViewLibrary
             }
             catch (Exception ex)
             {
-                MessageAdapter.Instance.SendInternalError((Convert.ToString(510)), ex.Message);
+                MessageAdapter.Instance.SendInternalError(Convert.ToString(510), ex.Message);
                 MessageAdapter.Instance.SendLogError(ex.ToString());
             }
             return false;
@@ -485,7 +485,7 @@ namespace torneTec.SignalEditor.ViewLibrary
             }
             catch (Exception ex)
             {
-                MessageAdapter.Instance.SendInternalError((Convert.ToString(504)), ex.Message);
+                MessageAdapter.Instance.SendInternalError(Convert.ToString(504), ex.Message);
                 MessageAdapter.Instance.SendLogError(ex.ToString());
             }
             return false;
@@ -507,7 +507,7 @@ namespace torneTec.SignalEditor.ViewLibrary
             }
             catch (Exception ex)
             {
-                MessageAdapter.Instance.SendInternalError((Convert.ToString(504)), ex.Message);
+                MessageAdapter.Instance.SendInternalError(Convert.ToString(504), ex.Message);
                 MessageAdapter.Instance.SendLogError(ex.ToString());
             }
             return false;
@@ -545,7 +545,7 @@ namespace torneTec.SignalEditor.ViewLibrary
             // Reflection looks up the public property named by parameter on the runtime type.
             // GetProperty returns null when no such property exists, and the next line then throws
             // from the constructor.
-            propertyInfo = ((object)segment).GetType().GetProperty(parameter);
+            propertyInfo = segment.GetType().GetProperty(parameter);
             // The old symbol is read when the command is built, so Undo restores the value from
             // construction time, not the value present when Do ran.
             oldSymbol = (ISymbol)propertyInfo.GetValue(segment, null);
@@ -590,7 +590,7 @@ namespace torneTec.SignalEditor.ViewLibrary
             }
             catch (Exception ex)
             {
-                MessageAdapter.Instance.SendInternalError((Convert.ToString(505)), ex.Message);
+                MessageAdapter.Instance.SendInternalError(Convert.ToString(505), ex.Message);
                 MessageAdapter.Instance.SendLogError(ex.ToString());
             }
             return false;
@@ -614,7 +614,7 @@ namespace torneTec.SignalEditor.ViewLibrary
             }
             catch (Exception ex)
             {
-                MessageAdapter.Instance.SendInternalError((Convert.ToString(505)), ex.Message);
+                MessageAdapter.Instance.SendInternalError(Convert.ToString(505), ex.Message);
                 MessageAdapter.Instance.SendLogError(ex.ToString());
             }
             return false;
@@ -681,7 +681,7 @@ namespace torneTec.SignalEditor.ViewLibrary
             }
             catch (Exception ex)
             {
-                MessageAdapter.Instance.SendInternalError((Convert.ToString(511)), ex.Message);
+                MessageAdapter.Instance.SendInternalError(Convert.ToString(511), ex.Message);
                 MessageAdapter.Instance.SendLogError(ex.ToString());
             }
             return false;
@@ -711,7 +711,7 @@ namespace torneTec.SignalEditor.ViewLibrary
             }
             catch (Exception ex)
             {
-                MessageAdapter.Instance.SendInternalError((Convert.ToString(511)), ex.Message);
+                MessageAdapter.Instance.SendInternalError(Convert.ToString(511), ex.Message);
                 MessageAdapter.Instance.SendLogError(ex.ToString());
             }
             return false;
@@ -775,7 +775,7 @@ namespace torneTec.SignalEditor.ViewLibrary
             }
             catch (Exception ex)
             {
-                MessageAdapter.Instance.SendInternalError((Convert.ToString(512)), ex.Message);
+                MessageAdapter.Instance.SendInternalError(Convert.ToString(512), ex.Message);
                 MessageAdapter.Instance.SendLogError(ex.ToString());
             }
             return result;
@@ -810,7 +810,7 @@ namespace torneTec.SignalEditor.ViewLibrary
             }
             catch (Exception ex)
             {
-                MessageAdapter.Instance.SendInternalError((Convert.ToString(512)), ex.Message);
+                MessageAdapter.Instance.SendInternalError(Convert.ToString(512), ex.Message);
                 MessageAdapter.Instance.SendLogError(ex.ToString());
             }
             return result;
@@ -892,7 +892,7 @@ namespace torneTec.SignalEditor.ViewLibrary
             }
             catch (Exception ex)
             {
-                MessageAdapter.Instance.SendInternalError((Convert.ToString(514)), ex.Message);
+                MessageAdapter.Instance.SendInternalError(Convert.ToString(514), ex.Message);
                 MessageAdapter.Instance.SendLogError(ex.ToString());
             }
             return result;
@@ -919,7 +919,7 @@ namespace torneTec.SignalEditor.ViewLibrary
             }
             catch (Exception ex)
             {
-                MessageAdapter.Instance.SendInternalError((Convert.ToString(514)), ex.Message);
+                MessageAdapter.Instance.SendInternalError(Convert.ToString(514), ex.Message);
                 MessageAdapter.Instance.SendLogError(ex.ToString());
             }
             return result;
