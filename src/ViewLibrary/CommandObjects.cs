@@ -732,7 +732,7 @@ namespace torneTec.SignalEditor.ViewLibrary
         /// <summary>
         /// -1 means Do has not yet recorded a position.
         /// </summary>
-        int oldPosition=(-1);
+        int oldPosition = -1;
 
         #endregion
 
@@ -758,14 +758,13 @@ namespace torneTec.SignalEditor.ViewLibrary
         /// </summary>
         public bool Do()
         {
-            bool result = false;
             try
             {
                 // The index must be read before Remove, because afterwards the segment is no
                 // longer part of the loop.
                 oldPosition = loopSegment.IndexOf(childSegment);
                 loopSegment.Remove(childSegment);
-                result = true;
+                return true;
             }
             catch (HILAPI.torneTec.MAPort.Error.StimulusException ex)
             {
@@ -778,7 +777,7 @@ namespace torneTec.SignalEditor.ViewLibrary
                 MessageAdapter.Instance.SendInternalError(Convert.ToString(512), ex.Message);
                 MessageAdapter.Instance.SendLogError(ex.ToString());
             }
-            return result;
+            return false;
         }
 
         /// <summary>
@@ -787,19 +786,18 @@ namespace torneTec.SignalEditor.ViewLibrary
         /// </summary>
         public bool Undo()
         {
-            bool result = false;
             try
             {
                 if (oldPosition != -1)
                 {
                     // Reinserting at the recorded index restores the loop's order from before Do.
                     loopSegment.Insert(childSegment, oldPosition);
-                    result = true;
+                    return true;
                 }
                 else
                 { //should not come to this else part
                     loopSegment.Add(childSegment);
-                    result = true;
+                    return true;
                 }
             }
             catch (HILAPI.torneTec.MAPort.Error.StimulusException ex)
@@ -813,7 +811,7 @@ namespace torneTec.SignalEditor.ViewLibrary
                 MessageAdapter.Instance.SendInternalError(Convert.ToString(512), ex.Message);
                 MessageAdapter.Instance.SendLogError(ex.ToString());
             }
-            return result;
+            return false;
         }
         #endregion
     }
@@ -868,19 +866,18 @@ namespace torneTec.SignalEditor.ViewLibrary
         /// </summary>
         public bool Do()
         {
-            bool result = false;
             try
             {
                 // -1 appends with Add; any other value is passed to Insert unchecked.
                 if (position != -1)
                 {
                     loopSegment.Insert(childSegment, position);
-                    result = true;
+                    return true;
                 }
                 else
                 {
                     loopSegment.Add(childSegment);
-                    result = true;
+                    return true;
                 }
 
             }
@@ -895,7 +892,7 @@ namespace torneTec.SignalEditor.ViewLibrary
                 MessageAdapter.Instance.SendInternalError(Convert.ToString(514), ex.Message);
                 MessageAdapter.Instance.SendLogError(ex.ToString());
             }
-            return result;
+            return false;
         }
 
         /// <summary>
@@ -904,12 +901,11 @@ namespace torneTec.SignalEditor.ViewLibrary
         /// </summary>
         public bool Undo()
         {
-            bool result = false;
             try
             {
                 // Removal is by object, so it works whether Do inserted at a position or appended.
                 loopSegment.Remove(childSegment);
-                result = true;
+                return true;
             }
             catch (HILAPI.torneTec.MAPort.Error.StimulusException ex)
             {
@@ -922,7 +918,7 @@ namespace torneTec.SignalEditor.ViewLibrary
                 MessageAdapter.Instance.SendInternalError(Convert.ToString(514), ex.Message);
                 MessageAdapter.Instance.SendLogError(ex.ToString());
             }
-            return result;
+            return false;
         }
         #endregion
     }
