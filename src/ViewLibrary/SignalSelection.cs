@@ -77,7 +77,7 @@ namespace torneTec.SignalEditor.ViewLibrary
         {
             // The array must not be empty, because the control is taken from its first element.
             selectionList.AddRange(selectedObjects);
-            selectionControl = (selectedObjects[0]).GetControl();
+            selectionControl = selectedObjects[0].GetControl();
         }
 
 
@@ -85,8 +85,7 @@ namespace torneTec.SignalEditor.ViewLibrary
         {
             // This is a shallow copy that shares the same selectable items. The saved lists and
             // the selected area are not carried over. An empty selection gives an empty copy.
-            SignalSelection sel = selectionList.Count > 0 ? new SignalSelection(selectionList.ToArray()) : new SignalSelection();
-            return sel;
+            return selectionList.Count > 0 ? new SignalSelection(selectionList.ToArray()) : new SignalSelection();
         }
 
         public long GetContextHelpID()
@@ -474,11 +473,11 @@ namespace torneTec.SignalEditor.ViewLibrary
             {
                 if (selectable is ISegmentSelectable)
                 {
-                    savedSegmentList.Add((ISignalSegment)((ISegmentSelectable)selectable).GetDataObject());
+                    savedSegmentList.Add(((ISegmentSelectable)selectable).GetDataObject());
                 }
                 else if (selectable is ISignalSelectable)
                 {
-                    savedSignalList.Add((((ISignalSelectable)selectable).GetDataObject()));
+                    savedSignalList.Add(((ISignalSelectable)selectable).GetDataObject());
                 }
             }
         }
