@@ -509,7 +509,7 @@ namespace torneTec.SignalEditor.ViewLibrary
             }
 
             int retval = 0;
-            int objx, objy;
+            int indexX, indexY;
 
             // Signals are ordered by their index in their own parent set. Signals from different
             // sets are still compared by raw index alone.
@@ -517,15 +517,15 @@ namespace torneTec.SignalEditor.ViewLibrary
             {
                 ISignalDescription sig1 = ((ISignalSelectable)x).GetDataObject();
                 IDSSignalDescriptionSet parentSetX = ViewController.Instance.StimulusAccess.GetParentSet(sig1);
-                objx = parentSetX.IndexOf(sig1);
+                indexX = parentSetX.IndexOf(sig1);
                 ISignalDescription sig2 = ((ISignalSelectable)y).GetDataObject();
                 IDSSignalDescriptionSet parentSetY = ViewController.Instance.StimulusAccess.GetParentSet(sig2);
-                objy = parentSetY.IndexOf(sig2);
-                if (objx < objy)
+                indexY = parentSetY.IndexOf(sig2);
+                if (indexX < indexY)
                 {
                     retval = -1;
                 }
-                else if (objx > objy)
+                else if (indexX > indexY)
                 {
                     retval = 1;
                 }
@@ -535,16 +535,16 @@ namespace torneTec.SignalEditor.ViewLibrary
                 IDSSegmentSignalDescription parentSignalX;
                 ISignalSegment segment1 = ((ISegmentSelectable)x).GetDataObject();
                 parentSignalX = ViewController.Instance.StimulusAccess.GetParentSignal(segment1);
-                objx = parentSignalX.IndexOf(segment1);
+                indexX = parentSignalX.IndexOf(segment1);
                 
                 ISignalSegment segment2 = ((ISegmentSelectable)y).GetDataObject();
                 IDSSegmentSignalDescription parentSignalY = ViewController.Instance.StimulusAccess.GetParentSignal(segment2);
-                objy = parentSignalY.IndexOf(segment2);
-                if (objx < objy)
+                indexY = parentSignalY.IndexOf(segment2);
+                if (indexX < indexY)
                 {
                     retval = -1;
                 }
-                else if (objx > objy)
+                else if (indexX > indexY)
                 {
                     retval = 1;
                 }
