@@ -173,8 +173,7 @@ namespace torneTec.SignalEditor.ViewLibrary
         /// </summary>
         public bool AddElements(System.Collections.Generic.List<ISelectable> emlements)
         {
-            bool success = false;
-            success = clipboardSignalSelection.AddItems(emlements);
+            bool success = clipboardSignalSelection.AddItems(emlements);
             activeContextType = CurrentContextType.SignalSelection;
             return success;
         }
@@ -480,8 +479,8 @@ namespace torneTec.SignalEditor.ViewLibrary
         [LocalizableDescription("IDS_Description_Signal_Comment", "torneTec.SignalEditor.ViewLibrary.Resources", "torneTec.SignalEditor.ViewLibrary")]
         public string Comment
         {
-            get { return ((ASAM.HILAPI.Interfaces.MAPort.Stimulus.ISignalGenerator)dataSignalGenerator).SignalDescriptionSet.Comment; }
-            set { ((ASAM.HILAPI.Interfaces.MAPort.Stimulus.ISignalGenerator)dataSignalGenerator).SignalDescriptionSet.Comment = value; }
+            get { return dataSignalGenerator.SignalDescriptionSet.Comment; }
+            set { dataSignalGenerator.SignalDescriptionSet.Comment = value; }
         }
         private String connectedDeviceName="";
         private String connectedDeviceID="";
@@ -541,13 +540,13 @@ namespace torneTec.SignalEditor.ViewLibrary
             get
             {
                 double plotResolution = -1;
-                if (((HILAPI.torneTec.Extensions.IDSSignalDescriptionSet)((ASAM.HILAPI.Interfaces.MAPort.Stimulus.ISignalGenerator)this.dataSignalGenerator).SignalDescriptionSet).PlotResolution <= 0)
+                if (((HILAPI.torneTec.Extensions.IDSSignalDescriptionSet)this.dataSignalGenerator.SignalDescriptionSet).PlotResolution <= 0)
                 {
                     plotResolution = ViewHelper.DefaultResolution;
                 }
                 else
                 {
-                    plotResolution = ((HILAPI.torneTec.Extensions.IDSSignalDescriptionSet)((ASAM.HILAPI.Interfaces.MAPort.Stimulus.ISignalGenerator)this.dataSignalGenerator).SignalDescriptionSet).PlotResolution;
+                    plotResolution = ((HILAPI.torneTec.Extensions.IDSSignalDescriptionSet)this.dataSignalGenerator.SignalDescriptionSet).PlotResolution;
                 }
                 return plotResolution;
             }
@@ -558,17 +557,17 @@ namespace torneTec.SignalEditor.ViewLibrary
                 // example, 1e-9 is stored as 1e-6.
                 if (value == ViewHelper.DefaultResolution || value < 0)
                 {
-                    ((HILAPI.torneTec.Extensions.IDSSignalDescriptionSet)((ASAM.HILAPI.Interfaces.MAPort.Stimulus.ISignalGenerator)this.dataSignalGenerator).SignalDescriptionSet).PlotResolution = 0;
+                    ((HILAPI.torneTec.Extensions.IDSSignalDescriptionSet)this.dataSignalGenerator.SignalDescriptionSet).PlotResolution = 0;
                 }
                 else
                 {
                     if (value < 0.000001)
                     {
-                        ((HILAPI.torneTec.Extensions.IDSSignalDescriptionSet)((ASAM.HILAPI.Interfaces.MAPort.Stimulus.ISignalGenerator)this.dataSignalGenerator).SignalDescriptionSet).PlotResolution = 0.000001;
+                        ((HILAPI.torneTec.Extensions.IDSSignalDescriptionSet)this.dataSignalGenerator.SignalDescriptionSet).PlotResolution = 0.000001;
                     }
                     else
                     {
-                        ((HILAPI.torneTec.Extensions.IDSSignalDescriptionSet)((ASAM.HILAPI.Interfaces.MAPort.Stimulus.ISignalGenerator)this.dataSignalGenerator).SignalDescriptionSet).PlotResolution = value;
+                        ((HILAPI.torneTec.Extensions.IDSSignalDescriptionSet)this.dataSignalGenerator.SignalDescriptionSet).PlotResolution = value;
                     }
                 }
             }
@@ -602,7 +601,7 @@ namespace torneTec.SignalEditor.ViewLibrary
         [LocalizableDisplayName("IDS_Display_Name_SignalSet_Name", "torneTec.SignalEditor.ViewLibrary.Resources", "torneTec.SignalEditor.ViewLibrary")]
         public string Name
         {
-            get { return ((ASAM.HILAPI.Interfaces.Common.Signal.ISignalDescriptionSet)dataSignalSet).Name; }
+            get { return dataSignalSet.Name; }
         }
 
         [LocalizableCategory("IDS_Category_Signal_General", "torneTec.SignalEditor.ViewLibrary.Resources", "torneTec.SignalEditor.ViewLibrary", 10)]
@@ -612,8 +611,8 @@ namespace torneTec.SignalEditor.ViewLibrary
         [LocalizableDisplayName("IDS_Display_Name_Signal_Comment", "torneTec.SignalEditor.ViewLibrary.Resources", "torneTec.SignalEditor.ViewLibrary")]
         public string Comment
         {
-            get { return ((ASAM.HILAPI.Interfaces.Common.Signal.ISignalDescriptionSet)dataSignalSet).Comment; }
-            set { ((ASAM.HILAPI.Interfaces.Common.Signal.ISignalDescriptionSet)dataSignalSet).Comment = value; }
+            get { return dataSignalSet.Comment; }
+            set { dataSignalSet.Comment = value; }
         }
 
         [LocalizableCategory("IDS_Category_Signal_Display", "torneTec.SignalEditor.ViewLibrary.Resources", "torneTec.SignalEditor.ViewLibrary", 10)]
