@@ -91,7 +91,7 @@ namespace torneTec.SignalEditor.ViewLibrary
             {
                 // Unexpected exceptions are reported under this class's fixed code, which Do and
                 // Undo share; each command class has its own code.
-                MessageAdapter.Instance.SendInternalError((Convert.ToString(501)), ex.Message);
+                MessageAdapter.Instance.SendInternalError(Convert.ToString(501), ex.Message);
                 MessageAdapter.Instance.SendLogError(ex.ToString());
             }
             return false;
@@ -114,7 +114,7 @@ namespace torneTec.SignalEditor.ViewLibrary
             }
             catch (Exception ex)
             {
-                MessageAdapter.Instance.SendInternalError((Convert.ToString(501)), ex.Message);
+                MessageAdapter.Instance.SendInternalError(Convert.ToString(501), ex.Message);
                 MessageAdapter.Instance.SendLogError(ex.ToString());
             }
             return false;
@@ -172,7 +172,7 @@ namespace torneTec.SignalEditor.ViewLibrary
             }
             catch (Exception ex)
             {
-                MessageAdapter.Instance.SendInternalError((Convert.ToString(502)), ex.Message);
+                MessageAdapter.Instance.SendInternalError(Convert.ToString(502), ex.Message);
                 MessageAdapter.Instance.SendLogError(ex.ToString());
             }
             return false;
@@ -195,7 +195,7 @@ namespace torneTec.SignalEditor.ViewLibrary
             }
             catch (Exception ex)
             {
-                MessageAdapter.Instance.SendInternalError((Convert.ToString(502)), ex.Message);
+                MessageAdapter.Instance.SendInternalError(Convert.ToString(502), ex.Message);
                 MessageAdapter.Instance.SendLogError(ex.ToString());
             }
             return false;
@@ -253,7 +253,7 @@ namespace torneTec.SignalEditor.ViewLibrary
             }
             catch (Exception ex)
             {
-                MessageAdapter.Instance.SendInternalError((Convert.ToString(509)), ex.Message);
+                MessageAdapter.Instance.SendInternalError(Convert.ToString(509), ex.Message);
                 MessageAdapter.Instance.SendLogError(ex.ToString());
             }
             return false;
@@ -275,7 +275,7 @@ namespace torneTec.SignalEditor.ViewLibrary
             }
             catch (Exception ex)
             {
-                MessageAdapter.Instance.SendInternalError((Convert.ToString(509)), ex.Message);
+                MessageAdapter.Instance.SendInternalError(Convert.ToString(509), ex.Message);
                 MessageAdapter.Instance.SendLogError(ex.ToString());
             }
             return false;
@@ -330,7 +330,7 @@ namespace torneTec.SignalEditor.ViewLibrary
             }
             catch (Exception ex)
             {
-                MessageAdapter.Instance.SendInternalError((Convert.ToString(503)), ex.Message);
+                MessageAdapter.Instance.SendInternalError(Convert.ToString(503), ex.Message);
                 MessageAdapter.Instance.SendLogError(ex.ToString());
             }
             return false;
@@ -353,7 +353,7 @@ namespace torneTec.SignalEditor.ViewLibrary
             }
             catch (Exception ex)
             {
-                MessageAdapter.Instance.SendInternalError((Convert.ToString(503)), ex.Message);
+                MessageAdapter.Instance.SendInternalError(Convert.ToString(503), ex.Message);
                 MessageAdapter.Instance.SendLogError(ex.ToString());
             }
             return false;
@@ -408,7 +408,7 @@ namespace torneTec.SignalEditor.ViewLibrary
             }
             catch (Exception ex)
             {
-                MessageAdapter.Instance.SendInternalError((Convert.ToString(510)), ex.Message);
+                MessageAdapter.Instance.SendInternalError(Convert.ToString(510), ex.Message);
                 MessageAdapter.Instance.SendLogError(ex.ToString());
             }
             return false;
@@ -429,7 +429,7 @@ namespace torneTec.SignalEditor.ViewLibrary
             }
             catch (Exception ex)
             {
-                MessageAdapter.Instance.SendInternalError((Convert.ToString(510)), ex.Message);
+                MessageAdapter.Instance.SendInternalError(Convert.ToString(510), ex.Message);
                 MessageAdapter.Instance.SendLogError(ex.ToString());
             }
             return false;
@@ -485,7 +485,7 @@ namespace torneTec.SignalEditor.ViewLibrary
             }
             catch (Exception ex)
             {
-                MessageAdapter.Instance.SendInternalError((Convert.ToString(504)), ex.Message);
+                MessageAdapter.Instance.SendInternalError(Convert.ToString(504), ex.Message);
                 MessageAdapter.Instance.SendLogError(ex.ToString());
             }
             return false;
@@ -507,7 +507,7 @@ namespace torneTec.SignalEditor.ViewLibrary
             }
             catch (Exception ex)
             {
-                MessageAdapter.Instance.SendInternalError((Convert.ToString(504)), ex.Message);
+                MessageAdapter.Instance.SendInternalError(Convert.ToString(504), ex.Message);
                 MessageAdapter.Instance.SendLogError(ex.ToString());
             }
             return false;
@@ -545,7 +545,7 @@ namespace torneTec.SignalEditor.ViewLibrary
             // Reflection looks up the public property named by parameter on the runtime type.
             // GetProperty returns null when no such property exists, and the next line then throws
             // from the constructor.
-            propertyInfo = ((object)segment).GetType().GetProperty(parameter);
+            propertyInfo = segment.GetType().GetProperty(parameter);
             // The old symbol is read when the command is built, so Undo restores the value from
             // construction time, not the value present when Do ran.
             oldSymbol = (ISymbol)propertyInfo.GetValue(segment, null);
@@ -590,7 +590,7 @@ namespace torneTec.SignalEditor.ViewLibrary
             }
             catch (Exception ex)
             {
-                MessageAdapter.Instance.SendInternalError((Convert.ToString(505)), ex.Message);
+                MessageAdapter.Instance.SendInternalError(Convert.ToString(505), ex.Message);
                 MessageAdapter.Instance.SendLogError(ex.ToString());
             }
             return false;
@@ -614,7 +614,7 @@ namespace torneTec.SignalEditor.ViewLibrary
             }
             catch (Exception ex)
             {
-                MessageAdapter.Instance.SendInternalError((Convert.ToString(505)), ex.Message);
+                MessageAdapter.Instance.SendInternalError(Convert.ToString(505), ex.Message);
                 MessageAdapter.Instance.SendLogError(ex.ToString());
             }
             return false;
@@ -681,7 +681,7 @@ namespace torneTec.SignalEditor.ViewLibrary
             }
             catch (Exception ex)
             {
-                MessageAdapter.Instance.SendInternalError((Convert.ToString(511)), ex.Message);
+                MessageAdapter.Instance.SendInternalError(Convert.ToString(511), ex.Message);
                 MessageAdapter.Instance.SendLogError(ex.ToString());
             }
             return false;
@@ -711,7 +711,7 @@ namespace torneTec.SignalEditor.ViewLibrary
             }
             catch (Exception ex)
             {
-                MessageAdapter.Instance.SendInternalError((Convert.ToString(511)), ex.Message);
+                MessageAdapter.Instance.SendInternalError(Convert.ToString(511), ex.Message);
                 MessageAdapter.Instance.SendLogError(ex.ToString());
             }
             return false;
@@ -732,7 +732,7 @@ namespace torneTec.SignalEditor.ViewLibrary
         /// <summary>
         /// -1 means Do has not yet recorded a position.
         /// </summary>
-        int oldPosition=(-1);
+        int oldPosition = -1;
 
         #endregion
 
@@ -758,14 +758,13 @@ namespace torneTec.SignalEditor.ViewLibrary
         /// </summary>
         public bool Do()
         {
-            bool result = false;
             try
             {
                 // The index must be read before Remove, because afterwards the segment is no
                 // longer part of the loop.
                 oldPosition = loopSegment.IndexOf(childSegment);
                 loopSegment.Remove(childSegment);
-                result = true;
+                return true;
             }
             catch (HILAPI.torneTec.MAPort.Error.StimulusException ex)
             {
@@ -775,10 +774,10 @@ namespace torneTec.SignalEditor.ViewLibrary
             }
             catch (Exception ex)
             {
-                MessageAdapter.Instance.SendInternalError((Convert.ToString(512)), ex.Message);
+                MessageAdapter.Instance.SendInternalError(Convert.ToString(512), ex.Message);
                 MessageAdapter.Instance.SendLogError(ex.ToString());
             }
-            return result;
+            return false;
         }
 
         /// <summary>
@@ -787,19 +786,18 @@ namespace torneTec.SignalEditor.ViewLibrary
         /// </summary>
         public bool Undo()
         {
-            bool result = false;
             try
             {
                 if (oldPosition != -1)
                 {
                     // Reinserting at the recorded index restores the loop's order from before Do.
                     loopSegment.Insert(childSegment, oldPosition);
-                    result = true;
+                    return true;
                 }
                 else
                 { //should not come to this else part
                     loopSegment.Add(childSegment);
-                    result = true;
+                    return true;
                 }
             }
             catch (HILAPI.torneTec.MAPort.Error.StimulusException ex)
@@ -810,10 +808,10 @@ namespace torneTec.SignalEditor.ViewLibrary
             }
             catch (Exception ex)
             {
-                MessageAdapter.Instance.SendInternalError((Convert.ToString(512)), ex.Message);
+                MessageAdapter.Instance.SendInternalError(Convert.ToString(512), ex.Message);
                 MessageAdapter.Instance.SendLogError(ex.ToString());
             }
-            return result;
+            return false;
         }
         #endregion
     }
@@ -868,19 +866,18 @@ namespace torneTec.SignalEditor.ViewLibrary
         /// </summary>
         public bool Do()
         {
-            bool result = false;
             try
             {
                 // -1 appends with Add; any other value is passed to Insert unchecked.
                 if (position != -1)
                 {
                     loopSegment.Insert(childSegment, position);
-                    result = true;
+                    return true;
                 }
                 else
                 {
                     loopSegment.Add(childSegment);
-                    result = true;
+                    return true;
                 }
 
             }
@@ -892,10 +889,10 @@ namespace torneTec.SignalEditor.ViewLibrary
             }
             catch (Exception ex)
             {
-                MessageAdapter.Instance.SendInternalError((Convert.ToString(514)), ex.Message);
+                MessageAdapter.Instance.SendInternalError(Convert.ToString(514), ex.Message);
                 MessageAdapter.Instance.SendLogError(ex.ToString());
             }
-            return result;
+            return false;
         }
 
         /// <summary>
@@ -904,12 +901,11 @@ namespace torneTec.SignalEditor.ViewLibrary
         /// </summary>
         public bool Undo()
         {
-            bool result = false;
             try
             {
                 // Removal is by object, so it works whether Do inserted at a position or appended.
                 loopSegment.Remove(childSegment);
-                result = true;
+                return true;
             }
             catch (HILAPI.torneTec.MAPort.Error.StimulusException ex)
             {
@@ -919,10 +915,10 @@ namespace torneTec.SignalEditor.ViewLibrary
             }
             catch (Exception ex)
             {
-                MessageAdapter.Instance.SendInternalError((Convert.ToString(514)), ex.Message);
+                MessageAdapter.Instance.SendInternalError(Convert.ToString(514), ex.Message);
                 MessageAdapter.Instance.SendLogError(ex.ToString());
             }
-            return result;
+            return false;
         }
         #endregion
     }

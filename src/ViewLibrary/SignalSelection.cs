@@ -77,7 +77,7 @@ namespace torneTec.SignalEditor.ViewLibrary
         {
             // The array must not be empty, because the control is taken from its first element.
             selectionList.AddRange(selectedObjects);
-            selectionControl = (selectedObjects[0]).GetControl();
+            selectionControl = selectedObjects[0].GetControl();
         }
 
 
@@ -85,8 +85,7 @@ namespace torneTec.SignalEditor.ViewLibrary
         {
             // This is a shallow copy that shares the same selectable items. The saved lists and
             // the selected area are not carried over. An empty selection gives an empty copy.
-            SignalSelection sel = selectionList.Count > 0 ? new SignalSelection(selectionList.ToArray()) : new SignalSelection();
-            return sel;
+            return selectionList.Count > 0 ? new SignalSelection(selectionList.ToArray()) : new SignalSelection();
         }
 
         public long GetContextHelpID()
@@ -474,11 +473,11 @@ namespace torneTec.SignalEditor.ViewLibrary
             {
                 if (selectable is ISegmentSelectable)
                 {
-                    savedSegmentList.Add((ISignalSegment)((ISegmentSelectable)selectable).GetDataObject());
+                    savedSegmentList.Add(((ISegmentSelectable)selectable).GetDataObject());
                 }
                 else if (selectable is ISignalSelectable)
                 {
-                    savedSignalList.Add((((ISignalSelectable)selectable).GetDataObject()));
+                    savedSignalList.Add(((ISignalSelectable)selectable).GetDataObject());
                 }
             }
         }
@@ -510,7 +509,7 @@ namespace torneTec.SignalEditor.ViewLibrary
             }
 
             int retval = 0;
-            int objx, objy;
+            int indexX, indexY;
 
             // Signals are ordered by their index in their own parent set. Signals from different
             // sets are still compared by raw index alone.
@@ -518,15 +517,15 @@ namespace torneTec.SignalEditor.ViewLibrary
             {
                 ISignalDescription sig1 = ((ISignalSelectable)x).GetDataObject();
                 IDSSignalDescriptionSet parentSetX = ViewController.Instance.StimulusAccess.GetParentSet(sig1);
-                objx = parentSetX.IndexOf(sig1);
+                indexX = parentSetX.IndexOf(sig1);
                 ISignalDescription sig2 = ((ISignalSelectable)y).GetDataObject();
                 IDSSignalDescriptionSet parentSetY = ViewController.Instance.StimulusAccess.GetParentSet(sig2);
-                objy = parentSetY.IndexOf(sig2);
-                if (objx < objy)
+                indexY = parentSetY.IndexOf(sig2);
+                if (indexX < indexY)
                 {
                     retval = -1;
                 }
-                else if (objx > objy)
+                else if (indexX > indexY)
                 {
                     retval = 1;
                 }
@@ -536,16 +535,16 @@ namespace torneTec.SignalEditor.ViewLibrary
                 IDSSegmentSignalDescription parentSignalX;
                 ISignalSegment segment1 = ((ISegmentSelectable)x).GetDataObject();
                 parentSignalX = ViewController.Instance.StimulusAccess.GetParentSignal(segment1);
-                objx = parentSignalX.IndexOf(segment1);
+                indexX = parentSignalX.IndexOf(segment1);
                 
                 ISignalSegment segment2 = ((ISegmentSelectable)y).GetDataObject();
                 IDSSegmentSignalDescription parentSignalY = ViewController.Instance.StimulusAccess.GetParentSignal(segment2);
-                objy = parentSignalY.IndexOf(segment2);
-                if (objx < objy)
+                indexY = parentSignalY.IndexOf(segment2);
+                if (indexX < indexY)
                 {
                     retval = -1;
                 }
-                else if (objx > objy)
+                else if (indexX > indexY)
                 {
                     retval = 1;
                 }
