@@ -200,12 +200,12 @@ namespace torneTec.SignalEditor.ViewLibrary
     /// </summary>
     void m_MacroEditorProvider_ValueChanged(string newValue)
     {
-      HILAPI.torneTec.Extensions.IDSSignalDescription inp = dataSignal as HILAPI.torneTec.Extensions.IDSSignalDescription;
+      HILAPI.torneTec.Extensions.IDSSignalDescription dsSignal = dataSignal as HILAPI.torneTec.Extensions.IDSSignalDescription;
       string oldCaption = "";
 
-      if (inp != null)
+      if (dsSignal != null)
       {
-        oldCaption = inp.Caption;
+        oldCaption = dsSignal.Caption;
 
         //replace spaces within the macros
         m_MacroEditorProvider.Value = (m_MacroEditorProvider.Value).Replace(" ", "_");
