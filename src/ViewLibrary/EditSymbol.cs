@@ -169,8 +169,8 @@ namespace torneTec.SignalEditor.ViewLibrary
             // The label comes from the resource key "IDS_Display_Name_Segment_" plus the property
             // name, the same keys the segments use for their display names; for Duration the key
             // is IDS_Display_Name_Segment_Duration.
-            string state = Resources.ResourceManager.GetString("IDS_Display_Name_Segment_" + this.propertyName, Resources.Culture);
-            return state + " = " + symbolString;
+            string label = Resources.ResourceManager.GetString(EditSegment.dispSegment + this.propertyName, Resources.Culture);
+            return label + " = " + symbolString;
         }
 
         /// <summary>
