@@ -1,5 +1,4 @@
 using System.ComponentModel;
-using ASAM.HILAPI.Interfaces.Common.Signal;
 
 namespace torneTec.SignalEditor.ViewLibrary
 {
@@ -25,7 +24,7 @@ namespace torneTec.SignalEditor.ViewLibrary
       {
         // Reads straight from the wrapped set, so the grid always shows the current comment,
         // including after an undo.
-        return ((ISignalDescriptionSet)this.signalSetControl.SignalDescriptionSet).Comment;
+        return this.signalSetControl.SignalDescriptionSet.Comment;
       }
       set
       {
