@@ -174,7 +174,7 @@ namespace torneTec.SignalEditor.ViewLibrary
             this.cbSignals.Name = "cbSignals";
             this.cbSignals.Size = new System.Drawing.Size(148, 21);
             this.cbSignals.TabIndex = 5;
-            this.cbSignals.SelectedIndexChanged += new System.EventHandler(this.comboBox1_SelectedIndexChanged);
+            this.cbSignals.SelectedIndexChanged += new System.EventHandler(this.cbSignals_SelectedIndexChanged);
             // 
             // cbAliases
             // 
@@ -603,10 +603,10 @@ namespace torneTec.SignalEditor.ViewLibrary
 		/// </summary>
 		private void FillSignals(ASAM.HILAPI.Interfaces.Common.Signal.ISignalDescription actSignal)
 		{
-            ISignalDescription[] sde = ViewHelper.GetValidSignalDescriptions(this.editSymbol.ParentSegment.ParentSignal.DataSignal);
+            ISignalDescription[] validSignals = ViewHelper.GetValidSignalDescriptions(this.editSymbol.ParentSegment.ParentSignal.DataSignal);
 
             cbSignals.Items.Clear();
-            cbSignals.Items.AddRange(sde);
+            cbSignals.Items.AddRange(validSignals);
 
 			if (actSignal != null)
 				cbSignals.SelectedItem = actSignal;
@@ -697,10 +697,10 @@ namespace torneTec.SignalEditor.ViewLibrary
 			return success;
 		}
 
-		private void comboBox1_SelectedIndexChanged(object sender, EventArgs e)
+		private void cbSignals_SelectedIndexChanged(object sender, EventArgs e)
 		{
 			if (cbSignals.SelectedItem is ASAM.HILAPI.Interfaces.Common.Signal.ISignalDescription)
-				newSymbol = (ASAM.HILAPI.Interfaces.Common.Signal.ISignalDescription)cbSignals.SelectedItem;
+				newSymbol = cbSignals.SelectedItem;
 		}
 
 		private void comboBoxAliases_SelectedIndexChanged(object sender, EventArgs e)
@@ -787,18 +787,18 @@ namespace torneTec.SignalEditor.ViewLibrary
                 return;
             }
 
-            string replacementMessage = null;
-            if (!ViewController.Instance.StimulusAccess.CheckCondition(condition, ref replacementMessage))
+            string message = null;
+            if (!ViewController.Instance.StimulusAccess.CheckCondition(condition, ref message))
             {
                 watcherEditState = WatcherEditStates.CheckFail;
                 // The tooltip shows whatever message CheckCondition returned, on failure and on
                 // success alike.
-                this.toolTip1.SetToolTip(this.bSyntaxCheck, replacementMessage);
+                this.toolTip1.SetToolTip(this.bSyntaxCheck, message);
             }
             else
             {
                 watcherEditState = WatcherEditStates.CheckSuccess;
-                this.toolTip1.SetToolTip(this.bSyntaxCheck, replacementMessage);
+                this.toolTip1.SetToolTip(this.bSyntaxCheck, message);
             }
         }
 
