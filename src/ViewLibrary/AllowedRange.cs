@@ -77,7 +77,7 @@ namespace torneTec.SignalEditor.ViewLibrary
         public static readonly AllowedRange PeriodRange = new AllowedRange(ViewHelper.DefaultResolution * 2, Double.MaxValue);
         public static readonly AllowedRange PhaseRange = new AllowedRange(-1.0, 1.0);
         /// <summary>
-        /// Bounds are one below each int extreme, so every accepted seed fits an Int32.
+        /// Bounds lie two inside each int extreme, so every accepted seed fits an Int32.
         /// </summary>
         public static readonly AllowedRange SeedRange = new AllowedRange(-2147483646.0, 2147483645.0);
         public static readonly AllowedRange TauRange = new AllowedRange(ViewHelper.DefaultResolution * 2, Double.MaxValue);

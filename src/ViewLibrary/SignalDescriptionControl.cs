@@ -576,7 +576,7 @@ namespace torneTec.SignalEditor.ViewLibrary
 			// hit tests below need client coordinates.
 			mouseClientPt = this.PointToClient(mouseClientPt);
 
-			if ((e.KeyState & 8) == 8) //CTRL key pressed
+			if ((e.KeyState & ViewHelper.CtrlKey) == ViewHelper.CtrlKey) //CTRL key pressed
 			{
 				addCopySegment = true;
 			}
@@ -908,7 +908,7 @@ namespace torneTec.SignalEditor.ViewLibrary
 		private void HandleDragDrop(DragEventArgs e)
 		{
 		    bool addCopy = false;
-			if ((e.KeyState & 8) == 8) //CTRL key pressed
+			if ((e.KeyState & ViewHelper.CtrlKey) == ViewHelper.CtrlKey) //CTRL key pressed
 			{
 				addCopy = true;
 			}

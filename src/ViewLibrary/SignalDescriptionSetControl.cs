@@ -1128,7 +1128,7 @@ namespace torneTec.SignalEditor.ViewLibrary
 
         /// <summary>
         /// Rebuilds the table in set order. Each signal in the set must already have a row,
-        /// otherwise the dictionary lookup throws. The table is shrunk to 10 by 10 and undocked
+        /// otherwise the dictionary lookup throws. The table is shrunk to 10 high and 20 wide and undocked
         /// first so that docking it again forces a full layout.
         /// </summary>
         internal void Restore(SignalDescriptionControl signalDescriptionControl)
