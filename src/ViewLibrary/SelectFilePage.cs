@@ -211,7 +211,7 @@ namespace torneTec.SignalEditor.ViewLibrary
         {
             get
             {
-                return 28850;
+                return (int)HelpIDs.DiagImportMatFile;
             }
         }
         #endregion

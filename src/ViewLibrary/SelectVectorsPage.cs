@@ -594,7 +594,7 @@ namespace torneTec.SignalEditor.ViewLibrary
 
     public int HelpID
     {
-      get { return 28850; } // Associated help id for this page.
+      get { return (int)HelpIDs.DiagImportMatFile; } // Associated help id for this page.
     }
 
     #endregion
