@@ -404,7 +404,6 @@ namespace torneTec.SignalEditor.ViewLibrary
 
     private string GetItemInfo(object item)
     {
-      string info = "";
       // detailed info to display in the info label can be obtained from different file types
       FileTypes fileType = this.parentWizard.ImportFileType;
       switch (fileType)
@@ -420,7 +419,7 @@ namespace torneTec.SignalEditor.ViewLibrary
           break;
       }
 
-      return info;
+      return "";
     }
 
     /// <summary>
