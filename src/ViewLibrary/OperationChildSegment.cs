@@ -114,7 +114,7 @@ namespace torneTec.SignalEditor.ViewLibrary
         internal void PaintObjects(Point topLeft, Graphics graphics, SignalPane signalPane, float scaleFactor, bool tryDrawImage)
         {
             //get box
-            RectangleF drawDest = ((GraphObj)childBox).Location.TransformRect(signalPane);
+            RectangleF drawDest = childBox.Location.TransformRect(signalPane);
             // The vertical anchor is the middle of the child box, so the image or text below is
             // centred on it by subtracting half its height.
             topLeft = new Point(topLeft.X, (int)(drawDest.Y + drawDest.Height / 2f));
@@ -124,7 +124,7 @@ namespace torneTec.SignalEditor.ViewLibrary
             {
                 // Only X is taken from the caller; Y and the size stay those of the transformed
                 // box location.
-                drawDest.X = (float)topLeft.X;
+                drawDest.X = topLeft.X;
                 childBox.Draw(drawDest, graphics, scaleFactor, signalPane);
             }
             #region BTS 145073
@@ -149,7 +149,7 @@ namespace torneTec.SignalEditor.ViewLibrary
                 // Font size is in points, while the offset is applied to pixel coordinates, so the
                 // centring is approximate.
                 topLeft.Y -= (int)(childText.FontSpec.Size / 2f);
-                childText.FontSpec.Draw((Graphics)graphics, signalPane, childText.Text, topLeft.X, topLeft.Y, AlignH.Left, AlignV.Top, scaleFactor);
+                childText.FontSpec.Draw(graphics, signalPane, childText.Text, topLeft.X, topLeft.Y, AlignH.Left, AlignV.Top, scaleFactor);
             }
         }
 
