@@ -49,7 +49,6 @@ namespace torneTec.SignalEditor.ViewLibrary
         /// </summary>
         public override bool PointInBox(PointF pt, PaneBase pane, Graphics g, float scaleFactor)
         {
-            bool ret = false;
             //Calculate location
 
             SignalPane signalPane = graphicChild.GraphicParent.ParentSignal;
@@ -74,9 +73,7 @@ namespace torneTec.SignalEditor.ViewLibrary
                 boxRect.Width = Math.Min(boxRect.Width, posSegmentMax.X - boxRect.X);
             }
           
-            ret =  boxRect.Contains(pt);
-
-            return ret;
+            return boxRect.Contains(pt);
         }
 
         #region[Methods]
