@@ -113,7 +113,7 @@ namespace torneTec.SignalEditor.ViewLibrary
         m_sbcSizeFlags = SCROLLBARHITCONSTANT.SBHIT_NONE;
 
         // Release mouse capture
-        if (this.m_bCaptureSet == true)
+        if (this.m_bCaptureSet)
         {
           this.Capture = false;
           this.m_bCaptureSet = false;
@@ -129,7 +129,7 @@ namespace torneTec.SignalEditor.ViewLibrary
         this.m_bCaptureSet = true;
 
         // Get hit info and change cursor accordingly, of thumb resizing is allowed
-        if (this.m_bEnableThumbResize == true)
+        if (this.m_bEnableThumbResize)
         {
           // With resizing disabled the capture is still taken but the flags stay at none, so no
           // resize drag starts.
@@ -155,7 +155,7 @@ namespace torneTec.SignalEditor.ViewLibrary
             m_sbcSizeFlags = SCROLLBARHITCONSTANT.SBHIT_NONE;
 
             // reset mouse capture flag
-            if (this.m_bCaptureSet == true)
+            if (this.m_bCaptureSet)
             {
               this.Capture = false;
               this.m_bCaptureSet = false;
@@ -315,8 +315,8 @@ namespace torneTec.SignalEditor.ViewLibrary
         {
           // The left edge stays at least one unit before the right edge, and the second limit
           // keeps at least m_ulMinThumbSize between them.
-          position = Math.Min((long)(position), this.Value + this.LargeChange - 1);
-          position = Math.Min((long)(position), this.LargeChange + this.Value - m_ulMinThumbSize);
+          position = Math.Min(position, this.Value + this.LargeChange - 1);
+          position = Math.Min(position, this.LargeChange + this.Value - m_ulMinThumbSize);
           if (this.Value != position)
           {
             // The right edge stays fixed, so the page grows by the distance the left edge moves.
@@ -354,12 +354,12 @@ namespace torneTec.SignalEditor.ViewLibrary
       if ((iMax - iMin + 1 != 0) && workingRect.IntersectsWith(new Rectangle(point, new Size(1, 1))))
       {
         // Calculate thumb left position
-        double dblRelPos = (double)(iValue - iMin) / (double)(iMax - iMin + 1);
+        double dblRelPos = (iValue - iMin) / (iMax - iMin + 1);
         // Example: range 0..999, Value 250, Left 16, Width 200 puts the thumb's left edge at 66.
         dblThumbLeft = (workingRect.Left + dblRelPos * (double)workingRect.Width);
 
         // Calculate the thumb right position
-        double dblPageSize = (double)LargeChange / (double)(iMax - iMin + 1);
+        double dblPageSize = (double)LargeChange / (iMax - iMin + 1);
         dblThumbRight = dblThumbLeft + dblPageSize * workingRect.Width;
         // The right edge is capped at the last pixel of the track, so a page running past Maximum
         // still stays grabbable.
@@ -371,7 +371,7 @@ namespace torneTec.SignalEditor.ViewLibrary
           sbcResult = SCROLLBARHITCONSTANT.SBHIT_THUMBMIDDLE;
         }
 
-        if (m_bEnableThumbResize == true)
+        if (m_bEnableThumbResize)
         {
           // Edge tests run after the middle test and replace it, so an edge inside the thumb wins.
           // With tolerance 2, the left test holds for X from dblThumbLeft-2 to dblThumbLeft+2, not
