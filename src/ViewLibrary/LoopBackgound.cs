@@ -161,17 +161,17 @@ namespace torneTec.SignalEditor.ViewLibrary
             switch (area)
             {
                 case HighlightArea.Left:
-                    RectangleF rect2 = Location.TransformRect(this.graphicSegment.ParentSignal);
+                    RectangleF boundsForLeft = Location.TransformRect(this.graphicSegment.ParentSignal);
 
                     // The left and right bands are 20 pixels wide, while the hit zones in
                     // GetHighlightArea are 40 pixels wide.
-                    rect = new RectangleF(rect2.Location, new SizeF(20, rect2.Height));
+                    rect = new RectangleF(boundsForLeft.Location, new SizeF(20, boundsForLeft.Height));
                     break;
 
                 case HighlightArea.Rigth:
-                    RectangleF rect5 = Location.TransformRect(this.graphicSegment.ParentSignal);
+                    RectangleF boundsForRight = Location.TransformRect(this.graphicSegment.ParentSignal);
 
-                    rect = new RectangleF(rect5.Right - 20, rect5.Y, 20, rect5.Height);
+                    rect = new RectangleF(boundsForRight.Right - 20, boundsForRight.Y, 20, boundsForRight.Height);
                     break;
                 case HighlightArea.All:
                     rect = Location.TransformRect(this.graphicSegment.ParentSignal);
