@@ -103,13 +103,13 @@ namespace torneTec.SignalEditor.ViewLibrary
 
             CurrentContext.Instance.AddElement(this.graphicSegment);
 
-            RectangleF rect2 = CurrentContext.Instance.GetSelectionObject().SelectedArea;
+            RectangleF selectedArea = CurrentContext.Instance.GetSelectionObject().SelectedArea;
 
             // The selection frame grows 12 pixels upward so that it also covers the label above
             // the chart. For example, Y 50 with height 100 becomes Y 38 with height 112.
-            rect2.Offset(0, -12);
-            rect2.Height += 12;
-            CurrentContext.Instance.GetSelectionObject().SelectedArea = rect2;
+            selectedArea.Offset(0, -12);
+            selectedArea.Height += 12;
+            CurrentContext.Instance.GetSelectionObject().SelectedArea = selectedArea;
 
 
         }
