@@ -143,9 +143,7 @@ namespace torneTec.SignalEditor.ViewLibrary
             // no tooltip.
             PointPair point = Points[iPt];
 
-            // The cast to object compares by reference and bypasses any overloaded equality on
-            // PointPair.
-            if ((object)point != null)
+            if (point != null)
             {
                 return ViewHelper.CreatePointString(point.X, point.Y);
             }
