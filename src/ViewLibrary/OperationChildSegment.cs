@@ -217,10 +217,10 @@ namespace torneTec.SignalEditor.ViewLibrary
             }
             bool couldEvalSegment = false;
             double evalLen = ViewHelper.EvalFailLenght;
-            double[] dataSamples = null;
-            double[] evalSamples = null;
-            bool trimmedStart, trimmedEnd;
-            couldEvalSegment = ViewHelper.EvaluateSegment(dataSegment, out dataSamples, out evalSamples, out evalLen, out trimmedStart, out trimmedEnd);
+            double[] xValues = null;
+            double[] yValues = null;
+            bool correctLength, hasWatcher;
+            couldEvalSegment = ViewHelper.EvaluateSegment(dataSegment, out xValues, out yValues, out evalLen, out correctLength, out hasWatcher);
             // On failure the old curve is already removed and no new one is added, so nothing is
             // drawn for this child.
             if (!couldEvalSegment)
@@ -234,12 +234,12 @@ namespace torneTec.SignalEditor.ViewLibrary
 
             // Samples come back relative to the segment start and are moved so the curve starts at
             // the parent's first x value.
-            ViewHelper.ShiftXPosition(ref dataSamples, this.graphicParent.FirstXValue);
+            ViewHelper.ShiftXPosition(ref xValues, this.graphicParent.FirstXValue);
 
             segmentLine = new SegmentLine(this.GraphicParent,true);
             segmentLine.Color = Color.LightGray;
             // The third argument is true only for fewer samples than MaxSegmentSampleSteps.
-            segmentLine.SetValues(dataSamples, evalSamples, (dataSamples.Length < ViewHelper.MaxSegmentSampleSteps),false);
+            segmentLine.SetValues(xValues, yValues, (xValues.Length < ViewHelper.MaxSegmentSampleSteps),false);
             this.graphicParent.ParentSignal.CurveList.Add(segmentLine);
 
             isShowLine = true;
