@@ -29,7 +29,7 @@ namespace torneTec.SignalEditor.ViewLibrary
 
         private static double DefValOff = 2d;
         private static double DefValPha = 0d;
-        private static double DefVal2 = 2d;
+        private static double DefValConst = 2d;
         private static double DefValPeri = 0.2;
         private static double DefValAmpl = 1d;
 
@@ -67,7 +67,7 @@ namespace torneTec.SignalEditor.ViewLibrary
             // segment, both of length DefValDur.
             ISignalSegment segment = stimulusAccess.CreateSineSegment(DefValDur, DefValAmpl, DefValPeri, DefValPha, DefValOff);
             CreateSegmentValues(segment);
-            segment = stimulusAccess.CreateConstSegment(DefValDur, DefVal2);
+            segment = stimulusAccess.CreateConstSegment(DefValDur, DefValConst);
             CreateSegmentValues(segment);
         }
 
@@ -111,13 +111,13 @@ namespace torneTec.SignalEditor.ViewLibrary
         /// <param name="segment">The segment.</param>
         private void CreateSegmentValues(ISignalSegment segment)
         {
-            bool success, y, z;
-            double m_representationLength = ViewHelper.BlockRepresentationLenght;
+            bool success, correctLength, hasWatcher;
+            double representationLength = ViewHelper.BlockRepresentationLenght;
             double[] xValues = null;
             double[] yValues = null;
             // The block representation length is overwritten by this out parameter, so the value
             // read from ViewHelper above is never used.
-            success = ViewHelper.EvaluateSegment(segment, out xValues, out yValues, out m_representationLength, out y, out z);
+            success = ViewHelper.EvaluateSegment(segment, out xValues, out yValues, out representationLength, out correctLength, out hasWatcher);
             if (success)
             {
                 // If evaluation fails, the type is left out of the cache instead of storing null
