@@ -114,7 +114,7 @@ namespace torneTec.SignalEditor.ViewLibrary
         internal void PaintObjects(Point topLeft, Graphics graphics, SignalPane signalPane, float scaleFactor, bool tryDrawImage)
         {
             //get box
-            RectangleF drawDest = ((GraphObj)childBox).Location.TransformRect(signalPane);
+            RectangleF drawDest = childBox.Location.TransformRect(signalPane);
             // The vertical anchor is the middle of the child box, so the image or text below is
             // centred on it by subtracting half its height.
             topLeft = new Point(topLeft.X, (int)(drawDest.Y + drawDest.Height / 2f));
@@ -124,7 +124,7 @@ namespace torneTec.SignalEditor.ViewLibrary
             {
                 // Only X is taken from the caller; Y and the size stay those of the transformed
                 // box location.
-                drawDest.X = (float)topLeft.X;
+                drawDest.X = topLeft.X;
                 childBox.Draw(drawDest, graphics, scaleFactor, signalPane);
             }
             #region BTS 145073
@@ -149,7 +149,7 @@ namespace torneTec.SignalEditor.ViewLibrary
                 // Font size is in points, while the offset is applied to pixel coordinates, so the
                 // centring is approximate.
                 topLeft.Y -= (int)(childText.FontSpec.Size / 2f);
-                childText.FontSpec.Draw((Graphics)graphics, signalPane, childText.Text, topLeft.X, topLeft.Y, AlignH.Left, AlignV.Top, scaleFactor);
+                childText.FontSpec.Draw(graphics, signalPane, childText.Text, topLeft.X, topLeft.Y, AlignH.Left, AlignV.Top, scaleFactor);
             }
         }
 
@@ -217,10 +217,10 @@ namespace torneTec.SignalEditor.ViewLibrary
             }
             bool couldEvalSegment = false;
             double evalLen = ViewHelper.EvalFailLenght;
-            double[] dataSamples = null;
-            double[] evalSamples = null;
-            bool trimmedStart, trimmedEnd;
-            couldEvalSegment = ViewHelper.EvaluateSegment(dataSegment, out dataSamples, out evalSamples, out evalLen, out trimmedStart, out trimmedEnd);
+            double[] xValues = null;
+            double[] yValues = null;
+            bool correctLength, hasWatcher;
+            couldEvalSegment = ViewHelper.EvaluateSegment(dataSegment, out xValues, out yValues, out evalLen, out correctLength, out hasWatcher);
             // On failure the old curve is already removed and no new one is added, so nothing is
             // drawn for this child.
             if (!couldEvalSegment)
@@ -234,12 +234,12 @@ namespace torneTec.SignalEditor.ViewLibrary
 
             // Samples come back relative to the segment start and are moved so the curve starts at
             // the parent's first x value.
-            ViewHelper.ShiftXPosition(ref dataSamples, this.graphicParent.FirstXValue);
+            ViewHelper.ShiftXPosition(ref xValues, this.graphicParent.FirstXValue);
 
             segmentLine = new SegmentLine(this.GraphicParent,true);
             segmentLine.Color = Color.LightGray;
             // The third argument is true only for fewer samples than MaxSegmentSampleSteps.
-            segmentLine.SetValues(dataSamples, evalSamples, (dataSamples.Length < ViewHelper.MaxSegmentSampleSteps),false);
+            segmentLine.SetValues(xValues, yValues, (xValues.Length < ViewHelper.MaxSegmentSampleSteps),false);
             this.graphicParent.ParentSignal.CurveList.Add(segmentLine);
 
             isShowLine = true;
